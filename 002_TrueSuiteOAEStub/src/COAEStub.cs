@@ -1,7 +1,6 @@
 using System;
 using NLog;
 using TrueSuite.OAE.Domain;
-using TrueSuite.OAE.Exceptions;
 
 namespace TrueSuite.OAE.Stub
 {

@@ -2,7 +2,6 @@ using System;
 using NLog;
 using TrueSuite.OAE;
 using TrueSuite.OAE.Domain;
-using TrueSuite.OAE.Exceptions;
 
 namespace TrueSuite.OAE.Stub
 {

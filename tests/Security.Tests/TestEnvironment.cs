@@ -1,0 +1,64 @@
+// Points the suite's settings at folders made for this test run, before any test starts.
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using TrueSuite.OAE;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
+namespace Security.Tests
+{
+    internal static class TestEnvironment
+    {
+        public static string Root;
+
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            Root = Path.Combine(Path.GetTempPath(), "SecurityTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Root);
+            Environment.SetEnvironmentVariable("TRUESUITE_SENSOR", Path.Combine(Root, "sensor.txt"));
+        }
+
+        /// <summary>
+        /// Touches the stand-in sensor with a word once a transaction waits for it.
+        /// </summary>
+        public static Thread TouchWhenWaiting(params string[] words)
+        {
+            Thread thread = new Thread(() =>
+            {
+                foreach (string word in words)
+                {
+                    DateTime end = DateTime.Now.AddSeconds(10);
+                    while (!COAE.GetInstance().IsTransactionInProgress() && DateTime.Now < end)
+                    {
+                        Thread.Sleep(20);
+                    }
+                    Thread.Sleep(100);
+                    File.AppendAllText(COAE.TouchFilePath, word + "\n");
+                }
+            });
+            thread.IsBackground = true;
+            thread.Start();
+            return thread;
+        }
+
+        /// <summary>
+        /// Writes one setting of the stand-in sensor.
+        /// </summary>
+        public static void SetSensorSetting(string key, string value)
+        {
+            File.AppendAllText(COAE.TouchFilePath + ".state", key + "=" + value + "\n");
+        }
+    }
+}
