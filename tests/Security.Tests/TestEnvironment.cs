@@ -28,6 +28,8 @@ namespace Security.Tests
             Root = Path.Combine(Path.GetTempPath(), "SecurityTests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Root);
             Environment.SetEnvironmentVariable("TRUESUITE_SENSOR", Path.Combine(Root, "sensor.txt"));
+            Environment.SetEnvironmentVariable("TRUESUITE_DATA_DIR", Path.Combine(Root, "data"));
+            Environment.SetEnvironmentVariable("TRUESUITE_INSTALL_DIR", Path.Combine(Root, "install"));
         }
 
         /// <summary>

@@ -1,0 +1,60 @@
+// The suite's folders: where the programs are installed and where their data lives.
+using System;
+using System.IO;
+
+namespace TrueSuite.TBAUtilities
+{
+    /// <summary>
+    /// Install and data folders. The settings TRUESUITE_INSTALL_DIR and TRUESUITE_DATA_DIR point them
+    /// elsewhere; by default the install folder is the running program's and the data folder is
+    /// TrueSuite under the local application data folder.
+    /// </summary>
+    public class CDBUtilities
+    {
+        private static CDBUtilities m_objDBUtilities = null;
+
+        /// <summary>
+        /// Gets object (Note: it is singleton class so only one instance will be created)
+        /// </summary>
+        public static CDBUtilities GetInstance()
+        {
+            if (null == m_objDBUtilities)
+            {
+                m_objDBUtilities = new CDBUtilities();
+            }
+            return m_objDBUtilities;
+        }
+
+        /// <summary>
+        /// Gets the install folder, ending with a separator.
+        /// </summary>
+        public void GetInstallDirPath(ref string strInstallDirPath)
+        {
+            strInstallDirPath = GetFolder("TRUESUITE_INSTALL_DIR", AppDomain.CurrentDomain.BaseDirectory);
+        }
+
+        /// <summary>
+        /// Gets the data folder, ending with a separator; it is created when missing.
+        /// </summary>
+        public void GetDataDirPath(ref string strDataDirPath)
+        {
+            strDataDirPath = GetFolder("TRUESUITE_DATA_DIR",
+                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TrueSuite"));
+            Directory.CreateDirectory(strDataDirPath);
+        }
+
+        private static string GetFolder(string strSetting, string strDefault)
+        {
+            string strFolder = Environment.GetEnvironmentVariable(strSetting);
+            if (string.IsNullOrEmpty(strFolder))
+            {
+                strFolder = strDefault;
+            }
+            if (!strFolder.EndsWith(Path.DirectorySeparatorChar.ToString()))
+            {
+                strFolder += Path.DirectorySeparatorChar;
+            }
+            return strFolder;
+        }
+    }
+}
