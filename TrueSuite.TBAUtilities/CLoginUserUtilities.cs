@@ -1,5 +1,7 @@
 // The user of the session this program runs in.
 using System;
+using System.IO;
+using System.Security.Principal;
 
 namespace TrueSuite.TBAUtilities
 {
@@ -15,6 +17,55 @@ namespace TrueSuite.TBAUtilities
         {
             strUserName = Environment.UserName;
             strDomainName = Environment.UserDomainName;
+        }
+
+        /// <summary>
+        /// True when the account exists: a domain account the system can resolve, or on Unix a
+        /// local account (domain is this machine) listed in /etc/passwd.
+        /// </summary>
+        public bool CheckUserExist(string strUserName, string strDomainName)
+        {
+            if (string.IsNullOrEmpty(strUserName))
+            {
+                return false;
+            }
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+            {
+                try
+                {
+                    new NTAccount(strDomainName, strUserName).Translate(typeof(SecurityIdentifier));
+                    return true;
+                }
+                catch (IdentityNotMappedException)
+                {
+                    return false;
+                }
+            }
+            if (!string.Equals(strDomainName, Environment.UserDomainName, StringComparison.OrdinalIgnoreCase) &&
+                !string.Equals(strDomainName, Environment.MachineName, StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+            foreach (string strLine in File.ReadAllLines("/etc/passwd"))
+            {
+                if (strLine.StartsWith(strUserName + ":", StringComparison.Ordinal))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Gets the picture of the session user's tile: "&lt;user&gt;.bmp" in the machine's user
+        /// account pictures folder, or that folder's default "user.bmp" when the user has none.
+        /// </summary>
+        public string GetLoginUserTilePath()
+        {
+            string strFolder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                "Microsoft", "User Account Pictures");
+            string strTile = System.IO.Path.Combine(strFolder, Environment.UserName + ".bmp");
+            return System.IO.File.Exists(strTile) ? strTile : System.IO.Path.Combine(strFolder, "user.bmp");
         }
     }
 }

@@ -180,7 +180,7 @@ namespace TrueSuite.OAE.Stub
         /// Get the controller all property
         /// </summary>
         /// <returns>true if sucessfull and false if unsucessful </returns>
-        public bool GetSensorAllProperty(out bool bIsSecurity, out bool bIsInit, out Int32 m_SensorID, out bool bHaveFlash, out bool bFlashCorrupt)
+        public bool GetSensorAllProperty(ref bool bIsSecurity, ref bool bIsInit, ref Int32 m_SensorID, ref bool bHaveFlash, ref bool bFlashCorrupt)
         {
             // The interface names the last argument bFlashOK while this passes bFlashCorrupt; the
             // engine decides which meaning holds.

@@ -75,7 +75,7 @@ namespace TrueSuite.OAE.Stub
         /// <summary>
         /// The last argument is named bFlashOK here but bFlashCorrupt in the implementations.
         /// </summary>
-        bool GetSensorAllProperty(out bool bIsSecurity, out bool bIsInit, out Int32 m_SensorID, out bool bHaveFlash, out bool bFlashOK);
+        bool GetSensorAllProperty(ref bool bIsSecurity, ref bool bIsInit, ref Int32 m_SensorID, ref bool bHaveFlash, ref bool bFlashOK);
 
         /// <summary>
         /// Returns the engine's success flag unchanged.

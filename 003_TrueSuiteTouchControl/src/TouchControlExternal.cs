@@ -24,7 +24,8 @@ namespace TrueSuite.TouchControl
         ConfigUpdated_Event_QLDisabled = 9,
         ConfigUpdated_Event_AnyUserEnrolled = 10,
         ConfigUpdated_Event_NoUserEnrolled = 11,
-        ConfigUpdated_Event_FingerTemplateUpdated = 12
+        ConfigUpdated_Event_FingerTemplateUpdated = 12,
+        ConfigUpdated_Event_SensorFingerOff = 13
     };
 
     //The TouchControlTransaction result with either that the user support or not.
@@ -44,6 +45,7 @@ namespace TrueSuite.TouchControl
     }
 
     // Event Transaction Struct
+#if false // the fuller copy in sTouchControlTransactionEvent.cs is the one built
     public struct sTouchControlTransactionEvent
     {
         public eTouchControlTransactionIdentifiedResult TransactionResult;
@@ -53,4 +55,5 @@ namespace TrueSuite.TouchControl
         public int FingerID;
        
     }
+#endif
 }

@@ -115,7 +115,7 @@ namespace TrueSuite.WLO
 					m_TransactionManager = CWLORegistrationTransaction.GetInstance();
 
 					CTransactionDataForRegistration objData = new CTransactionDataForRegistration();
-					// Blocking, unlike the fill and update paths, which start non-blocking.
+					// Blocking, unlike StartFilling and UpdateWebLogOnDetails, which start non-blocking.
 					objData.m_blocking = true;
 					objData.m_intOwnerID = intTransactionOwner;
                     // Normalize URL.
@@ -167,7 +167,7 @@ namespace TrueSuite.WLO
                         m_TransactionManager = CWLOFillTransaction.GetInstance();
 
                         CTransactionDataForFilling objData = new CTransactionDataForFilling();
-                        objData.m_blocking = false;
+                        objData.m_blocking = true;
                         objData.m_strUserName = m_strUserName;
                         objData.m_strDomain = m_strDomainName;
                         // Normalize URL.
@@ -718,7 +718,7 @@ namespace TrueSuite.WLO
             {
                 if ((objData != null) && (this.FillProfile != null) && (objData.m_strUserID != ""))
                 {
-                    this.FillProfile(objData.m_strWebsite, "asdf", objData.m_strFormID, objData.m_strUserID, objData.m_strPassword, 1, objData.m_intOwnerID, "success");
+                    this.FillProfile(objData.m_strWebsite, objData.m_strProfileName, objData.m_strFormID, objData.m_strUserID, objData.m_strPassword, 1, objData.m_intOwnerID, "success");
                 }
             }
             catch (Exception ex)

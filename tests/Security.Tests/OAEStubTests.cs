@@ -39,14 +39,14 @@ namespace Security.Tests
         public void SensorPropertiesAndFlashRecovery()
         {
             TestEnvironment.SetSensorSetting("FlashCorrupt", "1");
-            bool security, init, haveFlash, flashCorrupt;
-            int sensorId;
-            Assert.True(m_stub.GetSensorAllProperty(out security, out init, out sensorId, out haveFlash, out flashCorrupt));
+            bool security = false, init = false, haveFlash = false, flashCorrupt = false;
+            int sensorId = 0;
+            Assert.True(m_stub.GetSensorAllProperty(ref security, ref init, ref sensorId, ref haveFlash, ref flashCorrupt));
             Assert.Equal((int)OaeConstants.UT_ST, sensorId);
             Assert.True(flashCorrupt);
 
             Assert.True(m_stub.RecoverySensorFlash());
-            m_stub.GetSensorAllProperty(out security, out init, out sensorId, out haveFlash, out flashCorrupt);
+            m_stub.GetSensorAllProperty(ref security, ref init, ref sensorId, ref haveFlash, ref flashCorrupt);
             Assert.False(flashCorrupt);
         }
 

@@ -30,6 +30,7 @@ namespace Security.Tests
             Environment.SetEnvironmentVariable("TRUESUITE_SENSOR", Path.Combine(Root, "sensor.txt"));
             Environment.SetEnvironmentVariable("TRUESUITE_DATA_DIR", Path.Combine(Root, "data"));
             Environment.SetEnvironmentVariable("TRUESUITE_INSTALL_DIR", Path.Combine(Root, "install"));
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
         }
 
         /// <summary>

@@ -1,0 +1,283 @@
+// The enrollment datastore: enrolled users, their prints, log-on and flags, kept in TrueSuite.EDS.xml
+// in the data folder that the programs share, read again on every call so that each program sees
+// the others' changes.
+using System;
+using System.IO;
+using System.Xml.Serialization;
+using TrueSuite.TBAUtilities;
+
+namespace TrueSuite.EDS
+{
+    /// <summary>
+    /// The enrollment datastore.
+    /// </summary>
+    public class CEnrollmentDatastore
+    {
+        private static CEnrollmentDatastore m_objDatastore = null;
+        private static readonly object m_objLock = new object();
+        private static readonly XmlSerializer m_objSerializer = new XmlSerializer(typeof(EDSUserCollection));
+
+        /// <summary>
+        /// Gets object (Note: it is singleton class so only one instance will be created)
+        /// </summary>
+        public static CEnrollmentDatastore GetInstance()
+        {
+            lock (m_objLock)
+            {
+                if (null == m_objDatastore)
+                {
+                    m_objDatastore = new CEnrollmentDatastore();
+                }
+                return m_objDatastore;
+            }
+        }
+
+        private static string GetStorePath()
+        {
+            string strDataDir = "";
+            CDBUtilities.GetInstance().GetDataDirPath(ref strDataDir);
+            return strDataDir + "TrueSuite.EDS.xml";
+        }
+
+        private static EDSUserCollection Load()
+        {
+            string strPath = GetStorePath();
+            if (!File.Exists(strPath))
+            {
+                return new EDSUserCollection();
+            }
+            using (FileStream objStream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+            {
+                return (EDSUserCollection)m_objSerializer.Deserialize(objStream);
+            }
+        }
+
+        private static void Store(EDSUserCollection objUsers)
+        {
+            // Written beside the store and moved over it, so that a reader never sees half a file.
+            string strPath = GetStorePath();
+            string strTemp = strPath + "." + Guid.NewGuid().ToString("N");
+            using (FileStream objStream = new FileStream(strTemp, FileMode.CreateNew))
+            {
+                m_objSerializer.Serialize(objStream, objUsers);
+            }
+            if (File.Exists(strPath))
+            {
+                File.Replace(strTemp, strPath, null);
+            }
+            else
+            {
+                File.Move(strTemp, strPath);
+            }
+        }
+
+        private static EDSUser FindUser(EDSUserCollection objUsers, string strUserName, string strDomainName)
+        {
+            return objUsers.Find(u => string.Equals(u.UserName, strUserName, StringComparison.OrdinalIgnoreCase) &&
+                                      string.Equals(u.DomainName, strDomainName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static EDSUser ReadUser(string strUserName, string strDomainName)
+        {
+            lock (m_objLock)
+            {
+                return FindUser(Load(), strUserName, strDomainName) ?? new EDSUser();
+            }
+        }
+
+        /// <summary>
+        /// Changes one user's record (made when missing) and saves the store.
+        /// </summary>
+        private static void UpdateUser(string strUserName, string strDomainName, Action<EDSUser> objChange)
+        {
+            lock (m_objLock)
+            {
+                EDSUserCollection objUsers = Load();
+                EDSUser objUser = FindUser(objUsers, strUserName, strDomainName);
+                if (null == objUser)
+                {
+                    objUser = new EDSUser { UserName = strUserName, DomainName = strDomainName };
+                    objUsers.Add(objUser);
+                }
+                objChange(objUser);
+                Store(objUsers);
+            }
+        }
+
+        /// <summary>
+        /// Stores an enrolled print of a user with the user's log-on password; a print already
+        /// enrolled for that finger is replaced.
+        /// </summary>
+        public void SaveEnrolledFinger(string strUserName, string strDomainName, string strPassword, int nFingerID, byte[] byTemplate)
+        {
+            UpdateUser(strUserName, strDomainName, u =>
+            {
+                u.Password = strPassword;
+                u.Fingers.RemoveAll(f => f.FingerID == nFingerID);
+                u.Fingers.Add(new EDSFinger { FingerID = nFingerID, Template = byTemplate });
+            });
+        }
+
+        /// <summary>
+        /// Gets the number of prints the user enrolled (0 = not enrolled).
+        /// </summary>
+        public int IsUserEnrolled(string strUserName, string strDomainName)
+        {
+            return ReadUser(strUserName, strDomainName).Fingers.Count;
+        }
+
+        /// <summary>
+        /// 1 when any user has an enrolled print, else 0.
+        /// </summary>
+        public int IsEnrollmentExistsForAnyUser()
+        {
+            EDSUserCollection objUsers = null;
+            GetAllUsersInfo(ref objUsers);
+            return objUsers.Exists(u => u.Fingers.Count > 0) ? 1 : 0;
+        }
+
+        /// <summary>
+        /// Gets a copy of all users; 1 on success, 0 when the store cannot be read.
+        /// </summary>
+        public int GetAllUsersInfo(ref EDSUserCollection objUsers)
+        {
+            try
+            {
+                lock (m_objLock)
+                {
+                    objUsers = Load();
+                }
+                return 1;
+            }
+            catch (Exception)
+            {
+                objUsers = new EDSUserCollection();
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// Saves all users as given (e.g. after SetAutoLogonUsers).
+        /// </summary>
+        public void Save(EDSUserCollection objUsers)
+        {
+            lock (m_objLock)
+            {
+                Store(objUsers);
+            }
+        }
+
+        /// <summary>
+        /// Forgets the account saved for fast user switching.
+        /// </summary>
+        public void ClearAutoLogonUser()
+        {
+            lock (m_objLock)
+            {
+                EDSUserCollection objUsers = Load();
+                objUsers.ForEach(u => u.AutoLogon = false);
+                Store(objUsers);
+            }
+        }
+
+        /// <summary>
+        /// Makes the user the only auto-logon account of the collection, with the given password;
+        /// false when the user is not in it. Save stores the collection.
+        /// </summary>
+        public bool SetAutoLogonUsers(ref EDSUserCollection objUsers, string strUserName, string strDomainName, string strPassword)
+        {
+            EDSUser objUser = FindUser(objUsers, strUserName, strDomainName);
+            if (null == objUser)
+            {
+                return false;
+            }
+            objUsers.ForEach(u => u.AutoLogon = false);
+            objUser.AutoLogon = true;
+            objUser.Password = strPassword;
+            return true;
+        }
+
+        /// <summary>
+        /// Saves the account for fast user switching on its own; false when the user is not enrolled.
+        /// </summary>
+        public bool SaveFUSInfo(string strUserName, string strDomainName, string strPassword)
+        {
+            lock (m_objLock)
+            {
+                EDSUserCollection objUsers = Load();
+                if (!SetAutoLogonUsers(ref objUsers, strUserName, strDomainName, strPassword))
+                {
+                    return false;
+                }
+                Store(objUsers);
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// True when an account other than the given user is saved for fast user switching. Here
+        /// the sensor keeps no accounts, so flash and disk are the same store.
+        /// </summary>
+        public bool GetFusUser(string strUserName, string strDomainName, bool bUseFlash, bool bSecurityEnhanced)
+        {
+            EDSUserCollection objUsers = null;
+            GetAllUsersInfo(ref objUsers);
+            EDSUser objSelf = FindUser(objUsers, strUserName, strDomainName);
+            return objUsers.Exists(u => u.AutoLogon && u != objSelf);
+        }
+
+        /// <summary>
+        /// True when the user's touch-control mode includes fast user switching.
+        /// </summary>
+        public void GetFusFlag(string strUserName, string strDomainName, ref bool bEnabled)
+        {
+            int nMode = ReadUser(strUserName, strDomainName).TouchCtrl;
+            bEnabled = 1 == nMode || 3 == nMode;
+        }
+
+        /// <summary>
+        /// True when the user's touch-control mode includes quick launch.
+        /// </summary>
+        public void GetQLFlag(string strUserName, string strDomainName, ref bool bEnabled)
+        {
+            int nMode = ReadUser(strUserName, strDomainName).TouchCtrl;
+            bEnabled = 2 == nMode || 3 == nMode;
+        }
+
+        /// <summary>
+        /// Gets the user's touch-control mode (see EDSUser.TouchCtrl).
+        /// </summary>
+        public void GetTouchCtrlFlag(string strUserName, string strDomainName, out int nIndex)
+        {
+            nIndex = ReadUser(strUserName, strDomainName).TouchCtrl;
+        }
+
+        public void SetTouchControlsIndex(string strUserName, string strDomainName, int nIndex)
+        {
+            UpdateUser(strUserName, strDomainName, u => u.TouchCtrl = nIndex);
+        }
+
+        public void GetTouchToLaunchStatus(string strUserName, string strDomainName, ref int nStatus)
+        {
+            nStatus = ReadUser(strUserName, strDomainName).TouchToLaunch;
+        }
+
+        public void GetShowStartWindowAgainStatus(string strUserName, string strDomainName, ref int nStatus)
+        {
+            nStatus = ReadUser(strUserName, strDomainName).ShowStartWindowAgain;
+        }
+
+        public void SetRunFromTTLStatus(string strUserName, string strDomainName, int nStatus)
+        {
+            UpdateUser(strUserName, strDomainName, u => u.RunFromTTL = nStatus);
+        }
+
+        /// <summary>
+        /// Gets the user's theme name; "" when none is chosen.
+        /// </summary>
+        public string GetTheme(string strUserName, string strDomainName)
+        {
+            return ReadUser(strUserName, strDomainName).Theme;
+        }
+    }
+}

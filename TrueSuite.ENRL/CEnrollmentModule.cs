@@ -1,0 +1,185 @@
+// Enrollment: touches on the engine until three touches of the same finger agree, then the print
+// is stored with the user's log-on in the enrollment datastore.
+using System;
+using System.Threading;
+using NLog;
+using TrueSuite.EDS;
+using TrueSuite.OAE;
+
+namespace TrueSuite.ENRL
+{
+    /// <summary>
+    /// The enrollment module. StartEnrollment returns at once; the enrollment runs on its own
+    /// thread and reports through EnrollmentUpdateEvent, posted to the caller's synchronization
+    /// context when it has one (a UI thread), else raised on the enrollment thread.
+    /// </summary>
+    public class CEnrollmentModule
+    {
+        public delegate void EnrollmentUpdateDelegate(int intResultCode, string strDescription, int intCustomData, string strCustomData, int intFingerID);
+
+        public const int ENROLLMENT_SUCCESS = 1;
+        public const int ENROLLMENT_FAILURE = 2;
+        public const int ENROLLMENT_SENSORERROR = 3;
+        public const int ENROLLMENT_FeatureGenerationFailed = 4;
+        public const int ENROLLMENT_MOREGOODSWIPE = 5;
+        public const int ENROLLMENT_GOODSWIPE = 6;
+        public const int ENROLLMENT_BADSWIPE = 7;
+        public const int ENROLLMENT_DUPLICATED = 8;
+        public const int ENROLLMENT_SENSOR_NOT_FOUND = 9;
+        public const int ENROLLMENT_SENSOR_UNPLUGGED = 10;
+
+        /// <summary>
+        /// Touches of one finger that must agree before its print is enrolled.
+        /// </summary>
+        private const int m_nSwipesNeeded = 3;
+
+        private static CEnrollmentModule m_objModule = null;
+        private static readonly object m_objLock = new object();
+        private static Logger m_objLogger = LogManager.GetLogger("TrueSuite.ENRL.Log");
+
+        private Thread m_thdEnrollment = null;
+        private volatile bool m_bAbort = false;
+
+        public event EnrollmentUpdateDelegate EnrollmentUpdateEvent;
+
+        /// <summary>
+        /// Gets object (Note: it is singleton class so only one instance will be created)
+        /// </summary>
+        public static CEnrollmentModule GetInstance()
+        {
+            lock (m_objLock)
+            {
+                if (null == m_objModule)
+                {
+                    m_objModule = new CEnrollmentModule();
+                }
+                return m_objModule;
+            }
+        }
+
+        /// <summary>
+        /// Starts enrolling a finger (an eFingerType number) of the user, whose log-on password is
+        /// stored with the print.
+        /// </summary>
+        public void StartEnrollment(string strUserName, string strDomainName, int intFingerID, string strPassword)
+        {
+            SynchronizationContext objContext = SynchronizationContext.Current;
+            if (!COAE.GetInstance().IsSensorConnected())
+            {
+                Raise(objContext, ENROLLMENT_SENSOR_NOT_FOUND, 0, intFingerID);
+                return;
+            }
+            m_bAbort = false;
+            m_thdEnrollment = new Thread(() => Enroll(strUserName, strDomainName, intFingerID, strPassword, objContext));
+            m_thdEnrollment.IsBackground = true;
+            m_thdEnrollment.Start();
+        }
+
+        /// <summary>
+        /// Ends a running enrollment without storing anything.
+        /// </summary>
+        public void AbortEnrollment()
+        {
+            m_bAbort = true;
+            COAE.GetInstance().AbortEnrollmentTransaction();
+            Thread thdEnrollment = m_thdEnrollment;
+            if (null != thdEnrollment && Thread.CurrentThread != thdEnrollment)
+            {
+                thdEnrollment.Join();
+            }
+        }
+
+        private void Enroll(string strUserName, string strDomainName, int intFingerID, string strPassword, SynchronizationContext objContext)
+        {
+            IOAE objEngine = COAE.GetInstance();
+            byte[] byFirst = null;
+            int nGood = 0;
+            objEngine.BeginTransaction(true);
+            try
+            {
+                while (nGood < m_nSwipesNeeded)
+                {
+                    byte[] byTouched;
+                    if (m_bAbort || 1 != objEngine.WaitForTouch(out byTouched))
+                    {
+                        return;
+                    }
+                    if (null == byFirst && IsEnrolledElsewhere(objEngine, byTouched, strUserName, strDomainName, intFingerID))
+                    {
+                        Raise(objContext, ENROLLMENT_DUPLICATED, 0, intFingerID);
+                    }
+                    else if (null != byFirst && !objEngine.MatchTemplate(byFirst, byTouched))
+                    {
+                        Raise(objContext, ENROLLMENT_BADSWIPE, OAEDefs.DSID_USAGEFEEDBACK_WRONG_FINGER, intFingerID);
+                    }
+                    else
+                    {
+                        byFirst = byTouched;
+                        if (++nGood < m_nSwipesNeeded)
+                        {
+                            Raise(objContext, ENROLLMENT_GOODSWIPE, 0, intFingerID);
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                objEngine.EndTransaction();
+            }
+
+            int intResult = ENROLLMENT_SUCCESS;
+            try
+            {
+                CEnrollmentDatastore.GetInstance().SaveEnrolledFinger(strUserName, strDomainName, strPassword, intFingerID, byFirst);
+            }
+            catch (Exception e)
+            {
+                if (m_objLogger != null)
+                    m_objLogger.Error("Storing the enrolled print failed: " + e.Message);
+                intResult = ENROLLMENT_FAILURE;
+            }
+            Raise(objContext, intResult, 0, intFingerID);
+        }
+
+        /// <summary>
+        /// True when the print is already enrolled, other than as this user's same finger.
+        /// </summary>
+        private static bool IsEnrolledElsewhere(IOAE objEngine, byte[] byTouched, string strUserName, string strDomainName, int intFingerID)
+        {
+            EDSUserCollection objUsers = null;
+            CEnrollmentDatastore.GetInstance().GetAllUsersInfo(ref objUsers);
+            foreach (EDSUser objUser in objUsers)
+            {
+                bool bSameUser = string.Equals(objUser.UserName, strUserName, StringComparison.OrdinalIgnoreCase) &&
+                                 string.Equals(objUser.DomainName, strDomainName, StringComparison.OrdinalIgnoreCase);
+                foreach (EDSFinger objFinger in objUser.Fingers)
+                {
+                    if (!(bSameUser && objFinger.FingerID == intFingerID) && objEngine.MatchTemplate(objFinger.Template, byTouched))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        private void Raise(SynchronizationContext objContext, int intResultCode, int intCustomData, int intFingerID)
+        {
+            if (m_objLogger != null)
+                m_objLogger.Trace("Enrollment update " + intResultCode + " for finger " + intFingerID);
+            EnrollmentUpdateDelegate objHandlers = EnrollmentUpdateEvent;
+            if (null == objHandlers)
+            {
+                return;
+            }
+            if (null != objContext)
+            {
+                objContext.Post(o => objHandlers(intResultCode, "", intCustomData, "", intFingerID), null);
+            }
+            else
+            {
+                objHandlers(intResultCode, "", intCustomData, "", intFingerID);
+            }
+        }
+    }
+}
