@@ -7,6 +7,7 @@
 using System;
 using System.Collections;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Threading;
 using TrueSuite.WLO;
 
@@ -27,8 +28,12 @@ namespace WLOHost
                 if (args[i] == "Wait")
                 {
                     DispatcherFrame objFrame = new DispatcherFrame();
-                    new DispatcherTimer(TimeSpan.FromSeconds(int.Parse(args[++i])), DispatcherPriority.Normal,
-                        (sender, e) => objFrame.Continue = false, Dispatcher.CurrentDispatcher);
+                    int nSeconds = int.Parse(args[++i]);
+                    new Thread(() =>
+                    {
+                        Thread.Sleep(nSeconds * 1000);
+                        objFrame.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => objFrame.Continue = false));
+                    }) { IsBackground = true }.Start();
                     Dispatcher.PushFrame(objFrame);
                     continue;
                 }
