@@ -1,7 +1,6 @@
 // Touch control's configuration: what the enrollment datastore says (anyone enrolled, touch control
 // on for the session user, the enrolled prints) and the sensor's finger-on, watched for changes.
 using System;
-using System.IO;
 using System.Text;
 using System.Threading;
 using NLog;
@@ -14,7 +13,7 @@ namespace TrueSuite.TouchControl
     /// <summary>
     /// Reads the configuration when made and again every m_nPollMs, and raises ConfigUpdatedEvent
     /// once for each value that changed. A datastore that does not exist yet reads as nobody
-    /// enrolled; a touch on the sensor (a line added to the touch file) is a finger-on.
+    /// enrolled; a new touch that the sensor counts is a finger-on.
     /// </summary>
     class TouchControlConfig
     {
@@ -28,7 +27,7 @@ namespace TrueSuite.TouchControl
         private volatile bool m_bTouchControlEnabled = false;
         private string m_strPrints = "";
         private volatile bool m_bFingerOn = false;
-        private long m_lTouchFileLength = 0;
+        private int m_nTouchCount = 0;
         private int m_nPolling = 0;
         private readonly Timer m_objTimer;
 
@@ -38,7 +37,7 @@ namespace TrueSuite.TouchControl
         {
             new CLoginUserUtilities().GetSessionUser(ref m_strUserName, ref m_strDomainName);
             ReadDatastore();
-            m_lTouchFileLength = GetTouchFileLength();
+            m_nTouchCount = COAE.GetInstance().GetTouchCount();
             m_objTimer = new Timer(OnPoll, null, m_nPollMs, m_nPollMs);
         }
 
@@ -117,12 +116,6 @@ namespace TrueSuite.TouchControl
             return arrEvents;
         }
 
-        private static long GetTouchFileLength()
-        {
-            FileInfo objTouchFile = new FileInfo(COAE.TouchFilePath);
-            return objTouchFile.Exists ? objTouchFile.Length : 0;
-        }
-
         private void OnPoll(object objState)
         {
             // A poll that takes longer than the period is not overlapped by the next one.
@@ -136,9 +129,9 @@ namespace TrueSuite.TouchControl
                 {
                     Raise(eEvent);
                 }
-                long lTouchFileLength = GetTouchFileLength();
-                bool bTouched = lTouchFileLength > m_lTouchFileLength;
-                m_lTouchFileLength = lTouchFileLength;
+                int nTouchCount = COAE.GetInstance().GetTouchCount();
+                bool bTouched = nTouchCount > m_nTouchCount;
+                m_nTouchCount = nTouchCount;
                 if (bTouched && !m_bFingerOn)
                 {
                     IsFingerOn = true;

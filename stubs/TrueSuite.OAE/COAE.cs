@@ -343,6 +343,26 @@ namespace TrueSuite.OAE
             return null;
         }
 
+        public int GetTouchCount()
+        {
+            if (!File.Exists(m_strTouchFile))
+            {
+                return 0;
+            }
+            using (StreamReader reader = new StreamReader(new FileStream(m_strTouchFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+            {
+                int count = 0;
+                for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
+                {
+                    if (line.Trim().Length > 0)
+                    {
+                        count++;
+                    }
+                }
+                return count;
+            }
+        }
+
         public void EndTransaction()
         {
             m_nTransaction = 0;

@@ -57,6 +57,11 @@ namespace TrueSuite.OAE
         void EndTransaction();
 
         /// <summary>
+        /// How many touches the sensor has seen; a new one means a finger was put on it.
+        /// </summary>
+        int GetTouchCount();
+
+        /// <summary>
         /// True when a touched print matches an enrolled template.
         /// </summary>
         bool MatchTemplate(byte[] enrolledTemplate, byte[] touchedTemplate);
