@@ -18,7 +18,6 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Threading;
-using Microsoft.VisualC;
 using ATL;
 using RenviNia.AFSSClientLib;
 using Managed = RenviNia.DotNetClientLib;
@@ -725,7 +724,7 @@ internal static partial class Module1
     internal static unsafe GcRootString* GcRootConstruct(GcRootString* A_0)
     {
         nint ptr = (nint)GCHandle.Alloc(null);
-        *((void**)A_0) = ptr.ToPointer();
+        *((void**)A_0) = (void*)ptr;
         return A_0;
     }
 
@@ -3692,7 +3691,7 @@ internal static partial class Module1
         if (pTemplate != null)
         {
             AFSSBuffer* userId = TemplateGetUserId(pTemplate);
-            result = new Managed.AFSSTemplate(CopyBuffer(TemplateGetData(pTemplate), TemplateGetDataSize(pTemplate)), ConvertString(userId, true), (Managed.eFingerIndex)TemplateGetFingerIndex(pTemplate), (uint)TemplateGetFingerIndex(pTemplate));
+            result = new Managed.AFSSTemplate(CopyBuffer(TemplateGetData(pTemplate), TemplateGetDataSize(pTemplate)), ConvertString(userId, true), (Managed.eFingerIndex)TemplateGetFingerIndex(pTemplate), (uint)(*((int*)((nint)pTemplate + 36))));
         }
         result2 = result;
         return result2;

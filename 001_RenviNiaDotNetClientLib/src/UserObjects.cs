@@ -1051,9 +1051,8 @@ namespace RenviNia.DotNetClientLib
             bool bResult;
             if (destTemplate != null)
             {
-                // byte[].Equals compares references, not contents. Two templates match only when
-                // they share the same UserID array instance.
-                if (m_UserID.Equals(destTemplate.UserID) && (m_FingerIndex == destTemplate.FingerIndex))
+                // The user IDs are compared by content.
+                if (System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(m_UserID, destTemplate.UserID) && (m_FingerIndex == destTemplate.FingerIndex))
                 {
                     bResult = true;
                 }
@@ -1087,9 +1086,8 @@ namespace RenviNia.DotNetClientLib
                 destTemplate = destObject as AFSSTemplate;
                 if ( destTemplate != null )
                 {
-                    // All three conditions use reference equality for the arrays. Copies of a
-                    // template with identical bytes compare unequal.
-                    if (m_UserID.Equals(destTemplate.UserID) && (m_FingerIndex == destTemplate.FingerIndex) && m_pTemplateData.Equals(destTemplate.TemplateData))
+                    // The arrays are compared by content.
+                    if (System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(m_UserID, destTemplate.UserID) && (m_FingerIndex == destTemplate.FingerIndex) && System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(m_pTemplateData, destTemplate.TemplateData))
                     {
                         bResult = true;
                     }
