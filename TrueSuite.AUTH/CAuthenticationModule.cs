@@ -149,9 +149,7 @@ namespace TrueSuite.AUTH
                 CEnrollmentDatastore.GetInstance().GetAllUsersInfo(ref objUsers);
                 foreach (EDSUser objCandidate in objUsers)
                 {
-                    if (null != strUserName &&
-                        (!string.Equals(objCandidate.UserName, strUserName, StringComparison.OrdinalIgnoreCase) ||
-                         !string.Equals(objCandidate.DomainName, strDomainName, StringComparison.OrdinalIgnoreCase)))
+                    if (null != strUserName && !objCandidate.Is(strUserName, strDomainName))
                     {
                         continue;
                     }

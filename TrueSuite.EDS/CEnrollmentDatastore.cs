@@ -54,27 +54,12 @@ namespace TrueSuite.EDS
 
         private static void Store(EDSUserCollection objUsers)
         {
-            // Written beside the store and moved over it, so that a reader never sees half a file.
-            string strPath = GetStorePath();
-            string strTemp = strPath + "." + Guid.NewGuid().ToString("N");
-            using (FileStream objStream = new FileStream(strTemp, FileMode.CreateNew))
-            {
-                m_objSerializer.Serialize(objStream, objUsers);
-            }
-            if (File.Exists(strPath))
-            {
-                File.Replace(strTemp, strPath, null);
-            }
-            else
-            {
-                File.Move(strTemp, strPath);
-            }
+            CDBUtilities.GetInstance().WriteDataFile(GetStorePath(), s => m_objSerializer.Serialize(s, objUsers));
         }
 
         private static EDSUser FindUser(EDSUserCollection objUsers, string strUserName, string strDomainName)
         {
-            return objUsers.Find(u => string.Equals(u.UserName, strUserName, StringComparison.OrdinalIgnoreCase) &&
-                                      string.Equals(u.DomainName, strDomainName, StringComparison.OrdinalIgnoreCase));
+            return objUsers.Find(u => u.Is(strUserName, strDomainName));
         }
 
         private static EDSUser ReadUser(string strUserName, string strDomainName)

@@ -1,4 +1,5 @@
 // One user of the enrollment datastore, the prints they enrolled, and the collection of all users.
+using System;
 using System.Collections.Generic;
 
 namespace TrueSuite.EDS
@@ -42,6 +43,15 @@ namespace TrueSuite.EDS
         /// </summary>
         public bool AutoLogon;
         public string Theme = "";
+
+        /// <summary>
+        /// True when this is the given user (names compared ignoring case).
+        /// </summary>
+        public bool Is(string strUserName, string strDomainName)
+        {
+            return string.Equals(UserName, strUserName, StringComparison.OrdinalIgnoreCase) &&
+                   string.Equals(DomainName, strDomainName, StringComparison.OrdinalIgnoreCase);
+        }
     }
 
     /// <summary>

@@ -150,8 +150,7 @@ namespace TrueSuite.ENRL
             CEnrollmentDatastore.GetInstance().GetAllUsersInfo(ref objUsers);
             foreach (EDSUser objUser in objUsers)
             {
-                bool bSameUser = string.Equals(objUser.UserName, strUserName, StringComparison.OrdinalIgnoreCase) &&
-                                 string.Equals(objUser.DomainName, strDomainName, StringComparison.OrdinalIgnoreCase);
+                bool bSameUser = objUser.Is(strUserName, strDomainName);
                 foreach (EDSFinger objFinger in objUser.Fingers)
                 {
                     if (!(bSameUser && objFinger.FingerID == intFingerID) && objEngine.MatchTemplate(objFinger.Template, byTouched))

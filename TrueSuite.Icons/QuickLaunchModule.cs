@@ -104,10 +104,7 @@ namespace TrueSuite.Icons
             {
                 List<QLUserData> lstEntries = Load();
                 lstEntries.Add(new QLUserData { UserName = strUserName, DomainName = strDomainName, Data = objQLData });
-                using (FileStream objStream = new FileStream(GetStorePath(), FileMode.Create))
-                {
-                    m_objSerializer.Serialize(objStream, lstEntries);
-                }
+                CDBUtilities.GetInstance().WriteDataFile(GetStorePath(), s => m_objSerializer.Serialize(s, lstEntries));
             }
         }
     }

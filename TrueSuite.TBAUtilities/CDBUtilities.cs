@@ -43,6 +43,27 @@ namespace TrueSuite.TBAUtilities
             Directory.CreateDirectory(strDataDirPath);
         }
 
+        /// <summary>
+        /// Writes a data file beside itself and moves it over the old one, so that another program
+        /// never reads half a file.
+        /// </summary>
+        public void WriteDataFile(string strPath, Action<Stream> objWrite)
+        {
+            string strTemp = strPath + "." + Guid.NewGuid().ToString("N");
+            using (FileStream objStream = new FileStream(strTemp, FileMode.CreateNew))
+            {
+                objWrite(objStream);
+            }
+            if (File.Exists(strPath))
+            {
+                File.Replace(strTemp, strPath, null);
+            }
+            else
+            {
+                File.Move(strTemp, strPath);
+            }
+        }
+
         private static string GetFolder(string strSetting, string strDefault)
         {
             string strFolder = Environment.GetEnvironmentVariable(strSetting);

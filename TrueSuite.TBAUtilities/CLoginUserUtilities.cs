@@ -62,10 +62,10 @@ namespace TrueSuite.TBAUtilities
         /// </summary>
         public string GetLoginUserTilePath()
         {
-            string strFolder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+            string strFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
                 "Microsoft", "User Account Pictures");
-            string strTile = System.IO.Path.Combine(strFolder, Environment.UserName + ".bmp");
-            return System.IO.File.Exists(strTile) ? strTile : System.IO.Path.Combine(strFolder, "user.bmp");
+            string strTile = Path.Combine(strFolder, Environment.UserName + ".bmp");
+            return File.Exists(strTile) ? strTile : Path.Combine(strFolder, "user.bmp");
         }
     }
 }

@@ -1,6 +1,4 @@
 // Facts about this installation of the suite.
-using Microsoft.Win32;
-
 namespace TrueSuite.TBAUtilities
 {
     /// <summary>
@@ -13,10 +11,8 @@ namespace TrueSuite.TBAUtilities
         /// </summary>
         public static int GetCustomID()
         {
-            using (RegistryKey objKey = Registry.LocalMachine.OpenSubKey("Software\\TrueSuite"))
-            {
-                return null == objKey ? 0 : (int)objKey.GetValue("CustomID", 0);
-            }
+            string strCustomID = new CRegistryServices().GetValue(0, "Software\\TrueSuite", "CustomID");
+            return null == strCustomID ? 0 : int.Parse(strCustomID);
         }
     }
 }

@@ -340,16 +340,7 @@ namespace TrueSuite.WDS
                             p.Password != null ? new XAttribute("Password", p.Password) : null,
                             p.FormId != null ? new XAttribute("FormId", p.FormId) : null,
                             new XAttribute("IsLogInWithFP", p.IsLogInWithFP))))))));
-            string strTempPath = FilePath + ".tmp";
-            new XDocument(xRoot).Save(strTempPath);
-            if (File.Exists(FilePath))
-            {
-                File.Replace(strTempPath, FilePath, null);
-            }
-            else
-            {
-                File.Move(strTempPath, FilePath);
-            }
+            CDBUtilities.GetInstance().WriteDataFile(FilePath, s => new XDocument(xRoot).Save(s));
             FileInfo objFile = new FileInfo(FilePath);
             m_dtFileTime = objFile.LastWriteTimeUtc;
             m_lFileLength = objFile.Length;

@@ -90,8 +90,7 @@ namespace TrueSuite.TouchControl
             foreach (EDSUser objUser in objUsers)
             {
                 bAnyUserEnrolled |= objUser.Fingers.Count > 0;
-                if (string.Equals(objUser.UserName, m_strUserName, StringComparison.OrdinalIgnoreCase) &&
-                    string.Equals(objUser.DomainName, m_strDomainName, StringComparison.OrdinalIgnoreCase))
+                if (objUser.Is(m_strUserName, m_strDomainName))
                 {
                     bTouchControlEnabled = 0 != objUser.TouchCtrl;
                 }
