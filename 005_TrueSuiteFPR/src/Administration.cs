@@ -14,6 +14,7 @@ using TrueSuite.OAE.Stub;
 
 namespace TrueSuite.FPR
 {
+#if false // TouchCtrlType is built from Enums.cs, the fuller copy (explicit values 0 to 5).
     /// <summary>
     /// The members are cast from the stored touch-control index in declaration order, from 0 to 5.
     /// Reordering or inserting members changes what every saved index means.
@@ -27,6 +28,7 @@ namespace TrueSuite.FPR
         TouchCtrl_EnableScroll,
         TouchCtrl_EnablePage
     };
+#endif
 
     /// <summary>
     /// This class reads and writes the administration settings for the user of the current session.

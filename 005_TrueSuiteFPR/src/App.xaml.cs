@@ -19,7 +19,6 @@ using Microsoft.Win32;
 using System.Threading;
 using TrueSuite.SharedResources;
 using Xceed.Wpf.DataGrid;
-using TrueSuite.DataAccessLayer;
 using TrueSuite.OAE.Stub;
 using System.Globalization;
 

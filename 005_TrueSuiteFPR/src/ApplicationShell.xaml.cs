@@ -9,14 +9,12 @@ using System.Windows.Media.Animation;
 using TrueSuite.TBAUtilities;
 using System.Windows.Threading;
 using Xceed.Wpf.DataGrid;
-using Xceed.Wpf.DataGrid.Views;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using TrueSuite.OAE.Stub;
 using TrueSuite.OAE.Domain;
-using Xceed.Wpf.DataGrid.ValidationRules;
 using System.Windows.Resources;
 using System.Windows.Shell;
 

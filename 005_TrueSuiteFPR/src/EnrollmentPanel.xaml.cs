@@ -22,13 +22,8 @@ using Microsoft.Win32;
 using NLog;
 
 using TrueSuite.OAE.Domain;
-using TrueSuite.OAE.Service;
-using TrueSuite.OAE.IO;
-using TrueSuite.OAE.Exceptions;
-using TrueSuite.OAE.Common;
 using TrueSuite.TBAUtilities;
 using TrueSuite.Wpf.Controls;
-using TrueSuite.OAE.Security.Cryptography;
 #endregion
 
 

@@ -12,7 +12,6 @@ using TrueSuite.EDS;
 using TrueSuite.TBAUtilities;
 using TrueSuite.ENRL;
 using TrueSuite.FPL;
-using TrueSuite.PMGR;
 using TrueSuite.WDS;
 using TrueSuite.WLO;
 

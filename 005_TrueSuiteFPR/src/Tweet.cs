@@ -4,7 +4,6 @@ using System.Windows;
 
 using TrueSuite.TBAUtilities;
 using TrueSuite.WLO;
-using TrueSuite.OAE.Service;
 
 namespace TrueSuite.FPR
 {

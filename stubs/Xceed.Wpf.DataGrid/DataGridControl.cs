@@ -16,7 +16,7 @@ namespace Xceed.Wpf.DataGrid
     /// <summary>
     /// Shows ItemsSource as rows; each column shows the item's FieldName property.
     /// </summary>
-    public class DataGridControl : ItemsControl
+    public partial class DataGridControl : ItemsControl
     {
         private const double m_dCellWidth = 120;
         private readonly ObservableCollection<Column> m_colColumns = new ObservableCollection<Column>();
@@ -92,7 +92,7 @@ namespace Xceed.Wpf.DataGrid
     /// <summary>
     /// A column: the item property it shows, its title and, optionally, how a cell shows the value.
     /// </summary>
-    public class Column : INotifyPropertyChanged
+    public partial class Column : INotifyPropertyChanged
     {
         private object m_objTitle;
 

@@ -13,11 +13,13 @@ using TrueSuite.TBAUtilities;
 
 namespace TrueSuite.FPR.Dialog
 {
+#if false // PasswordDelegate is built from Delegates.cs, the one copy of it.
     /// <summary>
     /// Subscribers receive the outcome: true with the typed password on OK, or false with an empty
     /// string on cancel or close.
     /// </summary>
     public delegate void PasswordDelegate(bool bOk, string strPassword);
+#endif
     
     public partial class Passphrase : Window
     {

@@ -1,0 +1,1 @@
+namespace TrueSuite.FPL { public class CFPLModule {} }

@@ -1,0 +1,1 @@
+namespace TrueSuite.ProfileManagement { public class CProfileManagement {} }
