@@ -665,7 +665,7 @@ namespace TrueSuite.FPR
                 {
                     DisableGina();
                     DisableCP();
-                    CEnrollmentModule.GetInstance().SetWinLogOnStatus(username, domain, (Int32)WINDOWS_LOGON_STATUS.WINDOWS_LOGON_STATUS_ENABLED);
+                    CEnrollmentModule.GetInstance().SetWinLogOnStatus(username, domain, (Int32)WINDOWS_LOGON_STATUS.WINDOWS_LOGON_STATUS_DISABLED);
                 }
 
                 //Update the WLO state

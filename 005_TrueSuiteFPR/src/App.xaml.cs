@@ -154,8 +154,8 @@ namespace TrueSuite.FPR
                         // call.
                         ApplicationShellDialogThreadForWin7();
 
-                        // ShowDialog blocks here until the shell closes; because shutdown is
-                        // explicit, closing the shell alone does not end the process.
+                        // ShowDialog blocks here until the shell closes; shutdown is explicit,
+                        // so the process is ended below once it returns.
                         if (bShuttondownApp == false)
                         {
                             AppShell = new ApplicationShell();
@@ -177,6 +177,8 @@ namespace TrueSuite.FPR
                             AppShell.ShowDialog();
                         }
                     }
+                    // The shell was closed (or never shown): end the process, which releases the mutex in OnExit.
+                    Shutdown(0);
                 }
                 else
                 {

@@ -69,6 +69,21 @@ namespace TrueSuite.FPR
             m_bEnrolledUser = m_initializeSetup.IsEnrolledUser(sDomain, sUsername, out arrIDs, out WindowsUserID);
         }
 
+        public string LoggerFilename
+        {
+            get { return "TrueSuite.FPR.log"; }
+        }
+
+        /// <summary>
+        /// Records a confidential action (such as an export of users) with the session user and the time.
+        /// </summary>
+        public static void LogAuditTrail(string strAction)
+        {
+            Logger objAuditLogger = LogManager.GetLogger("TrueSuite.FPR.AuditTrail");
+            if (objAuditLogger != null)
+                objAuditLogger.Info(DateTime.Now.ToString("s") + " " + Environment.UserDomainName + "\\" + Environment.UserName + ": " + strAction);
+        }
+
         public bool EnrolledUser
         {
             set { m_bEnrolledUser = value; }
@@ -523,7 +538,7 @@ namespace TrueSuite.FPR
                 // The arguments here are in the opposite order from the other GetSessionUser
                 // calls, and that order is passed on to GetMapUserForWinLogonStatus.
                 objCLoginUserUtilities.GetSessionUser(ref strLoginUserName, ref strDomain);
-                COAEStub.GetInstance().GetMapUserForWinLogonStatus(strLoginUserName, strDomain, ref bRetVal);
+                COAEStub.GetInstance().GetMapUserForWinLogonStatus(strLoginUserName, strDomain, out bRetVal);
             }
             catch (Exception ex)
             {

@@ -489,7 +489,7 @@ namespace TrueSuite.FPR
                 TrueSuite.OAE.Stub.IOAEStub objOAE = TrueSuite.OAE.Stub.COAEStub.GetInstance();
                 // SSO is disabled only when the PBA status reads as enabled, or when the status
                 // query itself fails. If pre-boot reads as off, SSO is left alone.
-                if (objOAE.GetPBAStatus(ref bEnabled, ref bSSOenabled))
+                if (objOAE.GetPBAStatus(out bEnabled, out bSSOenabled))
                 {
                     if(bEnabled)
                         objOAE.DisableSSO();

@@ -7,6 +7,16 @@ namespace TrueSuite.FPR
         BtStatus_Disable = 2,
     }
 
+    /// <summary>
+    /// A finger button's state, stored as int through FingerProperty (the same numbers as HandControl uses).
+    /// </summary>
+    public enum EnrollmentStatus
+    {
+        NotEnrolled = 0,
+        Enrolling = 1,
+        Enrolled = 2,
+    }
+
     public enum FingerStatus
     {
         FingerUnenrolled = 0,

@@ -19,6 +19,10 @@ namespace TrueSuite.FPR
         bool PopupVerifyWnd();
         bool EnrolledUser { get; set; }
         bool IsNavigationStatus { get; set; }
+        /// <summary>
+        /// The name of the program's NLog logger, for the panels that log under it.
+        /// </summary>
+        string LoggerFilename { get; }
     }
 
     public interface IApplicationShell

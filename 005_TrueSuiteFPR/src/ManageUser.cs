@@ -185,11 +185,10 @@ namespace TrueSuite.FPR
                     {
                         foreach (UserInfo objUserInfo in listUserInfo)
                         {
-                            // The loop stops at the first user with an empty finger list, so any
-                            // users after that one are left out of the result.
+                            // A user with an empty finger list is skipped; the users after it are still listed.
                             if (objUserInfo.FingerIndexList.Count < 1)
                             {
-                                break;
+                                continue;
                             }
                             else
                             {

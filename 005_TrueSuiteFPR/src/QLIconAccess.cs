@@ -187,7 +187,7 @@ namespace TrueSuite.FPR
                             }
                             // For custom icons QLIconUri serves as the database key of the stored
                             // image, not as a file path.
-                            QuickLaunchModule.GetInstance().GetQLImage(objQLIcon.QLIconUri, out objQLImage);
+                            QuickLaunchModule.GetInstance().GetQLImage(objQLIcon.QLIconUri, ref objQLImage);
                             bitmapImage = ExtractBitmapFromQLImage(objQLImage);
 
                         }
