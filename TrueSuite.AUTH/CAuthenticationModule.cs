@@ -19,8 +19,25 @@ namespace TrueSuite.AUTH
     public delegate void IdentificationForTouchControlDelegate(int intAuthenticationCode, int intFingerID, byte[] byUserName, byte[] byDomain, byte[] byPassword);
 
     /// <summary>
+    /// Result of VerifyUserForFPR: 1 the touch matched a print of the user, -1 it did not, -2
+    /// aborted or no sensor.
+    /// </summary>
+    public delegate void VerificationForFPRDelegate(int intAuthenticationCode);
+
+    /// <summary>
+    /// Result of VerifyUserForLock, with the codes of VerificationForFPRDelegate.
+    /// </summary>
+    public delegate void VerificationForLockDelegate(int intAuthenticationCode);
+
+    /// <summary>
+    /// The sensor was plugged in (true) or pulled out (false).
+    /// </summary>
+    public delegate void CheckSensorForFPRDelegate(bool bSensorConnected);
+
+    /// <summary>
     /// The authentication module. Its calls block until a touch or an abort and raise their
-    /// result event on the calling thread before they return.
+    /// result event on the calling thread before they return. While someone listens, it also
+    /// watches the sensor and raises CheckSensorForFPR on the listener's thread.
     /// </summary>
     public class CAuthenticationModule
     {
@@ -30,6 +47,14 @@ namespace TrueSuite.AUTH
 
         public event IdentificationForTouchControlDelegate IdentificationUpdateForTouchControl;
         public event VerificationForWebLogonDelegate VerificationUpdateForWebLogon;
+        public event VerificationForFPRDelegate VerificationUpdateForFPR;
+        public event VerificationForLockDelegate VerificationUpdateForLock;
+        public event CheckSensorForFPRDelegate CheckSensorForFPR;
+
+        private int m_nSensorListeners = 0;
+        private Timer m_objSensorTimer = null;
+        private bool m_bSensorConnected;
+        private SynchronizationContext m_objSensorContext;
 
         /// <summary>
         /// Gets object (Note: it is singleton class so only one instance will be created)
@@ -84,6 +109,127 @@ namespace TrueSuite.AUTH
         /// </summary>
         public int VerifyUserForWebLogon(string strUserName, string strDomainName, bool bRegistration, int intType)
         {
+            int intCode = VerifyOnCallingThread(strUserName, strDomainName);
+            if (m_objLogger != null)
+                m_objLogger.Trace("VerifyUserForWebLogon: code " + intCode);
+
+            VerificationForWebLogonDelegate objHandlers = VerificationUpdateForWebLogon;
+            if (null != objHandlers)
+            {
+                objHandlers(intCode, false);
+            }
+            return intCode;
+        }
+
+        /// <summary>
+        /// Waits for a touch of the user and matches it against the user's enrolled prints (-2 at
+        /// once when no sensor is connected); the result goes to VerificationUpdateForFPR before
+        /// it is returned. The calling thread's dispatcher keeps running meanwhile.
+        /// </summary>
+        public int VerifyUserForFPR(string strUserName, string strDomainName)
+        {
+            int intCode = COAE.GetInstance().IsSensorConnected() ? VerifyOnCallingThread(strUserName, strDomainName) : -2;
+            if (m_objLogger != null)
+                m_objLogger.Trace("VerifyUserForFPR: code " + intCode);
+
+            VerificationForFPRDelegate objHandlers = VerificationUpdateForFPR;
+            if (null != objHandlers)
+            {
+                objHandlers(intCode);
+            }
+            return intCode;
+        }
+
+        /// <summary>
+        /// As VerifyUserForFPR, for unlocking the locked program; the result goes to
+        /// VerificationUpdateForLock.
+        /// </summary>
+        public int VerifyUserForLock(string strUserName, string strDomainName)
+        {
+            int intCode = COAE.GetInstance().IsSensorConnected() ? VerifyOnCallingThread(strUserName, strDomainName) : -2;
+            if (m_objLogger != null)
+                m_objLogger.Trace("VerifyUserForLock: code " + intCode);
+
+            VerificationForLockDelegate objHandlers = VerificationUpdateForLock;
+            if (null != objHandlers)
+            {
+                objHandlers(intCode);
+            }
+            return intCode;
+        }
+
+        /// <summary>
+        /// Starts (true) or stops (false) watching the sensor for one listener; while any listener
+        /// is left, a change of the sensor's connection is raised through CheckSensorForFPR on the
+        /// thread of the first listener.
+        /// </summary>
+        public void ListenSensorEvent(bool bListen)
+        {
+            lock (m_objLock)
+            {
+                if (bListen && 1 == ++m_nSensorListeners)
+                {
+                    m_objSensorContext = SynchronizationContext.Current;
+                    m_bSensorConnected = COAE.GetInstance().IsSensorConnected();
+                    m_objSensorTimer = new Timer(o => CheckSensor(), null, 500, 500);
+                }
+                else if (!bListen && m_nSensorListeners > 0 && 0 == --m_nSensorListeners)
+                {
+                    m_objSensorTimer.Dispose();
+                    m_objSensorTimer = null;
+                }
+            }
+        }
+
+        private void CheckSensor()
+        {
+            bool bConnected = COAE.GetInstance().IsSensorConnected();
+            SynchronizationContext objContext;
+            lock (m_objLock)
+            {
+                if (null == m_objSensorTimer || bConnected == m_bSensorConnected)
+                {
+                    return;
+                }
+                m_bSensorConnected = bConnected;
+                objContext = m_objSensorContext;
+            }
+            if (m_objLogger != null)
+                m_objLogger.Trace("Sensor connected: " + bConnected);
+
+            SendOrPostCallback objRaise = o =>
+            {
+                CheckSensorForFPRDelegate objHandlers = CheckSensorForFPR;
+                if (null != objHandlers)
+                {
+                    objHandlers(bConnected);
+                }
+            };
+            if (null != objContext)
+            {
+                objContext.Post(objRaise, null);
+            }
+            else
+            {
+                objRaise(null);
+            }
+        }
+
+        /// <summary>
+        /// Ends a verification that waits for a touch; it then reports -2.
+        /// </summary>
+        public void Abort()
+        {
+            COAE.GetInstance().AbortAuthenticationTransaction();
+        }
+
+        /// <summary>
+        /// Runs WaitForEnrolledTouch for the user on a thread of its own while the calling
+        /// thread's dispatcher keeps running, so that work posted to it (such as Abort) is done.
+        /// </summary>
+        /// <returns>1 matched, -1 no match, -2 aborted</returns>
+        private int VerifyOnCallingThread(string strUserName, string strDomainName)
+        {
             int intCode = -2;
             DispatcherFrame objFrame = new DispatcherFrame();
             Thread objWaiter = new Thread(() =>
@@ -108,23 +254,7 @@ namespace TrueSuite.AUTH
             }
             Dispatcher.PushFrame(objFrame);
             objWaiter.Join();
-            if (m_objLogger != null)
-                m_objLogger.Trace("VerifyUserForWebLogon: code " + intCode);
-
-            VerificationForWebLogonDelegate objHandlers = VerificationUpdateForWebLogon;
-            if (null != objHandlers)
-            {
-                objHandlers(intCode, false);
-            }
             return intCode;
-        }
-
-        /// <summary>
-        /// Ends a verification that waits for a touch; it then reports -2.
-        /// </summary>
-        public void Abort()
-        {
-            COAE.GetInstance().AbortAuthenticationTransaction();
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 // The enrollment datastore: enrolled users, their prints, log-on and flags, kept in TrueSuite.EDS.xml
-// in the data folder that the programs share, read again on every call so that each program sees
-// the others' changes.
+// (the machine-wide light settings in TrueSuite.EDS.LED.xml) in the data folder that the programs
+// share, read again on every call so that each program sees the others' changes.
 using System;
 using System.IO;
 using System.Xml.Serialization;
@@ -11,11 +11,12 @@ namespace TrueSuite.EDS
     /// <summary>
     /// The enrollment datastore.
     /// </summary>
-    public class CEnrollmentDatastore
+    public partial class CEnrollmentDatastore
     {
         private static CEnrollmentDatastore m_objDatastore = null;
         private static readonly object m_objLock = new object();
         private static readonly XmlSerializer m_objSerializer = new XmlSerializer(typeof(EDSUserCollection));
+        private static readonly XmlSerializer m_objLEDSerializer = new XmlSerializer(typeof(EDSLEDSettings));
 
         /// <summary>
         /// Gets object (Note: it is singleton class so only one instance will be created)
@@ -39,6 +40,13 @@ namespace TrueSuite.EDS
             return strDataDir + "TrueSuite.EDS.xml";
         }
 
+        private static string GetLEDStorePath()
+        {
+            string strDataDir = "";
+            CDBUtilities.GetInstance().GetDataDirPath(ref strDataDir);
+            return strDataDir + "TrueSuite.EDS.LED.xml";
+        }
+
         private static EDSUserCollection Load()
         {
             string strPath = GetStorePath();
@@ -55,6 +63,38 @@ namespace TrueSuite.EDS
         private static void Store(EDSUserCollection objUsers)
         {
             CDBUtilities.GetInstance().WriteDataFile(GetStorePath(), s => m_objSerializer.Serialize(s, objUsers));
+        }
+
+        /// <summary>
+        /// Reads the light settings (defaults when none were saved yet).
+        /// </summary>
+        private static EDSLEDSettings ReadLED()
+        {
+            string strPath = GetLEDStorePath();
+            lock (m_objLock)
+            {
+                if (!File.Exists(strPath))
+                {
+                    return new EDSLEDSettings();
+                }
+                using (FileStream objStream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+                {
+                    return (EDSLEDSettings)m_objLEDSerializer.Deserialize(objStream);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Changes the light settings and saves them.
+        /// </summary>
+        private static void UpdateLED(Action<EDSLEDSettings> objChange)
+        {
+            lock (m_objLock)
+            {
+                EDSLEDSettings objSettings = ReadLED();
+                objChange(objSettings);
+                CDBUtilities.GetInstance().WriteDataFile(GetLEDStorePath(), s => m_objLEDSerializer.Serialize(s, objSettings));
+            }
         }
 
         private static EDSUser FindUser(EDSUserCollection objUsers, string strUserName, string strDomainName)
@@ -263,6 +303,215 @@ namespace TrueSuite.EDS
         public string GetTheme(string strUserName, string strDomainName)
         {
             return ReadUser(strUserName, strDomainName).Theme;
+        }
+
+        /// <summary>
+        /// Saves the user's theme name; false when it cannot be saved.
+        /// </summary>
+        public bool SetTheme(string strUserName, string strDomainName, string strTheme)
+        {
+            return TryUpdateUser(strUserName, strDomainName, u => u.Theme = strTheme);
+        }
+
+        /// <summary>
+        /// Gets the path of the user's tile picture; "" when none is saved.
+        /// </summary>
+        public string GetTileImagePath(string strUserName, string strDomainName)
+        {
+            return ReadUser(strUserName, strDomainName).TileImagePath;
+        }
+
+        /// <summary>
+        /// Saves the path of the user's tile picture; false when it cannot be saved.
+        /// </summary>
+        public bool SetTileImagePath(string strUserName, string strDomainName, string strPath)
+        {
+            return TryUpdateUser(strUserName, strDomainName, u => u.TileImagePath = strPath);
+        }
+
+        private static bool TryUpdateUser(string strUserName, string strDomainName, Action<EDSUser> objChange)
+        {
+            try
+            {
+                UpdateUser(strUserName, strDomainName, objChange);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Gets what the administration panel shows in one read: tile path, theme and
+        /// touch-control mode.
+        /// </summary>
+        public void GetAdministrationPanelData(string strUserName, string strDomainName, out string strTileImagePath, out string strTheme, out int nTouchCtrlIndex)
+        {
+            EDSUser objUser = ReadUser(strUserName, strDomainName);
+            strTileImagePath = objUser.TileImagePath;
+            strTheme = objUser.Theme;
+            nTouchCtrlIndex = objUser.TouchCtrl;
+        }
+
+        /// <summary>
+        /// Gives the touch-control mode that has fast user switching and quick launch as given;
+        /// with both off, a scroll or page mode is kept.
+        /// </summary>
+        private static int TouchCtrlWith(int nMode, bool bFus, bool bQL)
+        {
+            int nFlags = (bFus ? 1 : 0) + (bQL ? 2 : 0);
+            return (0 == nFlags && nMode > 3) ? nMode : nFlags;
+        }
+
+        /// <summary>
+        /// Saves the user's touch-control mode with fast user switching and quick launch set as
+        /// the flags say (e.g. 2, false, true: quick launch only).
+        /// </summary>
+        public void SaveTouchCtrlFlag(string strUserName, string strDomainName, int nIndex, bool bFusFlag, bool bQLFlag)
+        {
+            UpdateUser(strUserName, strDomainName, u => u.TouchCtrl = TouchCtrlWith(nIndex, bFusFlag, bQLFlag));
+        }
+
+        /// <summary>
+        /// Turns fast user switching in the user's touch-control mode on or off; quick launch
+        /// stays as it was.
+        /// </summary>
+        public void SetFusFlag(string strUserName, string strDomainName, bool bEnabled)
+        {
+            UpdateUser(strUserName, strDomainName, u => u.TouchCtrl = TouchCtrlWith(u.TouchCtrl, bEnabled, 2 == u.TouchCtrl || 3 == u.TouchCtrl));
+        }
+
+        public void SetTouchToLaunchStatus(string strUserName, string strDomainName, int nStatus)
+        {
+            UpdateUser(strUserName, strDomainName, u => u.TouchToLaunch = nStatus);
+        }
+
+        public void SetShowStartWindowAgainStatus(string strUserName, string strDomainName, int nStatus)
+        {
+            UpdateUser(strUserName, strDomainName, u => u.ShowStartWindowAgain = nStatus);
+        }
+
+        public void GetRunFromTTLStatus(string strUserName, string strDomainName, ref int nStatus)
+        {
+            nStatus = ReadUser(strUserName, strDomainName).RunFromTTL;
+        }
+
+        /// <summary>
+        /// Gets the screen saver saved for the user; "" when none is saved.
+        /// </summary>
+        public string GetSavedScreenSaver(string strUserName, string strDomainName)
+        {
+            return ReadUser(strUserName, strDomainName).SavedScreenSaver;
+        }
+
+        public void SetSavedScreenSaver(string strUserName, string strDomainName, string strPath)
+        {
+            UpdateUser(strUserName, strDomainName, u => u.SavedScreenSaver = strPath);
+        }
+
+        /// <summary>
+        /// Gets a copy of the user's record; null when the user is not in the store.
+        /// </summary>
+        public void GetUser(string strUserName, string strDomainName, ref EDSUser objUser)
+        {
+            lock (m_objLock)
+            {
+                objUser = FindUser(Load(), strUserName, strDomainName);
+            }
+        }
+
+        /// <summary>
+        /// Removes one enrolled print of the user; false when it was not enrolled.
+        /// </summary>
+        public bool DeleteEnrolledFinger(string strUserName, string strDomainName, int nFingerID)
+        {
+            lock (m_objLock)
+            {
+                EDSUserCollection objUsers = Load();
+                EDSUser objUser = FindUser(objUsers, strUserName, strDomainName);
+                if (null == objUser || 0 == objUser.Fingers.RemoveAll(f => f.FingerID == nFingerID))
+                {
+                    return false;
+                }
+                Store(objUsers);
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Removes the user's record: prints, log-on and settings.
+        /// </summary>
+        public void DeleteUser(string strUserName, string strDomainName)
+        {
+            lock (m_objLock)
+            {
+                EDSUserCollection objUsers = Load();
+                objUsers.RemoveAll(u => u.Is(strUserName, strDomainName));
+                Store(objUsers);
+            }
+        }
+
+        public void SetWinLogOnStatus(string strUserName, string strDomainName, int nStatus)
+        {
+            UpdateUser(strUserName, strDomainName, u => u.WinLogOn = nStatus);
+        }
+
+        public void GetLEDEnabled(out bool bEnabled)
+        {
+            bEnabled = ReadLED().Enabled;
+        }
+
+        public void SetLEDEnabled(bool bEnabled)
+        {
+            UpdateLED(l => l.Enabled = bEnabled);
+        }
+
+        /// <summary>
+        /// Gets the chosen light colour; false (colour unchanged) when none was chosen.
+        /// </summary>
+        public bool GetLEDColor(ref string strColor)
+        {
+            string strSaved = ReadLED().Color;
+            if (string.IsNullOrEmpty(strSaved))
+            {
+                return false;
+            }
+            strColor = strSaved;
+            return true;
+        }
+
+        public void SetLEDColor(string strColor)
+        {
+            UpdateLED(l => l.Color = strColor);
+        }
+
+        /// <summary>
+        /// True when the light shows its default colours rather than the chosen one.
+        /// </summary>
+        public void GetLEDDefaultEnabled(ref bool bEnabled)
+        {
+            bEnabled = ReadLED().DefaultEnabled;
+        }
+
+        public void SetLEDDefaultEnabled(bool bEnabled)
+        {
+            UpdateLED(l => l.DefaultEnabled = bEnabled);
+        }
+
+        /// <summary>
+        /// Gets the point picked on the colour wheel (0, 0 when none was picked).
+        /// </summary>
+        public void GetLEDPos(ref double dX, ref double dY)
+        {
+            EDSLEDSettings objSettings = ReadLED();
+            dX = objSettings.PosX;
+            dY = objSettings.PosY;
+        }
+
+        public void SetLEDPos(double dX, double dY)
+        {
+            UpdateLED(l => { l.PosX = dX; l.PosY = dY; });
         }
     }
 }

@@ -43,6 +43,15 @@ namespace TrueSuite.EDS
         /// </summary>
         public bool AutoLogon;
         public string Theme = "";
+        public string TileImagePath = "";
+        /// <summary>
+        /// The screen saver (.scr path) to put back when the screen-saver lock is turned on again.
+        /// </summary>
+        public string SavedScreenSaver = "";
+        /// <summary>
+        /// 1 when the user logs on to Windows with a finger, else 0.
+        /// </summary>
+        public int WinLogOn;
 
         /// <summary>
         /// True when this is the given user (names compared ignoring case).

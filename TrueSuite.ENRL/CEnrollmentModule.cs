@@ -1,10 +1,13 @@
 // Enrollment: touches on the engine until three touches of the same finger agree, then the print
 // is stored with the user's log-on in the enrollment datastore.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using NLog;
 using TrueSuite.EDS;
 using TrueSuite.OAE;
+using TrueSuite.OAE.Domain;
 
 namespace TrueSuite.ENRL
 {
@@ -89,12 +92,25 @@ namespace TrueSuite.ENRL
             }
         }
 
+        /// <summary>
+        /// Ends a running enrollment and starts one for another finger; the handlers of
+        /// EnrollmentUpdateEvent stay subscribed.
+        /// </summary>
+        public void RestartEnrollment(string strUserName, string strDomainName, int intFingerID, string strPassword)
+        {
+            AbortEnrollment();
+            StartEnrollment(strUserName, strDomainName, intFingerID, strPassword);
+        }
+
         private void Enroll(string strUserName, string strDomainName, int intFingerID, string strPassword, SynchronizationContext objContext)
         {
             IOAE objEngine = COAE.GetInstance();
             byte[] byFirst = null;
             int nGood = 0;
+            bool bUnplugged = false;
             objEngine.BeginTransaction(true);
+            // The sensor is watched while the enrollment waits: pulling it out ends the wait.
+            using (new Timer(o => { if (!objEngine.IsSensorConnected()) { bUnplugged = true; objEngine.AbortEnrollmentTransaction(); } }, null, 500, 500))
             try
             {
                 while (nGood < m_nSwipesNeeded)
@@ -102,6 +118,10 @@ namespace TrueSuite.ENRL
                     byte[] byTouched;
                     if (m_bAbort || 1 != objEngine.WaitForTouch(out byTouched))
                     {
+                        if (bUnplugged && !m_bAbort)
+                        {
+                            Raise(objContext, ENROLLMENT_SENSOR_UNPLUGGED, 0, intFingerID);
+                        }
                         return;
                     }
                     if (null == byFirst && IsEnrolledElsewhere(objEngine, byTouched, strUserName, strDomainName, intFingerID))
@@ -160,6 +180,139 @@ namespace TrueSuite.ENRL
                 }
             }
             return false;
+        }
+
+        public bool IsSensorConnected()
+        {
+            return COAE.GetInstance().IsSensorConnected();
+        }
+
+        /// <summary>
+        /// Tells whether the sensor can keep a payload (the log-on password) with a print (it has
+        /// sound flash) and whether it runs in its secure mode; both false without a sensor.
+        /// </summary>
+        public void GetSensorProperty(ref bool bPayloadExist, ref bool bVMode)
+        {
+            bool bIsSecurity, bIsInit, bHaveFlash, bFlashCorrupt;
+            int intSensorID;
+            bool bConnected = COAE.GetInstance().GetSensorAllProperty(out bIsSecurity, out bIsInit, out intSensorID, out bHaveFlash, out bFlashCorrupt);
+            bPayloadExist = bConnected && bHaveFlash && !bFlashCorrupt;
+            bVMode = bConnected && bIsSecurity;
+        }
+
+        /// <summary>
+        /// Gets the sensor's model id.
+        /// </summary>
+        public int GetSensorID()
+        {
+            bool bIsSecurity, bIsInit, bHaveFlash, bFlashCorrupt;
+            int intSensorID;
+            COAE.GetInstance().GetSensorAllProperty(out bIsSecurity, out bIsInit, out intSensorID, out bHaveFlash, out bFlashCorrupt);
+            return intSensorID;
+        }
+
+        private static EDSUser ReadUser(string strUserName, string strDomainName)
+        {
+            EDSUser objUser = null;
+            CEnrollmentDatastore.GetInstance().GetUser(strUserName, strDomainName, ref objUser);
+            return objUser;
+        }
+
+        /// <summary>
+        /// Gives the fingers (eFingerType numbers, ascending) the user enrolled and returns their
+        /// count.
+        /// </summary>
+        public int GetEnrolledFingerIDs(string strUserName, string strDomainName, out int[] arrFingerIDs)
+        {
+            EDSUser objUser = ReadUser(strUserName, strDomainName);
+            arrFingerIDs = null == objUser ? new int[0] : objUser.Fingers.Select(f => f.FingerID).OrderBy(n => n).ToArray();
+            return arrFingerIDs.Length;
+        }
+
+        /// <summary>
+        /// Gives every user with an enrolled print and their fingers; false when the store cannot
+        /// be read.
+        /// </summary>
+        public bool GetAllEnrolledUserInfo(out List<UserInfo> lstUsers)
+        {
+            EDSUserCollection objUsers = null;
+            bool bRead = 1 == CEnrollmentDatastore.GetInstance().GetAllUsersInfo(ref objUsers);
+            lstUsers = objUsers.Where(u => u.Fingers.Count > 0).Select(u => new UserInfo
+            {
+                UserName = u.UserName,
+                DomainName = u.DomainName,
+                FingerIndexList = u.Fingers.Select(f => (eFingerType)f.FingerID).OrderBy(f => f).ToList()
+            }).ToList();
+            return bRead;
+        }
+
+        /// <summary>
+        /// Removes one enrolled print of the user; false when it was not enrolled.
+        /// </summary>
+        public bool DeleteEnrolledFinger(string strUserName, string strDomainName, int intFingerID)
+        {
+            return CEnrollmentDatastore.GetInstance().DeleteEnrolledFinger(strUserName, strDomainName, intFingerID);
+        }
+
+        /// <summary>
+        /// Removes the user with their prints, log-on and settings.
+        /// </summary>
+        public void DeleteEnrolledUser(string strUserName, string strDomainName)
+        {
+            CEnrollmentDatastore.GetInstance().DeleteUser(strUserName, strDomainName);
+        }
+
+        /// <summary>
+        /// Removes every user.
+        /// </summary>
+        public void DeleteAllEnrolledUser()
+        {
+            CEnrollmentDatastore.GetInstance().Save(new EDSUserCollection());
+        }
+
+        /// <summary>
+        /// Turns Windows log-on with a finger on (1) or off (0) for the user.
+        /// </summary>
+        public void SetWinLogOnStatus(string strUserName, string strDomainName, int intStatus)
+        {
+            CEnrollmentDatastore.GetInstance().SetWinLogOnStatus(strUserName, strDomainName, intStatus);
+        }
+
+        public int GetWinLogOnStatus(string strUserName, string strDomainName)
+        {
+            EDSUser objUser = ReadUser(strUserName, strDomainName);
+            return null == objUser ? 0 : objUser.WinLogOn;
+        }
+
+        /// <summary>
+        /// 1 when a log-on password is kept with the user's enrollment, else 0.
+        /// </summary>
+        public int IsUserPasswordProtected(string strUserName, string strDomainName)
+        {
+            EDSUser objUser = ReadUser(strUserName, strDomainName);
+            return (null == objUser || string.IsNullOrEmpty(objUser.Password)) ? 0 : 1;
+        }
+
+        /// <summary>
+        /// Gets the log-on password kept with the user's prints (unchanged when the user is not
+        /// enrolled).
+        /// </summary>
+        public void GetPasswordFromPayload(string strUserName, string strDomainName, ref string strPassword)
+        {
+            EDSUser objUser = ReadUser(strUserName, strDomainName);
+            if (null != objUser)
+            {
+                strPassword = objUser.Password;
+            }
+        }
+
+        /// <summary>
+        /// The same password as GetPasswordFromPayload: it is kept with the enrollment, not in a
+        /// blob of the sensor.
+        /// </summary>
+        public void GetPasswordFromBlob(string strUserName, string strDomainName, ref string strPassword)
+        {
+            GetPasswordFromPayload(strUserName, strDomainName, ref strPassword);
         }
 
         private void Raise(SynchronizationContext objContext, int intResultCode, int intCustomData, int intFingerID)

@@ -12,21 +12,28 @@ namespace TrueSuite.Icons
         eWebsite = 1,
         Website = 1,
         WEBSITE = 1,
+        WEBSITE_TYPE = 1,
         eLocalItem = 2,
         Application = 2,
         APPLICATION = 2,
+        APPLICATION_TYPE = 2,
         OEM = 3,
+        OEM_BUNDLED_BROWSER_TYPE = 3,
         UBC = 4,
         PublicUnManaged = 5
     }
 
     /// <summary>
-    /// What a touch of the finger launches: a web address or a local file.
+    /// What a touch of the finger launches: a web address or a local file, with the icon it was
+    /// made from and the category (QLDataBaseType) that icon came from.
     /// </summary>
     public class QLData
     {
         public eFingerType QLDataFingerType { get; set; }
         public eQLIconDataBaseType QLDataBaseType { get; set; }
         public string QLIconLaunchPath { get; set; }
+        public string QLIconTip { get; set; }
+        public eQLIconType QLIconType { get; set; }
+        public string QLIconUri { get; set; }
     }
 }

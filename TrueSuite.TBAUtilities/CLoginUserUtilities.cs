@@ -1,15 +1,38 @@
 // The user of the session this program runs in.
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Security.Principal;
+using System.Text;
+using NLog;
 
 namespace TrueSuite.TBAUtilities
 {
+    /// <summary>
+    /// Results of a password check: the Windows error codes of a log-on.
+    /// </summary>
+    public enum enmPasswordVerificationCode
+    {
+        PASSWORD_VERIFIED = 0,
+        PASSWORD_INCORRECT = 1326,
+        ACCOUNT_LOCKED_OUT = 1909
+    }
+
     /// <summary>
     /// Login user helpers.
     /// </summary>
     public class CLoginUserUtilities
     {
+        private const string m_strUnixPasswordHelper = "/sbin/unix_chkpwd";
+        private static Logger m_objLogger = LogManager.GetLogger("TrueSuite.TBAUtilities.Log");
+
+        [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        private static extern bool LogonUser(string strUser, string strDomain, string strPassword, int nLogonType, int nProvider, out IntPtr hToken);
+
+        [DllImport("kernel32.dll")]
+        private static extern bool CloseHandle(IntPtr hHandle);
+
         /// <summary>
         /// Gets the user name and domain (machine name for a local user) of the session.
         /// </summary>
@@ -62,10 +85,137 @@ namespace TrueSuite.TBAUtilities
         /// </summary>
         public string GetLoginUserTilePath()
         {
+            return GetUserTileImagePath(Environment.UserName, Environment.UserDomainName);
+        }
+
+        /// <summary>
+        /// Gets the picture of a user's tile: "&lt;user&gt;.bmp" in the machine's user account
+        /// pictures folder, or that folder's default "user.bmp" when the user has none. Never null.
+        /// </summary>
+        public string GetUserTileImagePath(string strUserName, string strDomainName)
+        {
             string strFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
                 "Microsoft", "User Account Pictures");
-            string strTile = Path.Combine(strFolder, Environment.UserName + ".bmp");
+            string strTile = Path.Combine(strFolder, strUserName + ".bmp");
             return File.Exists(strTile) ? strTile : Path.Combine(strFolder, "user.bmp");
+        }
+
+        /// <summary>
+        /// Gets this machine's name.
+        /// </summary>
+        public string GetMachineName()
+        {
+            return Environment.MachineName;
+        }
+
+        /// <summary>
+        /// True when the account belongs to a domain rather than to this machine.
+        /// </summary>
+        public bool IsUserInDomain(string strUserName, string strDomainName)
+        {
+            return !string.IsNullOrEmpty(strDomainName)
+                && !string.Equals(strDomainName, GetMachineName(), StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// True when the user is an administrator of this machine: on Windows the session user in
+        /// the Administrators role (other users are not looked up); on Unix root or a member of
+        /// the sudo, wheel or admin group.
+        /// </summary>
+        public bool IsUserWindowsAdmin(string strUserName)
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+            {
+                return string.Equals(strUserName, Environment.UserName, StringComparison.OrdinalIgnoreCase)
+                    && new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+            }
+            if ("root" == strUserName)
+            {
+                return true;
+            }
+            foreach (string strLine in File.ReadAllLines("/etc/group"))
+            {
+                string[] arrFields = strLine.Split(':');
+                if (arrFields.Length > 3 && (arrFields[0] == "sudo" || arrFields[0] == "wheel" || arrFields[0] == "admin")
+                    && Array.IndexOf(arrFields[3].Split(','), strUserName) >= 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Gets the group of the session user: "Administrator" for an administrator, else "User".
+        /// </summary>
+        public string GetCurrentUserGroup()
+        {
+            return IsUserWindowsAdmin(Environment.UserName) ? "Administrator" : "User";
+        }
+
+        /// <summary>
+        /// Checks the password of a local account of this machine: on Windows by a log-on, on Unix
+        /// with the system's password helper (which checks the caller's own account, or any
+        /// account when run as root).
+        /// </summary>
+        public enmPasswordVerificationCode VerifyLocalWinUserPassword(string strUserName, string strPassword)
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+            {
+                return LogOn(strUserName, ".", strPassword);
+            }
+            try
+            {
+                ProcessStartInfo objInfo = new ProcessStartInfo(m_strUnixPasswordHelper, strUserName + " nonull");
+                objInfo.UseShellExecute = false;
+                objInfo.RedirectStandardInput = true;
+                using (Process objHelper = Process.Start(objInfo))
+                {
+                    byte[] byPassword = Encoding.UTF8.GetBytes(strPassword ?? "");
+                    objHelper.StandardInput.BaseStream.Write(byPassword, 0, byPassword.Length);
+                    objHelper.StandardInput.Close();
+                    objHelper.WaitForExit();
+                    return 0 == objHelper.ExitCode ? enmPasswordVerificationCode.PASSWORD_VERIFIED : enmPasswordVerificationCode.PASSWORD_INCORRECT;
+                }
+            }
+            catch (Exception ex)
+            {
+                if (m_objLogger != null)
+                {
+                    m_objLogger.Error("Password not checked: " + ex.Message);
+                }
+                return enmPasswordVerificationCode.PASSWORD_INCORRECT;
+            }
+        }
+
+        /// <summary>
+        /// Checks the password of a domain account by a Windows log-on. Unix has no domain to ask,
+        /// so there every domain password is refused.
+        /// </summary>
+        public enmPasswordVerificationCode VerifyDomainUserPassword(string strUserName, string strPassword, string strDomainName)
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+            {
+                return LogOn(strUserName, strDomainName, strPassword);
+            }
+            if (m_objLogger != null)
+            {
+                m_objLogger.Error("No domain log-on on this system");
+            }
+            return enmPasswordVerificationCode.PASSWORD_INCORRECT;
+        }
+
+        private static enmPasswordVerificationCode LogOn(string strUserName, string strDomainName, string strPassword)
+        {
+            const int LOGON32_LOGON_NETWORK = 3;
+            const int LOGON32_PROVIDER_DEFAULT = 0;
+            IntPtr hToken;
+            if (!LogonUser(strUserName, strDomainName, strPassword, LOGON32_LOGON_NETWORK, LOGON32_PROVIDER_DEFAULT, out hToken))
+            {
+                return (enmPasswordVerificationCode)Marshal.GetLastWin32Error();
+            }
+            CloseHandle(hToken);
+            return enmPasswordVerificationCode.PASSWORD_VERIFIED;
         }
     }
 }

@@ -14,6 +14,26 @@ namespace TrueSuite.TBAUtilities
     /// </summary>
     public static class Mui
     {
+        /// <summary>
+        /// String ids of the file-locking panel.
+        /// </summary>
+        public enum MUI_Strings
+        {
+            eFPLAddFiles = 4001,
+            eFPLAddFolder = 4002,
+            eFPLUnlock = 4003,
+            eFPLAddFileToolTip = 4004,
+            eFPLAddFolderToolTip = 4005,
+            eUnlockToolTip = 4006,
+            eFileName = 4007,
+            eFilePath = 4008,
+            eFPLOverview = 4009,
+            eFPLLockingStep1 = 4010,
+            eFPLLockingStep2 = 4011,
+            eFPLLockingStep3 = 4012,
+            eBrowseFolder = 4013
+        }
+
         private const string m_strDefaultCulture = "en-US";
         private static readonly Dictionary<string, Dictionary<string, string>> m_dicTables = new Dictionary<string, Dictionary<string, string>>();
 
@@ -23,6 +43,22 @@ namespace TrueSuite.TBAUtilities
         public static string GetString(int nId)
         {
             return Lookup(nId.ToString(CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// Gets the string of the id; "" when no table holds it.
+        /// </summary>
+        public static string GetString(uint nId)
+        {
+            return Lookup(nId.ToString(CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// Gets the string of the key; "" when no table holds it.
+        /// </summary>
+        public static string GetString(string strKey)
+        {
+            return Lookup(strKey);
         }
 
         /// <summary>

@@ -142,6 +142,8 @@ namespace TrueSuite.FPR
                 m_QuickLaunchCtrl.Visibility = Visibility.Hidden;
                 m_AdminPanel.shell   = this;
                 m_FileLockPanel.shell = this;
+                // The lock module's dialogs are owned by the shell.
+                m_FileLockPanel.ParentWindow = this;
                 m_WebsitePanel.shell = this;
                 FindSensorControl.shell = this;
                 m_QuickLaunchCtrl.shell = this;
@@ -274,6 +276,14 @@ namespace TrueSuite.FPR
             // ShowTrueSuiteManager.
             ApplicationController.Current.IsNavigationStatus = false;
 
+            // The discovery pages in the order of FindSensorControl.m_bInFirstPage: the sensor and its
+            // video (page 1), the enrollment video (page 2, after Yes), then how to swipe, whose Start
+            // (page 3) calls ShowEnrollmentControls.
+            m_ItemsCtrl.Items.Add(new FindSensorControl());
+            m_ItemsCtrl.Items.Add(new SensorDiscoveryVideoPlayerControl());
+            m_ItemsCtrl.Items.Add(new VideoPlayerControl());
+            m_ItemsCtrl.Items.Add(new HowToSwipeControl());
+
             EnrollmentControls.Visibility = Visibility.Hidden;
             DiscoveryFlipPanel.Visibility = Visibility.Visible;
         }
@@ -287,7 +297,9 @@ namespace TrueSuite.FPR
             DiscoveryFlipPanel.Visibility = Visibility.Hidden;
             mainContent.Children.Clear();
             EnrollmentControls.Visibility =  Visibility.Collapsed;
-            m_AdminPanel.EnrollmentPanel.Children.Add(m_objEnrollmentPanel);
+            // From inside the manager (ManageUsers after a delete) the panel is already in the admin panel.
+            if (m_objEnrollmentPanel.Parent == null)
+                m_AdminPanel.EnrollmentPanel.Children.Add(m_objEnrollmentPanel);
             m_LayoutControl.Visibility = Visibility.Visible;
             m_AdminDockPanel.PanelMaximized = true;
             GC.Collect();

@@ -296,52 +296,52 @@ namespace TrueSuite.FPR
                            switch (Target)
                            {
                                case "BtnFinger1":
-                                   iFingerIndex = eFingerType.eFingerTypeRightThumb;
+                                   iFingerIndex = eFingerType.LeftThumb;
                                    if (iCnt >= 2)
                                        return;
                                    break;
                                case "BtnFinger2":
-                                   iFingerIndex = eFingerType.eFingerTypeRightIndex;
+                                   iFingerIndex = eFingerType.LeftIndex;
                                    if (iCnt >= 4)
                                        return;
                                    break;
                                case "BtnFinger3":
-                                   iFingerIndex = eFingerType.eFingerTypeRightMiddle;
+                                   iFingerIndex = eFingerType.LeftMiddle;
                                    if (iCnt >= 4)
                                        return;
                                    break;
                                case "BtnFinger4":
-                                   iFingerIndex = eFingerType.eFingerTypeRightRing;
+                                   iFingerIndex = eFingerType.LeftRing;
                                    if (iCnt >= 4)
                                        return;
                                    break;
                                case "BtnFinger5":
-                                   iFingerIndex = eFingerType.eFingerTypeRightLittle;
+                                   iFingerIndex = eFingerType.LeftPinkie;
                                    if (iCnt >= 2)
                                        return;
                                    break;
                                case "BtnFinger6":
-                                   iFingerIndex = eFingerType.eFingerTypeLefthThumb;
+                                   iFingerIndex = eFingerType.RightThumb;
                                    if (iCnt >= 2)
                                        return;
                                    break;
                                case "BtnFinger7":
-                                   iFingerIndex = eFingerType.eFingerTypeLeftIndex;
+                                   iFingerIndex = eFingerType.RightIndex;
                                    if (iCnt >= 4)
                                        return;
                                    break;
                                case "BtnFinger8":
-                                   iFingerIndex = eFingerType.eFingerTypeLeftMiddle;
+                                   iFingerIndex = eFingerType.RightMiddle;
                                    if (iCnt >= 4)
                                        return;
                                    break;
                                case "BtnFinger9":
-                                   iFingerIndex = eFingerType.eFingerTypeLeftRing;
+                                   iFingerIndex = eFingerType.RightRing;
                                    if (iCnt >= 4)
                                        return;
                                    break;
                                case "BtnFinger10":
-                                   iFingerIndex = eFingerType.eFingerTypeLeftLittle;
+                                   iFingerIndex = eFingerType.RightPinkie;
                                    if (iCnt >= 2)
                                        return;
                                    break;
@@ -364,7 +364,7 @@ namespace TrueSuite.FPR
                            // throws if it has no subscribers, and the catch below reports that as
                            // a message box.
                            RemoveFromFinger(((System.Windows.Controls.Image)Dragged).ToolTip.ToString(), Target, Source);
-                           ((MenuItem)((System.Windows.Controls.Image)Dragged).ContextMenu.Items.GetItemAt(0)).Name = iFingerIndex.ToString();
+                           ((MenuItem)((System.Windows.Controls.Image)Dragged).ContextMenu.Items.GetItemAt(0)).Name = QuickLaunchControl.m_strFingerMenuNames[(int)iFingerIndex];
                         }
                       
                        (sender as ListBox).Items.Add(Dragged);

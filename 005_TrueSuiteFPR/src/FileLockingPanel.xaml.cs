@@ -38,7 +38,7 @@ namespace TrueSuite.FPR
             Monitor.Enter(this);
             try
             {
-                // Refresh() calls FileProgramLock.GetLockedPrograms(false) again, so the grid
+                // Refresh() calls FileProgramLock.GetLockedFilesAndPrograms() again, so the grid
                 // always reflects the current locked list rather than a cached copy.
                 ObjectDataProvider odpFileAndProgram = (ObjectDataProvider)this.FindResource("lstLockedFilesAndPrograms");
                 odpFileAndProgram.Refresh();

@@ -54,6 +54,12 @@ namespace TrueSuite.FPR
         string m_strFavoritesTooltip = string.Empty;
         WebsiteLogon m_objWebsitelogon = new WebsiteLogon();
         private QLImageForDG currenItem;
+        /// <summary>
+        /// The name of a finger's context-menu item, by finger value (1 left thumb .. 10 right pinkie),
+        /// as QLDataItemClicked switches on it.
+        /// </summary>
+        internal static readonly string[] m_strFingerMenuNames = { "", "FINGER_LEFT_THUMB", "FINGER_LEFT_INDEX", "FINGER_LEFT_MIDDLE", "FINGER_LEFT_RING", "FINGER_LEFT_PINKIE",
+            "FINGER_RIGHT_THUMB", "FINGER_RIGHT_INDEX", "FINGER_RIGHT_MIDDLE", "FINGER_RIGHT_RING", "FINGER_RIGHT_PINKIE" };
         #endregion local variants
 
         #region Constants
@@ -172,6 +178,13 @@ namespace TrueSuite.FPR
             // Setting index 0 raises SelectionChanged. That shows the website grid and sets the
             // feed text before the control loads.
             m_ComboBox.SelectedIndex = 0;
+            // The category grids are drag sources (icon to finger) and drop targets (finger to grid).
+            DragAndDrop.SetDragEnabled(m_3dgridForWeb, true);
+            DragAndDrop.SetDragEnabled(m_3dgridForOEM, true);
+            DragAndDrop.SetDragEnabled(m_3dgridForApp, true);
+            DragAndDrop.SetDropEnabled(m_3dgridForWeb, true);
+            DragAndDrop.SetDropEnabled(m_3dgridForOEM, true);
+            DragAndDrop.SetDropEnabled(m_3dgridForApp, true);
             // Add Event Handler to Process Page Showen or Hidden Event
             this.Loaded += delegate { QuickLaunchControl_Loaded(); };
             this.Unloaded += delegate { QuickLaunchControl_UnLoaded(); };
@@ -552,7 +565,7 @@ namespace TrueSuite.FPR
                 menuItem.Header = Mui.GetString(562);
                 // The menu item name carries the finger type as text, and QLDataItemClicked
                 // switches on this name to find the finger.
-                menuItem.Name = objQLData.QLDataFingerType.ToString();
+                menuItem.Name = m_strFingerMenuNames[(int)objQLData.QLDataFingerType];
                 // The image and its menu item share the same QLIconTip string object.
                 // DeleteQLDataFromFinger relies on this when it matches the two ToolTips.
                 menuItem.ToolTip = objQLData.QLIconTip;
@@ -2135,10 +2148,10 @@ namespace TrueSuite.FPR
             {
                 currenItem = new QLImageForDG();
                 DataRow dgItem = (DataRow)sender;
-                // The item is looked up through m_3dgridForWeb's containers for rows of all three
-                // grids. If the cast or lookup throws, currenItem keeps the empty instance created
-                // just above.
-                currenItem = (QLImageForDG)m_3dgridForWeb.GetItemFromContainer(dgItem);
+                // The item is looked up through the containers of the grid the row belongs to. If the
+                // cast or lookup throws, currenItem keeps the empty instance created just above.
+                DataGridControl dgGrid = m_3dgridForOEM.IsAncestorOf(dgItem) ? m_3dgridForOEM : (m_3dgridForApp.IsAncestorOf(dgItem) ? m_3dgridForApp : m_3dgridForWeb);
+                currenItem = (QLImageForDG)dgGrid.GetItemFromContainer(dgItem);
             }
             catch (Exception ex)
             {

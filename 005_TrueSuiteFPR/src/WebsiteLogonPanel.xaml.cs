@@ -173,7 +173,7 @@ namespace TrueSuite.FPR
                     }
 
                     // strField and nSortType are assigned before this refresh, so the provider
-                    // runs GetRegisteredWebsites with the current sort state.
+                    // runs GetRegisteredWebSites with the current sort state.
                     ObjectDataProvider order = (ObjectDataProvider)FindResource("lstRegWebsiteData");
                     order.Refresh();
 
