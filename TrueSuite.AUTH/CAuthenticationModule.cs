@@ -142,11 +142,27 @@ namespace TrueSuite.AUTH
 
         /// <summary>
         /// As VerifyUserForFPR, for unlocking the locked program; the result goes to
-        /// VerificationUpdateForLock.
+        /// VerificationUpdateForLock. With the swipe lock on (AutoLock.m_settings), touches that do
+        /// not match are answered by another wait: after Number of them the sensor takes no touch
+        /// for LockOut seconds, and then Number tries follow again.
         /// </summary>
         public int VerifyUserForLock(string strUserName, string strDomainName)
         {
-            int intCode = COAE.GetInstance().IsSensorConnected() ? VerifyOnCallingThread(strUserName, strDomainName) : -2;
+            int intCode = -2;
+            int nFailed = 0;
+            while (COAE.GetInstance().IsSensorConnected() && -1 == (intCode = VerifyOnCallingThread(strUserName, strDomainName))
+                && AutoLock.m_settings.IsSwipLockStatus)
+            {
+                if (0 == ++nFailed % Math.Max(1, AutoLock.m_settings.Number))
+                {
+                    DispatcherFrame objFrame = new DispatcherFrame();
+                    using (new Timer(o => objFrame.Dispatcher.BeginInvoke(DispatcherPriority.Send, new Action(() => objFrame.Continue = false)),
+                        null, AutoLock.m_settings.LockOut * 1000, Timeout.Infinite))
+                    {
+                        Dispatcher.PushFrame(objFrame);
+                    }
+                }
+            }
             if (m_objLogger != null)
                 m_objLogger.Trace("VerifyUserForLock: code " + intCode);
 

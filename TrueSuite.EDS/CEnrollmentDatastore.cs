@@ -11,7 +11,7 @@ namespace TrueSuite.EDS
     /// <summary>
     /// The enrollment datastore.
     /// </summary>
-    public partial class CEnrollmentDatastore
+    public class CEnrollmentDatastore
     {
         private static CEnrollmentDatastore m_objDatastore = null;
         private static readonly object m_objLock = new object();

@@ -1,11 +1,8 @@
 // The user of the session this program runs in.
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
-using System.Text;
-using NLog;
 
 namespace TrueSuite.TBAUtilities
 {
@@ -24,9 +21,6 @@ namespace TrueSuite.TBAUtilities
     /// </summary>
     public class CLoginUserUtilities
     {
-        private const string m_strUnixPasswordHelper = "/sbin/unix_chkpwd";
-        private static Logger m_objLogger = LogManager.GetLogger("TrueSuite.TBAUtilities.Log");
-
         [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
         private static extern bool LogonUser(string strUser, string strDomain, string strPassword, int nLogonType, int nProvider, out IntPtr hToken);
 
@@ -154,55 +148,19 @@ namespace TrueSuite.TBAUtilities
         }
 
         /// <summary>
-        /// Checks the password of a local account of this machine: on Windows by a log-on, on Unix
-        /// with the system's password helper (which checks the caller's own account, or any
-        /// account when run as root).
+        /// Checks the password of a local account of this machine by a Windows log-on.
         /// </summary>
         public enmPasswordVerificationCode VerifyLocalWinUserPassword(string strUserName, string strPassword)
         {
-            if (Environment.OSVersion.Platform != PlatformID.Unix)
-            {
-                return LogOn(strUserName, ".", strPassword);
-            }
-            try
-            {
-                ProcessStartInfo objInfo = new ProcessStartInfo(m_strUnixPasswordHelper, strUserName + " nonull");
-                objInfo.UseShellExecute = false;
-                objInfo.RedirectStandardInput = true;
-                using (Process objHelper = Process.Start(objInfo))
-                {
-                    byte[] byPassword = Encoding.UTF8.GetBytes(strPassword ?? "");
-                    objHelper.StandardInput.BaseStream.Write(byPassword, 0, byPassword.Length);
-                    objHelper.StandardInput.Close();
-                    objHelper.WaitForExit();
-                    return 0 == objHelper.ExitCode ? enmPasswordVerificationCode.PASSWORD_VERIFIED : enmPasswordVerificationCode.PASSWORD_INCORRECT;
-                }
-            }
-            catch (Exception ex)
-            {
-                if (m_objLogger != null)
-                {
-                    m_objLogger.Error("Password not checked: " + ex.Message);
-                }
-                return enmPasswordVerificationCode.PASSWORD_INCORRECT;
-            }
+            return LogOn(strUserName, ".", strPassword);
         }
 
         /// <summary>
-        /// Checks the password of a domain account by a Windows log-on. Unix has no domain to ask,
-        /// so there every domain password is refused.
+        /// Checks the password of a domain account by a Windows log-on.
         /// </summary>
         public enmPasswordVerificationCode VerifyDomainUserPassword(string strUserName, string strPassword, string strDomainName)
         {
-            if (Environment.OSVersion.Platform != PlatformID.Unix)
-            {
-                return LogOn(strUserName, strDomainName, strPassword);
-            }
-            if (m_objLogger != null)
-            {
-                m_objLogger.Error("No domain log-on on this system");
-            }
-            return enmPasswordVerificationCode.PASSWORD_INCORRECT;
+            return LogOn(strUserName, strDomainName, strPassword);
         }
 
         private static enmPasswordVerificationCode LogOn(string strUserName, string strDomainName, string strPassword)

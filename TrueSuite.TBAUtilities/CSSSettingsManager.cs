@@ -1,5 +1,8 @@
 // The Windows screen-saver settings of the session user, kept in the registry under
 // HKEY_CURRENT_USER\Control Panel\Desktop.
+using System;
+using System.Runtime.InteropServices;
+
 namespace TrueSuite.TBAUtilities
 {
     /// <summary>
@@ -10,6 +13,8 @@ namespace TrueSuite.TBAUtilities
     public class CSSSettingsManager
     {
         private const string m_strDesktopKey = "Control Panel\\Desktop";
+        private const int SPI_SETSCREENSAVETIMEOUT = 0x0F, SPI_SETSCREENSAVEACTIVE = 0x11, SPI_SETSCREENSAVESECURE = 0x77;
+        private const int SPIF_UPDATEINIFILE_SENDCHANGE = 0x03;
         private static CSSSettingsManager m_objManager = null;
         private readonly CRegistryServices m_objRegistry = new CRegistryServices();
 
@@ -52,6 +57,8 @@ namespace TrueSuite.TBAUtilities
         {
             m_objRegistry.SetValue(RegistryRoot.HKCU, m_strDesktopKey, "ScreenSaveTimeOut", (nTimeout * 60).ToString());
             m_objRegistry.SetValue(RegistryRoot.HKCU, m_strDesktopKey, "ScreenSaverIsSecure", bIsSecure ? "1" : "0");
+            Apply(SPI_SETSCREENSAVETIMEOUT, nTimeout * 60);
+            Apply(SPI_SETSCREENSAVESECURE, bIsSecure ? 1 : 0);
         }
 
         /// <summary>
@@ -69,6 +76,21 @@ namespace TrueSuite.TBAUtilities
                 m_objRegistry.SetValue(RegistryRoot.HKCU, m_strDesktopKey, "SCRNSAVE.EXE", strPath);
             }
             m_objRegistry.SetValue(RegistryRoot.HKCU, m_strDesktopKey, "ScreenSaveActive", bActive ? "1" : "0");
+            Apply(SPI_SETSCREENSAVEACTIVE, bActive ? 1 : 0);
+        }
+
+        [DllImport("user32.dll")]
+        private static extern bool SystemParametersInfo(int nAction, int nParam, IntPtr pvParam, int nWinIni);
+
+        /// <summary>
+        /// On Windows, gives the running session the setting just stored (it reads the registry only at log-on).
+        /// </summary>
+        private static void Apply(int nAction, int nParam)
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+            {
+                SystemParametersInfo(nAction, nParam, IntPtr.Zero, SPIF_UPDATEINIFILE_SENDCHANGE);
+            }
         }
     }
 }

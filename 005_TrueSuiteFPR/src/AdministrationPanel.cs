@@ -27,6 +27,16 @@ namespace TrueSuite.FPR
             AddTab("IDS_ADMIN_TAB_SCREENSAVER", new ScreenSaverOptionsPanel());
             AddTab("IDS_ADMIN_TAB_LED", new LEDLightPanel());
             AddTab("IDS_ADMIN_TAB_SCROLLWHEEL", new ScrollWheelPanel());
+            m_objTabs.SelectionChanged += (s, e) =>
+            {
+                // Leaving My settings aborts a running enrollment, as leaving the panel does in the shell.
+                if (e.Source == m_objTabs && m_objTabs.SelectedIndex > 0 && EnrollmentPresenter.IsInEnrollment)
+                {
+                    ApplicationController.Current.AbortEnrollment();
+                    EnrollmentPresenter.IsInEnrollment = false;
+                    shell.m_objEnrollmentPanel.ResetFeedText();
+                }
+            };
             Content = m_objTabs;
         }
 

@@ -154,12 +154,14 @@ namespace TrueSuite.FPR
                         // call.
                         ApplicationShellDialogThreadForWin7();
 
-                        // ShowDialog blocks here until the shell closes; shutdown is explicit,
-                        // so the process is ended below once it returns.
+                        // ShowDialog blocks here until the shell closes or is hidden (LockApp hides
+                        // it and shows it again); shutdown is explicit, so the shell's Closed event
+                        // ends the process.
                         if (bShuttondownApp == false)
                         {
                             AppShell = new ApplicationShell();
                             this.MainWindow = AppShell;
+                            AppShell.Closed += delegate { Shutdown(0); };
                             AppShell.LaunchFPR();
                             AppShell.ShowDialog();
                             
@@ -173,12 +175,11 @@ namespace TrueSuite.FPR
                         {
                             AppShell = new ApplicationShell();
                             this.MainWindow = AppShell;
+                            AppShell.Closed += delegate { Shutdown(0); };
                             AppShell.LaunchFPR();
                             AppShell.ShowDialog();
                         }
                     }
-                    // The shell was closed (or never shown): end the process, which releases the mutex in OnExit.
-                    Shutdown(0);
                 }
                 else
                 {

@@ -277,12 +277,24 @@ namespace TrueSuite.FPR
             ApplicationController.Current.IsNavigationStatus = false;
 
             // The discovery pages in the order of FindSensorControl.m_bInFirstPage: the sensor and its
-            // video (page 1), the enrollment video (page 2, after Yes), then how to swipe, whose Start
-            // (page 3) calls ShowEnrollmentControls.
-            m_ItemsCtrl.Items.Add(new FindSensorControl());
-            m_ItemsCtrl.Items.Add(new SensorDiscoveryVideoPlayerControl());
-            m_ItemsCtrl.Items.Add(new VideoPlayerControl());
-            m_ItemsCtrl.Items.Add(new HowToSwipeControl());
+            // video (page 1); after Yes, the enrollment video and how to swipe (page 2), whose Start
+            // (page 3) calls ShowEnrollmentControls and whose other button goes back to page 1.
+            StackPanel objSensorPage = new StackPanel();
+            StackPanel objSwipePage = new StackPanel();
+            objSensorPage.Children.Add(new FindSensorControl());
+            objSensorPage.Children.Add(new SensorDiscoveryVideoPlayerControl());
+            objSwipePage.Children.Add(new VideoPlayerControl());
+            objSwipePage.Children.Add(new HowToSwipeControl());
+            m_ItemsCtrl.Items.Add(objSensorPage);
+            m_ItemsCtrl.Items.Add(objSwipePage);
+            // The pages' buttons only set the page number; the panel flips to it after each click.
+            RoutedEventHandler objFlip = (s, e) =>
+            {
+                objSensorPage.Visibility = FindSensorControl.m_bInFirstPage == 1 ? Visibility.Visible : Visibility.Collapsed;
+                objSwipePage.Visibility = FindSensorControl.m_bInFirstPage == 2 ? Visibility.Visible : Visibility.Collapsed;
+            };
+            m_ItemsCtrl.AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, objFlip);
+            objFlip(null, null);
 
             EnrollmentControls.Visibility = Visibility.Hidden;
             DiscoveryFlipPanel.Visibility = Visibility.Visible;

@@ -11,6 +11,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Markup;
+using System.Windows.Media;
 
 [assembly: XmlnsDefinition("http://schemas.xceed.com/wpf/xaml/datagrid", "Xceed.Wpf.DataGrid")]
 
@@ -28,17 +29,10 @@ namespace Xceed.Wpf.DataGrid
         {
             AutoCreateColumns = true;
             SelectionMode = SelectionMode.Extended;
-            m_colColumns.CollectionChanged += (s, e) =>
-            {
-                if (e.NewItems != null)
-                {
-                    foreach (Column objColumn in e.NewItems)
-                    {
-                        objColumn.PropertyChanged += (c, p) => { if (p.PropertyName == "SortDirection") ApplySort(); };
-                    }
-                }
-                ApplySort();
-            };
+            // A cell whose value is an image (the quick-launch icons) shows the image.
+            FrameworkElementFactory objImage = new FrameworkElementFactory(typeof(Image));
+            objImage.SetBinding(Image.SourceProperty, new Binding());
+            Resources[new DataTemplateKey(typeof(ImageSource))] = new DataTemplate(typeof(ImageSource)) { VisualTree = objImage };
             Template = BuildTemplate();
         }
 
@@ -155,16 +149,6 @@ namespace Xceed.Wpf.DataGrid
             }
         }
 
-        private void ApplySort()
-        {
-            Items.SortDescriptions.Clear();
-            foreach (Column objColumn in m_colColumns.Where(c => c.SortDirection != SortDirection.None))
-            {
-                Items.SortDescriptions.Add(new SortDescription(objColumn.FieldName,
-                    objColumn.SortDirection == SortDirection.Ascending ? ListSortDirection.Ascending : ListSortDirection.Descending));
-            }
-        }
-
         private ControlTemplate BuildTemplate()
         {
             FrameworkElementFactory objTitles = new FrameworkElementFactory(typeof(ItemsControl));
@@ -199,14 +183,13 @@ namespace Xceed.Wpf.DataGrid
     }
 
     /// <summary>
-    /// A column: the item property it shows, its title, width, whether it is shown, how the view
-    /// is sorted on it and, optionally, how a cell shows the value.
+    /// A column: the item property it shows, its title, width, whether it is shown and,
+    /// optionally, how a cell shows the value.
     /// </summary>
     public class Column : INotifyPropertyChanged
     {
         private object m_objTitle;
         private double m_dWidth = 120;
-        private SortDirection m_eSortDirection;
 
         public Column()
         {
@@ -241,15 +224,10 @@ namespace Xceed.Wpf.DataGrid
             }
         }
 
-        public SortDirection SortDirection
-        {
-            get { return m_eSortDirection; }
-            set
-            {
-                m_eSortDirection = value;
-                OnPropertyChanged("SortDirection");
-            }
-        }
+        /// <summary>
+        /// The direction the user sorted the column in; the stand-in offers no sorting, so it stays None.
+        /// </summary>
+        public SortDirection SortDirection { get; set; }
 
         private void OnPropertyChanged(string strName)
         {

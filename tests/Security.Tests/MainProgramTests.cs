@@ -10,6 +10,7 @@ using TrueSuite.EDS;
 using TrueSuite.ENRL;
 using TrueSuite.FPL;
 using TrueSuite.FPR;
+using TrueSuite.AUTH;
 using TrueSuite.OAE.Domain;
 using TrueSuite.TBAUtilities;
 using Xunit;
@@ -76,6 +77,36 @@ namespace Security.Tests
             Assert.True(setup.IsUserVerifiedForLock(m_me, m_dom));
             TestEnvironment.TouchWhenWaiting("nb-li");
             Assert.False(setup.IsUserVerifiedForLock(m_me, m_dom));
+        }
+
+        [Fact]
+        public void SwipeLockTakesNoTouchForItsTimeAfterItsFailedTries()
+        {
+            Enroll(m_me, eFingerType.RIGHT_INDEX, "me-ri");
+            AutoLock.m_settings.Number = 2;
+            AutoLock.m_settings.LockOut = 2;
+            AutoLock.m_settings.IsSwipLockStatus = true;
+            try
+            {
+                new Thread(() =>
+                {
+                    foreach (string word in new[] { "stranger", "stranger", "me-ri" })
+                    {
+                        TestEnvironment.TouchWhenWaiting(word).Join();
+                        Thread.Sleep(500);
+                    }
+                }) { IsBackground = true }.Start();
+                DateTime start = DateTime.Now;
+                using (new Timer(o => CAuthenticationModule.GetInstance().Abort(), null, 30000, Timeout.Infinite))
+                {
+                    Assert.True(new InitialSetup().IsUserVerifiedForLock(m_me, m_dom));
+                }
+                Assert.True(DateTime.Now - start >= TimeSpan.FromSeconds(2));
+            }
+            finally
+            {
+                AutoLock.m_settings.IsSwipLockStatus = false;
+            }
         }
 
         [Fact]
