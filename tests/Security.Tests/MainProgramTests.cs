@@ -29,32 +29,12 @@ namespace Security.Tests
             m_enrl.DeleteAllEnrolledUser();
         }
 
-        private void Enroll(string user, eFingerType finger, string word, string password = "secret")
-        {
-            int result = 0;
-            ManualResetEvent done = new ManualResetEvent(false);
-            CEnrollmentModule.EnrollmentUpdateDelegate handler = (code, desc, custom, customStr, fingerId) =>
-            {
-                if (code == CEnrollmentModule.ENROLLMENT_SUCCESS || code == CEnrollmentModule.ENROLLMENT_FAILURE)
-                {
-                    result = code;
-                    done.Set();
-                }
-            };
-            m_enrl.EnrollmentUpdateEvent += handler;
-            m_enrl.StartEnrollment(user, m_dom, (int)finger, password);
-            TestEnvironment.TouchWhenWaiting(word, word, word);
-            done.WaitOne(10000);
-            m_enrl.EnrollmentUpdateEvent -= handler;
-            Assert.Equal(CEnrollmentModule.ENROLLMENT_SUCCESS, result);
-        }
-
         [Fact]
         public void ListsEnrolledUsersWithTheirFingers()
         {
-            Enroll(m_me, eFingerType.RIGHT_INDEX, "me-ri");
-            Enroll(m_me, eFingerType.LEFT_THUMB, "me-lt");
-            Enroll("nobody", eFingerType.LEFT_INDEX, "nb-li");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.LEFT_THUMB, "me-lt");
+            TestEnvironment.Enroll("nobody", m_dom, eFingerType.LEFT_INDEX, "nb-li");
 
             ManageUser manage = new ManageUser();
             Assert.Equal(new[] { m_me + ":2", "nobody:1" }, manage.GetAllEnrolledUser().Select(u => u.UserName + ":" + u.FingerCount));
@@ -65,8 +45,8 @@ namespace Security.Tests
         [Fact]
         public void OnlySessionUsersTouchOpensAndUnlocksTheProgram()
         {
-            Enroll(m_me, eFingerType.RIGHT_INDEX, "me-ri");
-            Enroll("nobody", eFingerType.LEFT_INDEX, "nb-li");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri");
+            TestEnvironment.Enroll("nobody", m_dom, eFingerType.LEFT_INDEX, "nb-li");
             InitialSetup setup = new InitialSetup();
 
             TestEnvironment.TouchWhenWaiting("me-ri");
@@ -82,7 +62,7 @@ namespace Security.Tests
         [Fact]
         public void SwipeLockTakesNoTouchForItsTimeAfterItsFailedTries()
         {
-            Enroll(m_me, eFingerType.RIGHT_INDEX, "me-ri");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri");
             AutoLock.m_settings.Number = 2;
             AutoLock.m_settings.LockOut = 2;
             AutoLock.m_settings.IsSwipLockStatus = true;
@@ -119,7 +99,7 @@ namespace Security.Tests
             Registry.LocalMachine.CreateSubKey(auth + "Credential Providers");
             Registry.LocalMachine.CreateSubKey(auth + "Credential Provider Filters");
             Registry.ClassesRoot.CreateSubKey("CLSID");
-            Enroll(m_me, eFingerType.RIGHT_INDEX, "me-ri");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri");
             Administration admin = new Administration();
             GINA gina = new GINA();
             GeneralSetup setup = new GeneralSetup();
@@ -149,8 +129,8 @@ namespace Security.Tests
         [Fact]
         public void TouchControlTileAndThemeAreKeptForTheSessionUserOnly()
         {
-            Enroll(m_me, eFingerType.RIGHT_INDEX, "me-ri");
-            Enroll("nobody", eFingerType.LEFT_INDEX, "nb-li");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri");
+            TestEnvironment.Enroll("nobody", m_dom, eFingerType.LEFT_INDEX, "nb-li");
             Administration admin = new Administration();
 
             admin.SaveTouchControlsIndex(3);
@@ -175,7 +155,7 @@ namespace Security.Tests
             object[] saved = names.Select(n => Registry.GetValue(desktop, n, null)).ToArray();
             try
             {
-                Enroll(m_me, eFingerType.RIGHT_INDEX, "me-ri");
+                TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri");
                 Registry.SetValue(desktop, "SCRNSAVE.EXE", "/screensavers/mine.scr");
                 Registry.SetValue(desktop, "ScreenSaveActive", "1");
                 CSSSettingsManager settings = CSSSettingsManager.GetInstance();
@@ -214,11 +194,11 @@ namespace Security.Tests
         public void AnswersPasswordProtectedAndLastFinger()
         {
             GeneralSetup setup = new GeneralSetup();
-            Enroll(m_me, eFingerType.RIGHT_INDEX, "me-ri", "");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri", "");
             Assert.False(setup.IsPasswordProtected());
             Assert.True(setup.IsLastFinger());
 
-            Enroll(m_me, eFingerType.LEFT_THUMB, "me-lt");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.LEFT_THUMB, "me-lt");
             Assert.True(setup.IsPasswordProtected());
             Assert.False(setup.IsLastFinger());
         }
@@ -234,7 +214,7 @@ namespace Security.Tests
             {
                 File.WriteAllText(item, "the secret of " + item);
             }
-            Enroll(m_me, eFingerType.RIGHT_INDEX, "me-ri");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri");
             CFPLModule fpl = CFPLModule.GetInstance();
 
             fpl.Lock(m_me, m_dom, new List<string> { items[0] });

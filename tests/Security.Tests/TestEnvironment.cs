@@ -3,7 +3,9 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using TrueSuite.ENRL;
 using TrueSuite.OAE;
+using TrueSuite.OAE.Domain;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -54,6 +56,29 @@ namespace Security.Tests
             thread.IsBackground = true;
             thread.Start();
             return thread;
+        }
+
+        /// <summary>
+        /// Enrolls a finger of the user with three touches of the word, as the enrollment module takes it.
+        /// </summary>
+        public static void Enroll(string user, string domain, eFingerType finger, string word, string password = "secret")
+        {
+            int result = 0;
+            ManualResetEvent done = new ManualResetEvent(false);
+            CEnrollmentModule.EnrollmentUpdateDelegate handler = (code, desc, custom, customStr, fingerId) =>
+            {
+                if (code == CEnrollmentModule.ENROLLMENT_SUCCESS || code == CEnrollmentModule.ENROLLMENT_FAILURE)
+                {
+                    result = code;
+                    done.Set();
+                }
+            };
+            CEnrollmentModule.GetInstance().EnrollmentUpdateEvent += handler;
+            CEnrollmentModule.GetInstance().StartEnrollment(user, domain, (int)finger, password);
+            TestEnvironment.TouchWhenWaiting(word, word, word);
+            done.WaitOne(10000);
+            CEnrollmentModule.GetInstance().EnrollmentUpdateEvent -= handler;
+            Assert.Equal(CEnrollmentModule.ENROLLMENT_SUCCESS, result);
         }
 
         /// <summary>

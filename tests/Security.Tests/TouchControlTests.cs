@@ -28,26 +28,6 @@ namespace Security.Tests
             File.Delete(Path.Combine(Environment.GetEnvironmentVariable("TRUESUITE_DATA_DIR"), "TrueSuite.EDS.xml"));
         }
 
-        private static void Enroll(string user, string domain, eFingerType finger, string word, string password = "secret")
-        {
-            int result = 0;
-            ManualResetEvent done = new ManualResetEvent(false);
-            CEnrollmentModule.EnrollmentUpdateDelegate handler = (code, desc, custom, customStr, fingerId) =>
-            {
-                if (code == CEnrollmentModule.ENROLLMENT_SUCCESS || code == CEnrollmentModule.ENROLLMENT_FAILURE)
-                {
-                    result = code;
-                    done.Set();
-                }
-            };
-            CEnrollmentModule.GetInstance().EnrollmentUpdateEvent += handler;
-            CEnrollmentModule.GetInstance().StartEnrollment(user, domain, (int)finger, password);
-            TestEnvironment.TouchWhenWaiting(word, word, word);
-            done.WaitOne(10000);
-            CEnrollmentModule.GetInstance().EnrollmentUpdateEvent -= handler;
-            Assert.Equal(CEnrollmentModule.ENROLLMENT_SUCCESS, result);
-        }
-
         private sTouchControlTransactionEvent Identify(string word)
         {
             TestEnvironment.TouchWhenWaiting(word);
@@ -73,7 +53,7 @@ namespace Security.Tests
         [Fact]
         public void CurrentUserTouchOpensThatFingersSitesAndFiles()
         {
-            Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
             m_eds.SetTouchControlsIndex(m_me, m_dom, 2);   // quick launch on
             string opened = Path.Combine(TestEnvironment.Root, "opened.txt");
             string browser = Script(Path.Combine(TestEnvironment.Root, "firefox.exe"), "echo \"$@\" >> \"" + opened + "\"");
@@ -106,8 +86,8 @@ namespace Security.Tests
         [Fact]
         public void OtherEnrolledUserTouchSavesTheirLogonForSwitching()
         {
-            Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
-            Enroll("nobody", m_dom, eFingerType.LEFT_THUMB, "nobody-left-thumb", "nobody-pw");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
+            TestEnvironment.Enroll("nobody", m_dom, eFingerType.LEFT_THUMB, "nobody-left-thumb", "nobody-pw");
 
             sTouchControlTransactionEvent touch = Identify("nobody-left-thumb");
             Assert.Equal(eTouchControlTransactionIdentifiedResult.TOUCHCONTROLTRANSACTION_IDENTIFIED_FUSUSER, touch.TransactionResult);
@@ -122,7 +102,7 @@ namespace Security.Tests
         [Fact]
         public void TouchMatchingNoEnrolledPrintFails()
         {
-            Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
 
             sTouchControlTransactionEvent touch = Identify("stranger");
             Assert.Equal(eTouchControlTransactionIdentifiedResult.TOUCHCONTROLTRANSACTION_IDENTIFIED_FAIL, touch.TransactionResult);
@@ -152,7 +132,7 @@ namespace Security.Tests
         [Fact]
         public void EnrollmentRejectsAnotherUsersPrintAndAnotherFinger()
         {
-            Enroll("nobody", m_dom, eFingerType.LEFT_THUMB, "nobody-left-thumb");
+            TestEnvironment.Enroll("nobody", m_dom, eFingerType.LEFT_THUMB, "nobody-left-thumb");
             var codes = new System.Collections.Generic.List<int>();
             CEnrollmentModule.EnrollmentUpdateDelegate handler = (code, desc, custom, customStr, finger) => codes.Add(code);
             CEnrollmentModule.GetInstance().EnrollmentUpdateEvent += handler;
@@ -168,7 +148,7 @@ namespace Security.Tests
         [Fact]
         public void TouchControlTurnedOffAbortsTheRunningIdentify()
         {
-            Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
             m_eds.SetTouchControlsIndex(m_me, m_dom, 2);
             // The program itself, whose config handler reacts to the change.
             Thread program = new Thread(() => typeof(TouchControlTransaction).Assembly.EntryPoint.Invoke(null, null));
