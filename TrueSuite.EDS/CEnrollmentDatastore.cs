@@ -49,15 +49,7 @@ namespace TrueSuite.EDS
 
         private static EDSUserCollection Load()
         {
-            string strPath = GetStorePath();
-            if (!File.Exists(strPath))
-            {
-                return new EDSUserCollection();
-            }
-            using (FileStream objStream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-            {
-                return (EDSUserCollection)m_objSerializer.Deserialize(objStream);
-            }
+            return CDBUtilities.GetInstance().ReadDataFile(GetStorePath(), s => (EDSUserCollection)m_objSerializer.Deserialize(s), new EDSUserCollection());
         }
 
         private static void Store(EDSUserCollection objUsers)
@@ -70,17 +62,9 @@ namespace TrueSuite.EDS
         /// </summary>
         private static EDSLEDSettings ReadLED()
         {
-            string strPath = GetLEDStorePath();
             lock (m_objLock)
             {
-                if (!File.Exists(strPath))
-                {
-                    return new EDSLEDSettings();
-                }
-                using (FileStream objStream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-                {
-                    return (EDSLEDSettings)m_objLEDSerializer.Deserialize(objStream);
-                }
+                return CDBUtilities.GetInstance().ReadDataFile(GetLEDStorePath(), s => (EDSLEDSettings)m_objLEDSerializer.Deserialize(s), new EDSLEDSettings());
             }
         }
 

@@ -255,15 +255,7 @@ namespace TrueSuite.FPL
 
         private static XDocument Load()
         {
-            string strPath = GetStorePath();
-            if (!File.Exists(strPath))
-            {
-                return new XDocument(new XElement("FPL"));
-            }
-            using (FileStream objStream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-            {
-                return XDocument.Load(objStream);
-            }
+            return CDBUtilities.GetInstance().ReadDataFile(GetStorePath(), XDocument.Load, new XDocument(new XElement("FPL")));
         }
 
         private static void Store(XDocument objStore)

@@ -75,15 +75,7 @@ namespace TrueSuite.Icons
 
         private static QLStore Load()
         {
-            string strPath = GetStorePath();
-            if (!File.Exists(strPath))
-            {
-                return new QLStore();
-            }
-            using (FileStream objStream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
-            {
-                return (QLStore)m_objSerializer.Deserialize(objStream);
-            }
+            return CDBUtilities.GetInstance().ReadDataFile(GetStorePath(), s => (QLStore)m_objSerializer.Deserialize(s), new QLStore());
         }
 
         /// <summary>

@@ -64,6 +64,22 @@ namespace TrueSuite.TBAUtilities
             }
         }
 
+        /// <summary>
+        /// Reads a data file that WriteDataFile writes, while another program may replace it;
+        /// objDefault when there is none yet.
+        /// </summary>
+        public T ReadDataFile<T>(string strPath, Func<Stream, T> fnRead, T objDefault)
+        {
+            if (!File.Exists(strPath))
+            {
+                return objDefault;
+            }
+            using (FileStream objStream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+            {
+                return fnRead(objStream);
+            }
+        }
+
         private static string GetFolder(string strSetting, string strDefault)
         {
             string strFolder = Environment.GetEnvironmentVariable(strSetting);
