@@ -162,6 +162,18 @@ namespace TrueSuite.FPR
                 this.chkscreenSaver.IsChecked = enrolledUserDataObj.IsSSLActive;
                 this.WindowsLogin.IsChecked = enrolledUserDataObj.IsFLOActive;
                 this.chkAllowPWDRecovery.IsChecked = enrolledUserDataObj.IsPWDRecoveryActive;
+                this.chkRequireFingerprintLogOn.IsChecked = enrolledUserDataObj.IsRequireFingerprintLogOnActive;
+                // Pre-boot is set before single swipe, because EnablePBA stores SSO as off; the
+                // single swipe box then stores it on again when it was on.
+                this.chkPreBoot.IsChecked = enrolledUserDataObj.IsPBAActive;
+                this.chkSingleSwipe.IsChecked = enrolledUserDataObj.IsSSOActive;
+                // Each slider is set before its box, so the box's Checked handler puts the stored
+                // values into AutoLock.m_settings, as the shell does at start.
+                this.SliderLockApp.Value = enrolledUserDataObj.ValueLockAPPDuration;
+                this.chkLockApp.IsChecked = enrolledUserDataObj.IsLockAPPActive;
+                this.SliderSwipLock.Value = enrolledUserDataObj.ValueSwipLockMaxTrialTimes;
+                this.SliderSwipLockTime.Value = enrolledUserDataObj.ValueSwipLockDuration;
+                this.chkSwipLock.IsChecked = enrolledUserDataObj.IsSwipLockActive;
 
                 int timeout;
                 bool IsScreenSaverSecure;

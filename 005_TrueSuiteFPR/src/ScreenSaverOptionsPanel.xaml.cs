@@ -45,6 +45,7 @@ namespace TrueSuite.FPR
 			{
 			}
 			Hyperlink objHyperlink = new Hyperlink(new Run(Mui.GetString(353)));//Start Fingerprint Logon and Authentication
+			objHyperlink.Click += ScreenSaverControlPanel_Click;
 			txtHyperlink.Inlines.Add(objHyperlink);			
 			m_objScreenSaver = new ScreenSaver();
 

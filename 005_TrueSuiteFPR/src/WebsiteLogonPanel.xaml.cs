@@ -570,7 +570,7 @@ namespace TrueSuite.FPR
             if (lst.Count != 0)
             {
                 // When the selection is as large as the stored list, everything is removed in one
-                // call. Otherwise each profile is removed by its Address/UserName pair.
+                // call. Otherwise each profile is removed by its Address and profile name (FriendlyName).
                 if (lst.Count == WebsiteLogon.m_lstRegisteredWebsites.Count)
                 {
                     m_objWebsitelogon.RemoveAllWebsite();
@@ -579,7 +579,7 @@ namespace TrueSuite.FPR
                 {
                     foreach (var item in lst)
                     {
-                        m_objWebsitelogon.RemoveProfile(((RegisteredWebsite)item).Address, ((RegisteredWebsite)item).UserName);
+                        m_objWebsitelogon.RemoveProfile(((RegisteredWebsite)item).Address, ((RegisteredWebsite)item).FriendlyName);
                     }
                 }
 
