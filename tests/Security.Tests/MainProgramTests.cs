@@ -11,8 +11,11 @@ using TrueSuite.ENRL;
 using TrueSuite.FPL;
 using TrueSuite.FPR;
 using TrueSuite.AUTH;
+using TrueSuite.Icons;
 using TrueSuite.OAE.Domain;
+using TrueSuite.ProfileManagement;
 using TrueSuite.TBAUtilities;
+using TrueSuite.WDS;
 using Xunit;
 
 namespace Security.Tests
@@ -40,6 +43,72 @@ namespace Security.Tests
             Assert.Equal(new[] { m_me + ":2", "nobody:1" }, manage.GetAllEnrolledUser().Select(u => u.UserName + ":" + u.FingerCount));
             Assert.Equal(new[] { m_me + ":Left Thumb", m_me + ":Right Index", "nobody:Left Index" },
                          manage.GetAllEnrolledUserInfo().Select(u => u.UserName + ":" + u.FingerName));
+        }
+
+        [Fact]
+        public void ExportsAllUsersAndTheSessionUserAndImportsThemBackWithThePassPhrase()
+        {
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.LEFT_THUMB, "me-lt");
+            TestEnvironment.Enroll("nobody", m_dom, eFingerType.LEFT_INDEX, "nb-li");
+            CProfileManagement profiles = CProfileManagement.GetInstance();
+            ManageUser manage = new ManageUser();
+            string all = Path.Combine(TestEnvironment.Root, "alluser.tsd"), mine = Path.Combine(TestEnvironment.Root, m_me + ".tsd");
+            Func<IEnumerable<string>> rows = () => manage.GetAllEnrolledUserInfo().Select(u => u.UserName + ":" + u.FingerName);
+
+            // As ManageUsers' export: the session user's touch, then all rows, then the session user's row alone.
+            TestEnvironment.TouchWhenWaiting("me-ri");
+            Assert.Equal(1, CAuthenticationModule.GetInstance().VerifyUserForFPR(m_me, m_dom));
+            Assert.True(profiles.ExportAllUserProfile("pass phrase", all));
+            ManageUserData row = manage.GetAllEnrolledUser().Single(u => u.UserName == m_me);
+            EDSUser user = null;
+            m_eds.GetUser(row.UserName, row.DomainName, ref user);
+            Assert.True(profiles.ExportSelectUserProfile("pass phrase", mine, new List<EDSUser> { user }));
+            CWebsiteLogOnDatastore.GetInstance().CleanUpAllUser();
+            m_enrl.DeleteAllEnrolledUser();
+
+            Assert.Equal(2, profiles.ImportAllUserProfile("wrong", all));
+            Assert.Empty(rows());
+            Assert.Equal(1, profiles.ImportAllUserProfile("pass phrase", mine));
+            Assert.Equal(new[] { m_me + ":Left Thumb", m_me + ":Right Index" }, rows());
+            Assert.Equal(6, profiles.ImportAllUserProfile("pass phrase", all));
+            Assert.Equal(new[] { m_me + ":Left Thumb", m_me + ":Right Index", "nobody:Left Index" }, rows());
+            TestEnvironment.TouchWhenWaiting("nb-li");
+            Assert.Equal(1, CAuthenticationModule.GetInstance().VerifyUserForFPR("nobody", m_dom));
+        }
+
+        [Fact]
+        public void DeletingOneFingerKeepsTheUserAndTheLastTakesItsRecordAndWebLogOns()
+        {
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-ri");
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.LEFT_THUMB, "me-lt");
+            TestEnvironment.Enroll("nobody", m_dom, eFingerType.LEFT_INDEX, "nb-li");
+            CWebsiteLogOnDatastore wds = CWebsiteLogOnDatastore.GetInstance();
+            wds.AddProfile(m_me, m_dom, "mail.example.com", new WDSProfile { Name = "me", UserID = "me-id", Password = "me-pw" });
+            wds.AddProfile("nobody", m_dom, "mail.example.com", new WDSProfile { Name = "nb", UserID = "nb-id", Password = "nb-pw" });
+            wds.Commit();
+            ManageUser manage = new ManageUser();
+            UserData[] mine = manage.GetAllEnrolledUserInfo().Where(u => u.UserName == m_me).ToArray();
+            int[] fingers;
+
+            // As ManageUsers.DeleteSelectFinger for each of the rows: one of two fingers, then the last one.
+            Assert.Equal(2, m_enrl.GetEnrolledFingerIDs(mine[0].UserName, mine[0].DomainName, out fingers));
+            Assert.True(m_enrl.DeleteEnrolledFinger(mine[0].UserName, mine[0].DomainName, (int)mine[0].FingerIndex));
+            Assert.Equal(new[] { m_me + ":Right Index", "nobody:Left Index" }, manage.GetAllEnrolledUserInfo().Select(u => u.UserName + ":" + u.FingerName));
+            Assert.Equal(1, m_enrl.GetEnrolledFingerIDs(mine[1].UserName, mine[1].DomainName, out fingers));
+            Assert.Equal((int)mine[1].FingerIndex, fingers[0]);
+            wds.CleanUpUser(mine[1].UserName, mine[1].DomainName);
+            m_enrl.DeleteEnrolledUser(mine[1].UserName, mine[1].DomainName);
+
+            Assert.Equal(new[] { "nobody:1" }, manage.GetAllEnrolledUser().Select(u => u.UserName + ":" + u.FingerCount));
+            EDSUser record = null;
+            m_eds.GetUser(m_me, m_dom, ref record);
+            Assert.Null(record);
+            string[] sites;
+            wds.GetWebsiteNames(m_me, m_dom, out sites);
+            Assert.Empty(sites);
+            wds.GetWebsiteNames("nobody", m_dom, out sites);
+            Assert.Equal(new[] { "mail.example.com" }, sites);
         }
 
         [Fact]
@@ -145,6 +214,41 @@ namespace Security.Tests
             Assert.Equal(0, other);
             Assert.Equal("", m_eds.GetTileImagePath("nobody", m_dom));
             Assert.Equal("", m_eds.GetTheme("nobody", m_dom));
+        }
+
+        [Fact]
+        public void QuickLaunchEntryGoesOntoAFingerBackToItsCategoryAndIsDeleted()
+        {
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_MIDDLE, "me-rm");
+            QuickLaunchModule ql = QuickLaunchModule.GetInstance();
+            string app = Path.Combine(TestEnvironment.Root, "tool.exe");
+            List<QLIcon> icons;
+            List<QLData> onFinger = null;
+            QLIcon icon = null;
+
+            // As QuickLaunchControl: an application imported, dropped on the finger, dragged back, deleted from the grid.
+            ql.AddQLIconForUser(m_me, m_dom, eQLIconDataBaseType.Application,
+                                new List<QLIcon> { new QLIcon { QLIconTip = "tool", QLIconType = eQLIconType.ExternalNoDataBase, QLIconUri = app, QLIconLaunchPath = app } });
+            ql.RemoveQLIconForUser(m_me, m_dom, eQLIconDataBaseType.Application, "tool", ref icon);
+            ql.AddQLDataForUser(m_me, m_dom, ql.ConvertQLIcon2QLData(icon, eFingerType.RightMiddle, eQLIconDataBaseType.Application));
+            ql.GetQLIconForUser(m_me, m_dom, eQLIconDataBaseType.Application, out icons);
+            Assert.DoesNotContain(icons, i => i.QLIconTip == "tool");
+            Assert.True(ql.GetQLDataForUser(m_me, m_dom, eFingerType.RightMiddle, ref onFinger));
+            Assert.Equal(app, Assert.Single(onFinger).QLIconLaunchPath);
+
+            Assert.True(ql.RemoveQLDataForUser(m_me, m_dom, onFinger[0]));
+            eFingerType finger = 0;
+            eQLIconDataBaseType category = eQLIconDataBaseType.Undefine;
+            icon = ql.ConvertQLData2QLIcon(onFinger[0], ref finger, ref category);
+            ql.AddQLIconForUser(m_me, m_dom, category, new List<QLIcon> { icon });
+            ql.GetQLDataForUser(m_me, m_dom, eFingerType.RightMiddle, ref onFinger);
+            Assert.Empty(onFinger);
+            ql.GetQLIconForUser(m_me, m_dom, eQLIconDataBaseType.Application, out icons);
+            Assert.Equal(app, Assert.Single(icons, i => i.QLIconTip == "tool").QLIconLaunchPath);
+
+            ql.RemoveQLIconForUser(m_me, m_dom, eQLIconDataBaseType.Application, "tool", ref icon);
+            ql.GetQLIconForUser(m_me, m_dom, eQLIconDataBaseType.Application, out icons);
+            Assert.DoesNotContain(icons, i => i.QLIconTip == "tool");
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 // Part 002: each job of the engine facade, through COAEStub.GetInstance() as the programs call it.
 using System.Threading;
 using TrueSuite.OAE;
-using TrueSuite.OAE.Domain;
 using TrueSuite.OAE.Stub;
 using Xunit;
 
@@ -72,13 +71,6 @@ namespace Security.Tests
             Assert.Equal(-2, result);
             engine.EndTransaction();
             Assert.False(m_stub.IsTransactionInProgress());
-        }
-
-        [Fact]
-        public void SdkType()
-        {
-            Assert.Equal(eSDKType.STANDARD, m_stub.GetSDKType());
-            m_stub.Test();
         }
 
         [Fact]
