@@ -131,6 +131,10 @@ namespace TrueSuite.TBAUtilities
             {
                 ((HeaderedItemsControl)objElement).Header = strText;
             }
+            else if (objElement is HeaderedContentControl)
+            {
+                ((HeaderedContentControl)objElement).Header = strText;
+            }
             else if (objElement is ContentControl)
             {
                 ((ContentControl)objElement).Content = strText;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace TrueSuite.Wpf.Controls
 {
@@ -54,6 +55,16 @@ namespace TrueSuite.Wpf.Controls
         {
             base.OnMouseLeftButtonDown(e);
             PanelMaximized = true;
+        }
+
+        /// <summary>
+        /// A transparent background over the whole panel, so a click anywhere on it counts, also on
+        /// a minimized panel whose content is hidden.
+        /// </summary>
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            base.OnRender(drawingContext);
+            drawingContext.DrawRectangle(Brushes.Transparent, null, new Rect(RenderSize));
         }
     }
 

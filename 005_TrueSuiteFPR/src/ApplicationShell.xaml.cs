@@ -110,6 +110,9 @@ namespace TrueSuite.FPR
                 m_isensorStub = COAEStub.GetInstance();
                 m_objEnrollmentPanel = new EnrollmentPanel();
 
+                // The named elements that no code below fills (the tweets title, the help button and
+                // those of the hosted panels) get their text from the string table by name.
+                TrueSuite.TBAUtilities.ProjectGlobal.LoadStrings(LayoutRoot);
                 TrueSuite.TBAUtilities.Mui.SetString(this.m_HelpText, 603);
 
                 // Set default label

@@ -159,6 +159,7 @@ namespace TrueSuite.FPR
                 // Checked, Unchecked or ValueChanged handler whenever the value changes. Those
                 // handlers write settings back. The screen saver box is set before WindowsLogin
                 // because UpdateStatus reads chkscreenSaver.IsChecked.
+                this.m_AdministrationData.Content = enrolledUserDataObj.UserName;
                 this.chkscreenSaver.IsChecked = enrolledUserDataObj.IsSSLActive;
                 this.WindowsLogin.IsChecked = enrolledUserDataObj.IsFLOActive;
                 this.chkAllowPWDRecovery.IsChecked = enrolledUserDataObj.IsPWDRecoveryActive;
