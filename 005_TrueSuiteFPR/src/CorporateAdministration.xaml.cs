@@ -155,11 +155,12 @@ namespace TrueSuite.FPR
                 TrueSuite.FPR.EnrolledUserData enrolledUserDataObj = new TrueSuite.FPR.EnrolledUserData();
                 enrolledUserDataObj = administrationObj.GetCorporateAdministrationPanelData();
 
+                this.m_AdministrationData.Content = enrolledUserDataObj.UserName;
+
                 // Handlers are wired in the constructor, so each assignment below runs its
                 // Checked, Unchecked or ValueChanged handler whenever the value changes. Those
                 // handlers write settings back. The screen saver box is set before WindowsLogin
                 // because UpdateStatus reads chkscreenSaver.IsChecked.
-                this.m_AdministrationData.Content = enrolledUserDataObj.UserName;
                 this.chkscreenSaver.IsChecked = enrolledUserDataObj.IsSSLActive;
                 this.WindowsLogin.IsChecked = enrolledUserDataObj.IsFLOActive;
                 this.chkAllowPWDRecovery.IsChecked = enrolledUserDataObj.IsPWDRecoveryActive;
