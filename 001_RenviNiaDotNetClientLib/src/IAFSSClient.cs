@@ -493,10 +493,14 @@ namespace RenviNia.DotNetClientLib
             int objectID = (int)data;
             RenviNia.AFSSClientLib.AT_RESULT result;
             
-            // These lookups happen without taking the map's monitor. An unknown ID, for example
+            // The lookup takes the map's monitor; the handler runs outside it. An unknown ID, for example
             // one from an instance never registered, yields 0 rather than an exception.
-            if (m_ObjectMap.ContainsKey(objectID))
-                result = m_ObjectMap[objectID].DoHandleSensorEvent(clientEvent);
+            IAFSSClient target;
+            bool found;
+            lock (m_ObjectMap)
+                found = m_ObjectMap.TryGetValue(objectID, out target);
+            if (found)
+                result = target.DoHandleSensorEvent(clientEvent);
             else
                 result = 0;
 
