@@ -1613,12 +1613,12 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// Flag byte at offset 44 of the document.
+    /// Flag byte at offset 68 of the document.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool TiXmlDocumentUseMicrosoftBOM(TiXmlDocument* A_0)
     {
-        bool result = *((byte*)A_0 + 44) != 0;
+        bool result = *((byte*)A_0 + 68) != 0;
         return result;
     }
 
@@ -3444,10 +3444,10 @@ internal static partial class Module1
                 Marshal.PtrToStructure(hGlobal, bmInfo);
                 // Pixel rows start right after the header and the 1024-byte block.
                 void* ptr = (byte*)hGlobal.ToPointer() + (Marshal.SizeOf(bmInfo) + 1024);
-                // Row stride in bytes is bits per pixel times width divided by 8, rounded down: 8
-                // bits at width 256 gives 256, and 1 bit at width 100 gives 12. The Bitmap
-                // constructor requires a stride that is a multiple of 4.
-                num = bmInfo.biBitCount * bmInfo.biWidth >> 3;
+                // Row stride in bytes is bits per pixel times width divided by 8, rounded up to a
+                // multiple of 4: 8 bits at width 256 gives 256, and 1 bit at width 100 gives 16.
+                // The Bitmap constructor requires a stride that is a multiple of 4.
+                num = ((bmInfo.biBitCount * bmInfo.biWidth + 31) >> 5) << 2;
                 // Switching on bit count minus 1 maps depths 1, 4, 8, 16, 24 and 32 to pixel
                 // formats; any other depth returns null.
                 switch ((bmInfo.biBitCount - 1))
@@ -3471,6 +3471,7 @@ internal static partial class Module1
                     format = PixelFormat.Format32bppArgb;
                     break;
                 default:
+                    Marshal.FreeHGlobal(hGlobal);
                     result = null;
                     return result;
                 }
@@ -3524,7 +3525,7 @@ internal static partial class Module1
             bitmapInfoHeader = new Managed.BITMAPINFOHEADER();
             Marshal.PtrToStructure(data, bitmapInfoHeader);
             void* ptr = (byte*)data.ToPointer() + (Marshal.SizeOf(bitmapInfoHeader) + 1024);
-            int num = bitmapInfoHeader.biBitCount * bitmapInfoHeader.biWidth >> 3;
+            int num = ((bitmapInfoHeader.biBitCount * bitmapInfoHeader.biWidth + 31) >> 5) << 2;
             nint scan0 = new IntPtr(ptr);
             bitmap = new Bitmap(bitmapInfoHeader.biWidth, bitmapInfoHeader.biHeight, num, PixelFormat.Format8bppIndexed, scan0);
         }
