@@ -92,8 +92,12 @@ namespace TrueSuite.OAE.Stub
             }
             catch (Exception ex)
             {
-                // The error is swallowed and logging is disabled for all instances.
-                m_objLogger = null;
+                // The error is logged; it is passed on only when no engine was found, so a failed
+                // Initialize still leaves the manager on the engine.
+                if (null != m_objLogger)
+                    m_objLogger.Error("CLEDManager() failed: " + ex);
+                if (null == m_isensor)
+                    throw;
             }
         }
         private void Init()
