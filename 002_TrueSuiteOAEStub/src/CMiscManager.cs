@@ -10,7 +10,7 @@ namespace TrueSuite.OAE.Stub
     public class CMiscManager
     {
         /// <summary>
-        /// Null when the logger lookup or construction fails; tracing is then skipped.
+        /// Null when the logger lookup fails; tracing is then skipped.
         /// </summary>
         private static NLog.Logger m_objLogger = null;
         private static CMiscManager m_objMiscManager = null;
@@ -77,8 +77,12 @@ namespace TrueSuite.OAE.Stub
             }
             catch (Exception ex)
             {
-                // Failures are swallowed; m_isensor may remain null.
-                m_objLogger = null;
+                // Failures are logged; they are passed on only when no engine was found, so a
+                // failed Initialize still leaves the manager on the engine.
+                if (null != m_objLogger)
+                    m_objLogger.Error("CMiscManager() failed: " + ex);
+                if (null == m_isensor)
+                    throw;
             }
         }
         private void Init()
