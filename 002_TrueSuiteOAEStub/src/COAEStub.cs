@@ -282,9 +282,12 @@ namespace TrueSuite.OAE.Stub
             }
             catch (Exception ex)
             {
-                // Any failure from Init is swallowed, so manager fields may be left null and later
-                // calls throw NullReferenceException.
+                // Any failure from Init is logged and passed on to the caller, so no stub with
+                // null manager fields is handed out.
+                if (null != m_objlogger)
+                    m_objlogger.Error(ex, "COAEStub() failed");
                 m_objCOAEStub = null;
+                throw;
             }
         }
         /// <summary>
