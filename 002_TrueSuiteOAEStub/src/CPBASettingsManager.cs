@@ -126,10 +126,12 @@ namespace TrueSuite.OAE.Stub
             }
             catch (Exception ex)
             {
-                // A failed engine lookup or Initialize is swallowed and leaves m_isensor possibly
-                // null; later calls then throw NullReferenceException. Logging is also turned off
-                // for every instance.
-                m_objLogger = null;
+                // A failed engine lookup or Initialize is logged; only a failed lookup is passed on,
+                // so a failed Initialize still leaves the manager on the engine.
+                if (null != m_objLogger)
+                    m_objLogger.Error(ex.ToString());
+                if (null == m_isensor)
+                    throw;
             }
         }
         private void Init()
