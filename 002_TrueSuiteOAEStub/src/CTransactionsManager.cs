@@ -10,8 +10,7 @@ namespace TrueSuite.OAE.Stub
     public class CTransactionsManager
     {
         /// <summary>
-        /// Shared across instances; set to null on any constructor failure, which silences tracing
-        /// for all of them.
+        /// Shared across instances; null when the logger lookup fails, and tracing is then skipped.
         /// </summary>
         private static NLog.Logger m_objLogger = null;
         private static CTransactionsManager m_objTransactionsManager = null;
@@ -121,9 +120,12 @@ namespace TrueSuite.OAE.Stub
             }
             catch (Exception ex)
             {
-                // The exception is discarded and m_isensor may stay null, so later calls fail with
-                // NullReferenceException.
-                m_objLogger = null;
+                // The exception is logged; it is rethrown only when no engine was found, so no
+                // manager is left with a null sensor and a failed Initialize keeps the engine.
+                if (null != m_objLogger)
+                    m_objLogger.Error("CTransactionsManager() failed: " + ex.ToString());
+                if (null == m_isensor)
+                    throw;
             }
         }
         private void Init()
