@@ -10,7 +10,7 @@ namespace TrueSuite.OAE.Stub
     public class CWBFManager
     {
         /// <summary>
-        /// Null after a failed lookup or a failed constructor; every trace call checks for it.
+        /// Null after a failed lookup; every trace call checks for it.
         /// </summary>
         private static NLog.Logger m_objLogger = null;
         private static CWBFManager m_objWBFManager = null;
@@ -92,9 +92,12 @@ namespace TrueSuite.OAE.Stub
             }
             catch (Exception ex)
             {
-                // Errors from COAE.GetInstance or Initialize are swallowed, leaving m_isensor
-                // possibly null.
-                m_objLogger = null;
+                // Errors from COAE.GetInstance or Initialize are logged; only a failed lookup is
+                // passed to the caller, so a failed Initialize still leaves the manager on the engine.
+                if (null != m_objLogger)
+                    m_objLogger.Error("CWBFManager() failed: " + ex.ToString());
+                if (null == m_isensor)
+                    throw;
             }
         }
         private void Init()
