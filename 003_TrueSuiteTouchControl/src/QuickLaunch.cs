@@ -260,7 +260,7 @@ namespace TrueSuite.TouchControl
                                     RegistryService.GetValue(
                                     1, 
                                     "Software\\Microsoft\\Windows\\Shell\\Associations\\UrlAssociations\\http\\UserChoice", 
-                                    "Progid");
+                                    "Progid") ?? "";
 
                                 if (m_Logger != null)
                                 { m_Logger.Trace("Default Internet Browser is: " + str_BrowserPath); }
@@ -410,14 +410,14 @@ namespace TrueSuite.TouchControl
                                     string strPath = "";
                                     foreach (QLData qldata in QLWebsiteDataList)
                                     {   
-                                        // Only a prefix of "http:\" with a backslash is matched,
-                                        // and its 7 characters are stripped, so "http:\abc" gives
+                                        // Only a prefix of "http:\" or "http:\\" with backslashes is
+                                        // matched and stripped, so "http:\abc" and "http:\\abc" give
                                         // "abc". URLs written with forward slashes pass through
                                         // unchanged.
-                                        if (qldata.QLIconLaunchPath.ToLower().Contains("http:\\"))
+                                        if (qldata.QLIconLaunchPath.ToLower().StartsWith("http:\\"))
                                         {
                                             strPath = 
-                                                qldata.QLIconLaunchPath.Remove(0, 7);
+                                                qldata.QLIconLaunchPath.Remove(0, 6).TrimStart('\\');
                                         }
                                         else
                                         {
@@ -431,9 +431,9 @@ namespace TrueSuite.TouchControl
                                 else
                                 {
                                     string ss_path = "";
-                                    if (QLWebsiteDataList[0].QLIconLaunchPath.ToLower().Contains("http:\\"))
+                                    if (QLWebsiteDataList[0].QLIconLaunchPath.ToLower().StartsWith("http:\\"))
                                     {
-                                        ss_path = QLWebsiteDataList[0].QLIconLaunchPath.Remove(0, 7);
+                                        ss_path = QLWebsiteDataList[0].QLIconLaunchPath.Remove(0, 6).TrimStart('\\');
                                     }
                                     else
                                     {
@@ -497,10 +497,10 @@ namespace TrueSuite.TouchControl
                                         string strPath = "";
                                         foreach (QLData qldata in QLWebsiteDataList)
                                         {   
-                                            if (qldata.QLIconLaunchPath.ToLower().Contains("http:\\"))
+                                            if (qldata.QLIconLaunchPath.ToLower().StartsWith("http:\\"))
                                             {
                                                 strPath = 
-                                                    qldata.QLIconLaunchPath.Remove(0, 7);
+                                                    qldata.QLIconLaunchPath.Remove(0, 6).TrimStart('\\');
                                             }
                                             else
                                             {
@@ -514,9 +514,9 @@ namespace TrueSuite.TouchControl
                                     else
                                     {
                                         string ss_path = "";
-                                        if(QLWebsiteDataList[0].QLIconLaunchPath.ToLower().Contains("http:\\"))
+                                        if(QLWebsiteDataList[0].QLIconLaunchPath.ToLower().StartsWith("http:\\"))
                                         {
-                                            ss_path = QLWebsiteDataList[0].QLIconLaunchPath.Remove(0, 7);
+                                            ss_path = QLWebsiteDataList[0].QLIconLaunchPath.Remove(0, 6).TrimStart('\\');
                                         }
                                         else
                                         {

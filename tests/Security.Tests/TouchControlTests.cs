@@ -84,6 +84,50 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void TouchWithNoDefaultBrowserChosenStillOpensFiles()
+        {
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
+            m_eds.SetTouchControlsIndex(m_me, m_dom, 2);
+            string opened = Path.Combine(TestEnvironment.Root, "opened-nobrowser.txt");
+            string file = Script(Path.Combine(TestEnvironment.Root, "notes-nobrowser.sh"), "echo notes >> \"" + opened + "\"");
+            Registry.CurrentUser.DeleteSubKeyTree("Software\\Microsoft\\Windows\\Shell\\Associations\\UrlAssociations\\http\\UserChoice", false);
+            QuickLaunchModule ql = QuickLaunchModule.GetInstance();
+            ql.AddQLDataForUser(m_me, m_dom, new QLData { QLDataFingerType = eFingerType.LEFT_MIDDLE, QLDataBaseType = eQLIconDataBaseType.eWebsite, QLIconLaunchPath = "http://example.org/" });
+            ql.AddQLDataForUser(m_me, m_dom, new QLData { QLDataFingerType = eFingerType.LEFT_MIDDLE, QLDataBaseType = eQLIconDataBaseType.eLocalItem, QLIconLaunchPath = file });
+
+            new QuickLaunch().StartQuickLaunch(m_me, m_dom, (int)eFingerType.LEFT_MIDDLE);
+            Assert.True(WaitFor(() => File.Exists(opened)));
+        }
+
+        [Fact]
+        public void FirefoxGetsSitesTypedWithBackslashesWithoutThePrefix()
+        {
+            TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
+            m_eds.SetTouchControlsIndex(m_me, m_dom, 2);
+            string opened = Path.Combine(TestEnvironment.Root, "opened-backslash.txt");
+            string browser = Script(Path.Combine(TestEnvironment.Root, "firefox-bs.exe"), "echo \"$@\" >> \"" + opened + "\"");
+            const string userChoice = "Software\\Microsoft\\Windows\\Shell\\Associations\\UrlAssociations\\http\\UserChoice";
+            Registry.CurrentUser.CreateSubKey(userChoice).SetValue("Progid", "FirefoxURL");
+            Registry.ClassesRoot.CreateSubKey("http\\shell\\open\\command").SetValue("", "\"" + browser + "\" -url \"%1\"");
+            QuickLaunchModule ql = QuickLaunchModule.GetInstance();
+            ql.AddQLDataForUser(m_me, m_dom, new QLData { QLDataFingerType = eFingerType.RIGHT_RING, QLDataBaseType = eQLIconDataBaseType.eWebsite, QLIconLaunchPath = "http:\\\\one.example" });
+            ql.AddQLDataForUser(m_me, m_dom, new QLData { QLDataFingerType = eFingerType.RIGHT_RING, QLDataBaseType = eQLIconDataBaseType.eWebsite, QLIconLaunchPath = "http:\\two.example" });
+            try
+            {
+                new QuickLaunch().StartQuickLaunch(m_me, m_dom, (int)eFingerType.RIGHT_RING);
+                Assert.True(WaitFor(() => File.Exists(opened)));
+                string[] args = File.ReadAllLines(opened)[0].Split(' ');
+                Assert.Contains("one.example", args);
+                Assert.Contains("two.example", args);
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(userChoice);
+                Registry.ClassesRoot.DeleteSubKeyTree("http");
+            }
+        }
+
+        [Fact]
         public void OtherEnrolledUserTouchSavesTheirLogonForSwitching()
         {
             TestEnvironment.Enroll(m_me, m_dom, eFingerType.RIGHT_INDEX, "me-right-index");
