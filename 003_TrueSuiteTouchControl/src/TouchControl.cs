@@ -94,6 +94,10 @@ namespace TrueSuite.TouchControl
             {
                 if (m_Logger != null)
                     m_Logger.Trace("Exiting TouchControlThreadProc()");
+
+                //signal main thread exit, whatever way the worker ended
+                if (m_AutoExitEvent != null)
+                    m_AutoExitEvent.Set();
             }
         }
 
@@ -132,7 +136,7 @@ namespace TrueSuite.TouchControl
                     //wait event to signal identify start, because config file not ready at boot.
                     m_AutoEvent = new AutoResetEvent(false);
 
-                    // The worker sets this event only when its identify loop ends, and Main waits
+                    // The worker sets this event when it ends, however it ends, and Main waits
                     // on it before releasing the mutex.
                     m_AutoExitEvent = new AutoResetEvent(false);
 
@@ -212,9 +216,13 @@ namespace TrueSuite.TouchControl
                     if (m_Logger != null)
                         m_Logger.Trace("Wait for Thread exiting");
 
-                    // This blocks with no timeout. Main continues only after the worker signals
-                    // that it has left its loop.
-                    m_AutoExitEvent.WaitOne();
+                    // This waits in short intervals, aborting any identify the worker started in the
+                    // meantime. Main continues only after the worker signals that it has left its loop.
+                    while (!m_AutoExitEvent.WaitOne(500, false))
+                    {
+                        if (m_isensor.IsTransactionInProgress() && m_isensor.IsAuthenticationInProgress())
+                            m_isensor.AbortAuthenticationTransaction();
+                    }
 
                     if (m_Logger != null)
                         m_Logger.Trace("Thread exit successfully");

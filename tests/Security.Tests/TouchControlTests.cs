@@ -217,6 +217,8 @@ namespace Security.Tests
                 Form form = Application.OpenForms[0];
                 form.Invoke(new Action(form.Close));
             }
+            // Its worker ends at once here (no interactive session), and the program ends with it.
+            Assert.True(program.Join(10000));
         }
     }
 }
