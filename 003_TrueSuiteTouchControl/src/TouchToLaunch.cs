@@ -20,6 +20,7 @@ namespace TrueSuite.TouchControl
         private CLoginUserUtilities m_objloginuser;
         private Thread m_thdTouchToLaunch = null;
         private bool m_IsAPPRunning = false;
+        private readonly object m_LaunchLock = new object();
         private string m_strUserName;
         private string m_strDomainName;
 
@@ -71,6 +72,8 @@ namespace TrueSuite.TouchControl
                         // A zero from IsUserEnrolled is required here, the opposite of the
                         // non-zero test in QuickLaunch. The conditions short-circuit in order, so
                         // the datastore is only queried when the earlier checks pass.
+                        lock (m_LaunchLock)
+                        {
                         if (!m_IsAPPRunning &&
                             !IsTSRunningInXP() &&
                             IsTouchToLaunchEnabled() &&
@@ -88,7 +91,9 @@ namespace TrueSuite.TouchControl
                             m_thdTouchToLaunch = new Thread(new ThreadStart(ThreadProc));
                             m_thdTouchToLaunch.SetApartmentState(ApartmentState.STA);
                             m_thdTouchToLaunch.Priority = ThreadPriority.Normal;
+                            m_IsAPPRunning = true;
                             m_thdTouchToLaunch.Start();
+                        }
                         }
                         // The finger-on flag is cleared whether or not a launch happened, so the
                         // next touch raises a fresh event.
@@ -116,7 +121,7 @@ namespace TrueSuite.TouchControl
 
         /// <summary>
         /// Blocks until the splash process exits, then clears the running flag and the RunFromTTL
-        /// status. If the start or the wait throws, both stay set, which blocks later launches.
+        /// status. If the start or the wait throws, both are still cleared.
         /// </summary>
         private void ThreadProc()
         {   
@@ -127,14 +132,14 @@ namespace TrueSuite.TouchControl
 
                 string strInstallDirPath = "";
                 CDBUtilities.GetInstance().GetInstallDirPath(ref strInstallDirPath);
-                // The flag is set on the worker thread, not before Start. A second touch before
-                // this line can therefore start a second thread.
+                // The flag is also set by the handler before Start, under the launch lock, so a
+                // second touch cannot start a second thread.
                 m_IsAPPRunning = true;
                 SetRunFromTTLStatus(1);
-                Process p = Process.Start(strInstallDirPath + "TrueSuite.SplashScreen.exe");
-                p.WaitForExit();
-                m_IsAPPRunning = false;
-                SetRunFromTTLStatus(0);
+                using (Process p = Process.Start(strInstallDirPath + "TrueSuite.SplashScreen.exe"))
+                {
+                    p.WaitForExit();
+                }
             }
             catch (Exception e)
             {
@@ -143,6 +148,8 @@ namespace TrueSuite.TouchControl
             }
             finally
             {
+                SetRunFromTTLStatus(0);
+                m_IsAPPRunning = false;
                 if (m_Logger != null)
                 { m_Logger.Trace("Exiting ThreadProc()"); }
             }

@@ -3,6 +3,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -48,6 +49,16 @@ namespace Security.Tests
                 Thread.Sleep(50);
             }
             return condition();
+        }
+
+        /// <summary>
+        /// Stops a touch-to-launch's poll of the sensor, so later tests' touches start nothing.
+        /// </summary>
+        private static void StopPolling(TouchToLaunch ttl)
+        {
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            object config = typeof(TouchToLaunch).GetField("m_objTouchControlConfig", flags).GetValue(ttl);
+            ((IDisposable)config.GetType().GetField("m_objTimer", flags).GetValue(config)).Dispose();
         }
 
         [Fact]
@@ -159,17 +170,24 @@ namespace Security.Tests
             string started = Path.Combine(TestEnvironment.Root, "setup-started.txt");
             string installDir = Environment.GetEnvironmentVariable("TRUESUITE_INSTALL_DIR");
             Directory.CreateDirectory(installDir);
-            string setup = Script(Path.Combine(installDir, "TrueSuite.SplashScreen.exe"), "echo started >> \"" + started + "\"");
+            string setup = Path.Combine(installDir, "TrueSuite.SplashScreen.exe");
+            TouchToLaunch ttl = new TouchToLaunch();
             try
             {
-                TouchToLaunch ttl = new TouchToLaunch();
+                // With no setup program the start fails, and the run-from-touch status goes back to 0.
+                File.AppendAllText(COAE.TouchFilePath, "anyone\n");
+                Assert.True(WaitFor(() => File.Exists(Path.Combine(Environment.GetEnvironmentVariable("TRUESUITE_DATA_DIR"), "TrueSuite.EDS.xml"))));
+                int status = -1;
+                Assert.True(WaitFor(() => { m_eds.GetRunFromTTLStatus(m_me, m_dom, ref status); return status == 0; }));
+
+                Script(setup, "echo started >> \"" + started + "\"");
                 File.AppendAllText(COAE.TouchFilePath, "anyone\n");
                 Assert.True(WaitFor(() => File.Exists(started)));
-                GC.KeepAlive(ttl);
             }
             finally
             {
                 File.Delete(setup);
+                StopPolling(ttl);
             }
         }
 
@@ -219,6 +237,8 @@ namespace Security.Tests
             }
             // Its worker ends at once here (no interactive session), and the program ends with it.
             Assert.True(program.Join(10000));
+            Type main = typeof(TouchControlTransaction).Assembly.EntryPoint.DeclaringType;
+            StopPolling((TouchToLaunch)main.GetField("m_objTouchToLaunch", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         }
     }
 }
