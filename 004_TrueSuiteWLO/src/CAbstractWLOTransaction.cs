@@ -166,8 +166,7 @@ namespace TrueSuite.WLO
             switch (this.m_workerThread.ThreadState)
             {
                 case ThreadState.Unstarted:
-                    this.m_workerThread.Start();
-                    break;
+                    goto default;
 
                 case ThreadState.Running:
                     throw new InvalidOperationException("Background worker thread is already running");
