@@ -152,12 +152,12 @@ namespace TrueSuite.WLO
 
                     if (objWDSUser != null)
                     {
+                        ((CTransactionDataForRegistration)m_objTranscationData).m_registration_code = 2;
                         //Check if the website loaded has a profile
                         if (!this.ExistProfileData(m_objTranscationData.m_strWebsite, m_objTranscationData.m_strFormID, m_objTranscationData.m_strUserID, m_objTranscationData.m_strPassword))
                         {
                             this.LaunchAuthenticationForRegistration();
                         }
-                        ((CTransactionDataForRegistration)m_objTranscationData).m_registration_code = 2;
                         m_objTranscationData.m_authenticationReturnCode = 100;
                     }
                 }
@@ -345,8 +345,11 @@ namespace TrueSuite.WLO
                 // are re-posted there instead of touching the dialog directly.
                 if (System.Threading.Thread.CurrentThread.ManagedThreadId != m_objSecondryDispatcher.Thread.ManagedThreadId)
                 {
-                    m_objLogger.Trace("Invoke Required");
-                    m_objLogger.Trace("Thread ID in StopOperation :" + System.Threading.Thread.CurrentThread.ManagedThreadId);
+                    if (m_objLogger != null)
+                    {
+                        m_objLogger.Trace("Invoke Required");
+                        m_objLogger.Trace("Thread ID in StopOperation :" + System.Threading.Thread.CurrentThread.ManagedThreadId);
+                    }
                     m_objSecondryDispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadSwitchDelegate(StopOperation));
                 }
                 else
@@ -361,8 +364,11 @@ namespace TrueSuite.WLO
                     {
                         m_objSetupFingerPrintDlg.Close();
                         // Shutting down the dialog's dispatcher ends its message loop so the
-                        // operation thread can finish.
-                        m_objSetupFingerPrintDlg.Dispatcher.InvokeShutdown();
+                        // operation thread can finish; only done when the flow runs on its own thread.
+                        if (m_objSecondryDispatcher != m_objPrimaryDispatcher)
+                        {
+                            m_objSetupFingerPrintDlg.Dispatcher.InvokeShutdown();
+                        }
                     }
                 }
             }
@@ -395,8 +401,8 @@ namespace TrueSuite.WLO
         {
             m_objSetupFingerPrintDlg = new CSetupFingerPrintDialog(m_objTranscationData.m_strUserID, m_objTranscationData.m_strWebsite);
             m_objSetupFingerPrintDlg.m_GUIUpdated += new GUIEventHandler(OnGUIEvent);
-            m_objSetupFingerPrintDlg.ShowDialog();
             ((CTransactionDataForRegistration)m_objTranscationData).m_registration_code = 2;
+            m_objSetupFingerPrintDlg.ShowDialog();
             m_objSetupFingerPrintDlg.m_GUIUpdated -= new GUIEventHandler(OnGUIEvent);
             m_objTranscationData.m_authenticationReturnCode = 100;
             
