@@ -254,8 +254,8 @@ namespace TrueSuite.WLO {
 
                 m_data.m_authenticationReturnCode = 100;
 
-                if (m_objUpdateLogInDetailsDlg != null) {
-                    // The dialog's dispatcher is shut down so its thread can end; the field is
+                if (m_objUpdateLogInDetailsDlg != null && m_objUpdateLogInDetailsDlg.Dispatcher != m_objPrimaryDispatcher) {
+                    // A dialog on its own thread has its dispatcher shut down so that thread can end; the field is
                     // then cleared so StopOperation does not touch a finished dialog.
                     m_objUpdateLogInDetailsDlg.Dispatcher.InvokeShutdown();
                 }
@@ -267,9 +267,13 @@ namespace TrueSuite.WLO {
                     m_objLogger.Error("Exception occured in update logon details flow" + e.Message);
                 }
 
+                TrueSuite.AUTH.CAuthenticationModule.GetInstance().VerificationUpdateForWebLogon -= new VerificationForWebLogonDelegate(OnVerificationUpdateForWebLogon);
+
                 if (m_objUpdateLogInDetailsDlg != null) {
                     m_objUpdateLogInDetailsDlg.Close();
-                    m_objUpdateLogInDetailsDlg.Dispatcher.InvokeShutdown();
+                    if (m_objUpdateLogInDetailsDlg.Dispatcher != m_objPrimaryDispatcher) {
+                        m_objUpdateLogInDetailsDlg.Dispatcher.InvokeShutdown();
+                    }
                 }
 
             }
@@ -317,6 +321,7 @@ namespace TrueSuite.WLO {
                     m_objLogger.Error("Exception occured in update logon details flow" + e.Message);
                 }
 
+                TrueSuite.AUTH.CAuthenticationModule.GetInstance().VerificationUpdateForWebLogon -= new VerificationForWebLogonDelegate(OnVerificationUpdateForWebLogon);
             }
             finally {
                 m_bTransactionInProgress = false;
@@ -336,8 +341,10 @@ namespace TrueSuite.WLO {
                 // Work must run on the secondary dispatcher's thread, so calls from other threads
                 // re-post themselves there and return at once.
                 if (Thread.CurrentThread.ManagedThreadId != m_objSecondryDispatcher.Thread.ManagedThreadId) {
-                    m_objLogger.Trace("Invoke Required");
-                    m_objLogger.Trace("Thread ID in StopOperation :" + Thread.CurrentThread.ManagedThreadId);
+                    if (m_objLogger != null) {
+                        m_objLogger.Trace("Invoke Required");
+                        m_objLogger.Trace("Thread ID in StopOperation :" + Thread.CurrentThread.ManagedThreadId);
+                    }
                     m_objSecondryDispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadSwitchDelegate(StopOperation));
                     return;
                 }
@@ -354,7 +361,9 @@ namespace TrueSuite.WLO {
 
                     if (m_objUpdateLogInDetailsDlg != null) {
                         m_objUpdateLogInDetailsDlg.Close();
-                        m_objUpdateLogInDetailsDlg.Dispatcher.InvokeShutdown();
+                        if (m_objUpdateLogInDetailsDlg.Dispatcher != m_objPrimaryDispatcher) {
+                            m_objUpdateLogInDetailsDlg.Dispatcher.InvokeShutdown();
+                        }
                     }
                 }
             }
