@@ -817,7 +817,12 @@ namespace TrueSuite.WLO
         public static void SetUICulture()
         {
             //Get language in which software is running
-            int regLangID = (int)Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software").OpenSubKey("TrueSuite").GetValue("LanguageID", 1033);
+            int regLangID;
+            using (Microsoft.Win32.RegistryKey softwareKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software"))
+            using (Microsoft.Win32.RegistryKey trueSuiteKey = softwareKey.OpenSubKey("TrueSuite"))
+            {
+                regLangID = (int)trueSuiteKey.GetValue("LanguageID", 1033);
+            }
             string cName = "";
 
             switch (regLangID)
@@ -830,7 +835,7 @@ namespace TrueSuite.WLO
                     cName = "es-ES";
                     break;
 
-                case 1035:
+                case 1036:
                     cName = "fr-FR";
                     break;
 
