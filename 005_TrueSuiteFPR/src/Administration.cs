@@ -275,9 +275,10 @@ namespace TrueSuite.FPR
                 else
                 {
                     tileImagePath = logUtil.GetUserTileImagePath(username, domain);
+                    data.TileImagePath = tileImagePath;
                     // The default picture is used only when a path was returned, the file is
                     // missing, and the major version is above 5. Otherwise TileImagePath keeps the
-                    // value set by EnrolledUserData.
+                    // path returned above.
                     if (!tileImagePath.Equals("") && !System.IO.File.Exists(tileImagePath) && Environment.OSVersion.Version.Major > 5)//if file does not exist and OS is greater then XP
                     {
                         string defaultTile = "";
@@ -1003,7 +1004,7 @@ namespace TrueSuite.FPR
                 RegistryKey regKeyCp = null;
                 RegistryKey regKeyCpFilter = null;
 
-                // The opened keys are only tested for null. They are neither read nor disposed
+                // The opened keys are only tested for null and then closed. They are not read
                 // here.
                 regKeyCp = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Authentication\\Credential Providers" + "\\{ACFC407B-266C-4085-8DAE-F3E276336E4B}");
                 regKeyCpFilter = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Authentication\\Credential Provider Filters" + "\\{64F0BE5C-88E1-4415-8813-D521D6527DD6}");
@@ -1016,6 +1017,14 @@ namespace TrueSuite.FPR
                 else
                 {
                     cpEnabled = true;
+                }
+                if (regKeyCp != null)
+                {
+                    regKeyCp.Close();
+                }
+                if (regKeyCpFilter != null)
+                {
+                    regKeyCpFilter.Close();
                 }
 
             }
@@ -1057,34 +1066,40 @@ namespace TrueSuite.FPR
                     // key just created or opened. This requires write access to HKLM and HKCR;
                     // otherwise OpenSubKey returns null or throws, and the catch below stops the
                     // remaining steps.
-                    regKey = regKey.CreateSubKey("{ACFC407B-266C-4085-8DAE-F3E276336E4B}");
+                    regKey = CreateSubKeyAndClose(regKey, "{ACFC407B-266C-4085-8DAE-F3E276336E4B}");
                     // The default value of each key is set by passing a null name.
                     regKey.SetValue(null, "TrueSuite.CPL");
+                    regKey.Close();
 
                     regKey = Registry.ClassesRoot.OpenSubKey("CLSID", true);
-                    regKey = regKey.CreateSubKey("{ACFC407B-266C-4085-8DAE-F3E276336E4B}");
+                    regKey = CreateSubKeyAndClose(regKey, "{ACFC407B-266C-4085-8DAE-F3E276336E4B}");
                     regKey.SetValue(null, "TrueSuite.CPL");
+                    regKey.Close();
 
                     regKey = Registry.ClassesRoot.OpenSubKey("CLSID\\{ACFC407B-266C-4085-8DAE-F3E276336E4B}", true);
                     // InprocServer32 names the DLL without a folder, and the Apartment threading
                     // model is registered for the COM object.
-                    regKey = regKey.CreateSubKey("InprocServer32");
+                    regKey = CreateSubKeyAndClose(regKey, "InprocServer32");
                     regKey.SetValue(null, "TrueSuite.CPL.dll");
                     regKey.SetValue("ThreadingModel", "Apartment");
+                    regKey.Close();
 
                     //CP Filter Registry Key
                     regKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Authentication\Credential Provider Filters", true);
-                    regKey = regKey.CreateSubKey("{64F0BE5C-88E1-4415-8813-D521D6527DD6}");
+                    regKey = CreateSubKeyAndClose(regKey, "{64F0BE5C-88E1-4415-8813-D521D6527DD6}");
                     regKey.SetValue(null, "TrueSuite.CPLFilter");
+                    regKey.Close();
 
                     regKey = Registry.ClassesRoot.OpenSubKey("CLSID", true);
-                    regKey = regKey.CreateSubKey("{64F0BE5C-88E1-4415-8813-D521D6527DD6}");
+                    regKey = CreateSubKeyAndClose(regKey, "{64F0BE5C-88E1-4415-8813-D521D6527DD6}");
                     regKey.SetValue(null, "TrueSuite.CPLFilter");
+                    regKey.Close();
 
                     regKey = Registry.ClassesRoot.OpenSubKey("CLSID\\{64F0BE5C-88E1-4415-8813-D521D6527DD6}", true);
-                    regKey = regKey.CreateSubKey("InprocServer32");
+                    regKey = CreateSubKeyAndClose(regKey, "InprocServer32");
                     regKey.SetValue(null, "TrueSuite.CPLFilter.dll");
                     regKey.SetValue("ThreadingModel", "Apartment");
+                    regKey.Close();
                 }
 
             }
@@ -1101,6 +1116,18 @@ namespace TrueSuite.FPR
                 {
                     m_Logger.Trace("Exiting EnableCP()");
                 }
+            }
+        }
+
+        private static RegistryKey CreateSubKeyAndClose(RegistryKey parent, string name)
+        {
+            try
+            {
+                return parent.CreateSubKey(name);
+            }
+            finally
+            {
+                parent.Close();
             }
         }
 
@@ -1122,10 +1149,12 @@ namespace TrueSuite.FPR
                     // disabling twice has no effect. The CLSID entries under HKCR are left in
                     // place.
                     regKey.DeleteSubKey("{ACFC407B-266C-4085-8DAE-F3E276336E4B}", false);
+                    regKey.Close();
 
                     //CP Filter Registry Key
                     regKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Authentication\Credential Provider Filters", true);
                     regKey.DeleteSubKey("{64F0BE5C-88E1-4415-8813-D521D6527DD6}", false);
+                    regKey.Close();
 
                 }
 
