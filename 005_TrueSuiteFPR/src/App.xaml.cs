@@ -85,9 +85,11 @@ namespace TrueSuite.FPR
             {
                 // A missing key leaves the default. A value stored as anything other than a DWORD
                 // makes the int cast throw, which is swallowed, so languageid stays 1033.
-                RegistryKey rkGoogleDrive = Registry.LocalMachine.OpenSubKey(@"Software\TrueSuite");
-                if (rkGoogleDrive != null)
-                    languageid = (int)rkGoogleDrive.GetValue("LanguageID", 1033);
+                using (RegistryKey rkGoogleDrive = Registry.LocalMachine.OpenSubKey(@"Software\TrueSuite"))
+                {
+                    if (rkGoogleDrive != null)
+                        languageid = (int)rkGoogleDrive.GetValue("LanguageID", 1033);
+                }
             }
             catch
             { }
@@ -348,10 +350,9 @@ namespace TrueSuite.FPR
                                 //SF-51 Prompt: The ~ appears to not be flashed with firmware. You will not be able to ~ until it is. Flash now?
                                 TrueSuiteMessageBox oFlashMessageDialog = new TrueSuiteMessageBox();
                                 // Yes starts RecoverySensorFlash and returns, with bShuttondownApp
-                                // still false, so OnStartup goes on to show the shell. No queues
-                                // CloseApp without setting the flag, so OnStartup still builds the
-                                // shell, and the queued shutdown takes effect when the dispatcher
-                                // processes it.
+                                // still false, so OnStartup goes on to show the shell. No sets the
+                                // flag and queues CloseApp, so OnStartup skips the shell and the
+                                // queued shutdown ends the app.
                                 if (oFlashMessageDialog.ShowMyDialog(TrueSuite.TBAUtilities.Mui.GetString((int)StringResourceIds.IDS_MSG_FPLAUN_NOFLASHED), 
                                     (int)TBAUtilities.ButtonType.BTN_YESNO) == true)
                                 {
@@ -366,6 +367,7 @@ namespace TrueSuite.FPR
                                     oFlashMessageDialog.Close();
                                     oFlashMessageDialog = null;
                                     GC.Collect();
+                                    bShuttondownApp = true;
                                     m_mainDispathch.BeginInvoke(DispatcherPriority.Normal, new CloseAppDelegate(CloseApp));
                                 }
                             }
@@ -453,8 +455,8 @@ namespace TrueSuite.FPR
                             {
                                 //SF-51 Prompt: The ~ appears to not be flashed with firmware. You will not be able to ~ until it is. Flash now?
                                 TrueSuiteMessageBox oFlashMessageDialog = new TrueSuiteMessageBox();
-                                // Yes flashes and returns; No queues CloseApp, as in the Windows 7
-                                // sequence.
+                                // Yes flashes and returns; No sets the flag and queues CloseApp, as in
+                                // the Windows 7 sequence.
                                 if (oFlashMessageDialog.ShowMyDialog(TrueSuite.TBAUtilities.Mui.GetString((int)StringResourceIds.IDS_MSG_FPLAUN_NOFLASHED),
                                     (int)TBAUtilities.ButtonType.BTN_YESNO) == true)
                                 {
@@ -469,6 +471,7 @@ namespace TrueSuite.FPR
                                     oFlashMessageDialog.Close();
                                     oFlashMessageDialog = null;
                                     GC.Collect();
+                                    bShuttondownApp = true;
                                     m_mainDispathch.BeginInvoke(DispatcherPriority.Normal, new CloseAppDelegate(CloseApp));
                                 }
                             }
