@@ -496,8 +496,11 @@ namespace TrueSuite.FPR
                 case 0x0414:
                     strHelpLocale = "0414";
                     break;
-                case 0x0419:
+                case 0x0415:
                     strHelpLocale = "0415";
+                    break;
+                case 0x0419:
+                    strHelpLocale = "0419";
                     break;
                 case 0x041d:
                     strHelpLocale = "041d";
