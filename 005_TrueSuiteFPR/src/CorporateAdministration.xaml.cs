@@ -26,6 +26,7 @@ namespace TrueSuite.FPR
 
         public ApplicationShell shell;
         private NLog.Logger m_objLogger;
+        private bool m_bU2FRowsRemoved = false;
 
         //Constructors
         /// <summary>
@@ -188,7 +189,7 @@ namespace TrueSuite.FPR
 
                 // On U2F SDKs the third and fourth security rows, Windows logon and
                 // require-fingerprint logon, lose their row definitions.
-                if (COAEStub.GetInstance().GetSDKType() == eSDKType.SDK_U2F)
+                if (!m_bU2FRowsRemoved && COAEStub.GetInstance().GetSDKType() == eSDKType.SDK_U2F)
                 {
                     // Row 3 is removed before row 2 so that index 2 still points at the original
                     // third row. In the other order, the second call would remove the row that
@@ -196,6 +197,7 @@ namespace TrueSuite.FPR
                     // Grid.Row values.
                     this.m_SettingGrid.RowDefinitions.RemoveAt(3);
                     this.m_SettingGrid.RowDefinitions.RemoveAt(2);
+                    m_bU2FRowsRemoved = true;
                 }
 
                 int customID = TrueSuite.TBAUtilities.InstallationUtilities.GetCustomID();
@@ -240,7 +242,13 @@ namespace TrueSuite.FPR
                         break;
                 }
             }
-            catch (Exception ex){}
+            catch (Exception ex)
+            {
+                if (m_objLogger != null)
+                {
+                    m_objLogger.Error(ex.ToString());
+                }
+            }
             finally
             {
                 if (m_objLogger != null)
@@ -329,7 +337,13 @@ namespace TrueSuite.FPR
                 CSSSettingsManager.GetInstance().SetSSTimeOutandIsSecure(timeout, IsScreenSaverSecure);
 
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                if (m_objLogger != null)
+                {
+                    m_objLogger.Error(ex.ToString());
+                }
+            }
 
         }
         private void chkresume_Checked(object sender, System.Windows.RoutedEventArgs e)
@@ -714,9 +728,9 @@ namespace TrueSuite.FPR
             bool bStatus = false;
             try
             {
-                // The flag is written for the process's current user and domain. Returns false if
+                // The flag is written for the given user and domain. Returns false if
                 // the datastore throws, otherwise true.
-                TrueSuite.EDS.CEnrollmentDatastore.GetInstance().SetFusFlag(Environment.UserName, Environment.UserDomainName, value);
+                TrueSuite.EDS.CEnrollmentDatastore.GetInstance().SetFusFlag(username, domainname, value);
                 bStatus = true;
             }
             catch (Exception ex) { }
