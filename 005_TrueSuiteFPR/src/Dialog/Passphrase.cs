@@ -179,7 +179,6 @@ namespace TrueSuite.FPR.Dialog
                 if (m_bOk == false)
                 {
                     PasswordEvent(false,"");
-                    this.Close();
                 }
             }
             catch (Exception)
@@ -275,7 +274,6 @@ namespace TrueSuite.FPR.Dialog
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            PasswordEvent(false, "");
             this.Close();
         }
 
