@@ -271,6 +271,8 @@ namespace TrueSuite.FPR
         {
            // DragType was recorded at drag start, so the payload is read back in the same type it
            // was put in.
+           if (DragSource == null || DragType == null)
+               return;
            object Dragged = e.Data.GetData(DragType);
            switch (DragSource.GetType().Name)
            {
@@ -458,6 +460,8 @@ namespace TrueSuite.FPR
         {
             // Finger-to-grid drops assume the source is a ListBox; a grid-to-grid drop makes
             // DragSource as ListBox null and throws, and the empty catch drops it silently.
+            if (DragSource == null || DragType == null)
+                return;
             object Dragged = e.Data.GetData(DragType);
             try
                 {
