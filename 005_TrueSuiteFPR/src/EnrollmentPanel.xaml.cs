@@ -60,6 +60,8 @@ namespace TrueSuite.FPR
         private string m_strUserName = "";
         private string m_strDomainName = "";
         Logger m_objLogger;
+        private MouseEventHandler m_Finger1Enter, m_Finger2Enter, m_Finger3Enter, m_Finger4Enter, m_Finger5Enter, m_Finger6Enter, m_Finger7Enter, m_Finger8Enter, m_Finger9Enter, m_Finger10Enter;
+        private MouseEventHandler m_Finger1Leave, m_Finger2Leave, m_Finger3Leave, m_Finger4Leave, m_Finger5Leave, m_Finger6Leave, m_Finger7Leave, m_Finger8Leave, m_Finger9Leave, m_Finger10Leave;
 
         /// <summary>
         /// Text to show again when the pointer leaves a finger on the hand. Each mouse-over handler
@@ -175,26 +177,26 @@ namespace TrueSuite.FPR
                 // text and from no finger in progress.
                 this.ResetFeedText();
                 GC.Collect();
-                this.Hand.Finger1.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger1MouseOver(); };
-                this.Hand.Finger2.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger2MouseOver(); };
-                this.Hand.Finger3.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger3MouseOver(); };
-                this.Hand.Finger4.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger4MouseOver(); };
-                this.Hand.Finger5.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger5MouseOver(); };
-                this.Hand.Finger6.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger6MouseOver(); };
-                this.Hand.Finger7.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger7MouseOver(); };
-                this.Hand.Finger8.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger8MouseOver(); };
-                this.Hand.Finger9.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger9MouseOver(); };
-                this.Hand.Finger10.MouseEnter += delegate(object d, MouseEventArgs e) { this.Finger10MouseOver(); };
-                this.Hand.Finger1.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger1MouseLeave(); };
-                this.Hand.Finger2.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger2MouseLeave(); };
-                this.Hand.Finger3.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger3MouseLeave(); };
-                this.Hand.Finger4.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger4MouseLeave(); };
-                this.Hand.Finger5.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger5MouseLeave(); };
-                this.Hand.Finger6.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger6MouseLeave(); };
-                this.Hand.Finger7.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger7MouseLeave(); };
-                this.Hand.Finger8.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger8MouseLeave(); };
-                this.Hand.Finger9.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger9MouseLeave(); };
-                this.Hand.Finger10.MouseLeave += delegate(object d, MouseEventArgs e) { this.Finger10MouseLeave(); };
+                this.Hand.Finger1.MouseEnter += m_Finger1Enter = delegate(object d, MouseEventArgs e) { this.Finger1MouseOver(); };
+                this.Hand.Finger2.MouseEnter += m_Finger2Enter = delegate(object d, MouseEventArgs e) { this.Finger2MouseOver(); };
+                this.Hand.Finger3.MouseEnter += m_Finger3Enter = delegate(object d, MouseEventArgs e) { this.Finger3MouseOver(); };
+                this.Hand.Finger4.MouseEnter += m_Finger4Enter = delegate(object d, MouseEventArgs e) { this.Finger4MouseOver(); };
+                this.Hand.Finger5.MouseEnter += m_Finger5Enter = delegate(object d, MouseEventArgs e) { this.Finger5MouseOver(); };
+                this.Hand.Finger6.MouseEnter += m_Finger6Enter = delegate(object d, MouseEventArgs e) { this.Finger6MouseOver(); };
+                this.Hand.Finger7.MouseEnter += m_Finger7Enter = delegate(object d, MouseEventArgs e) { this.Finger7MouseOver(); };
+                this.Hand.Finger8.MouseEnter += m_Finger8Enter = delegate(object d, MouseEventArgs e) { this.Finger8MouseOver(); };
+                this.Hand.Finger9.MouseEnter += m_Finger9Enter = delegate(object d, MouseEventArgs e) { this.Finger9MouseOver(); };
+                this.Hand.Finger10.MouseEnter += m_Finger10Enter = delegate(object d, MouseEventArgs e) { this.Finger10MouseOver(); };
+                this.Hand.Finger1.MouseLeave += m_Finger1Leave = delegate(object d, MouseEventArgs e) { this.Finger1MouseLeave(); };
+                this.Hand.Finger2.MouseLeave += m_Finger2Leave = delegate(object d, MouseEventArgs e) { this.Finger2MouseLeave(); };
+                this.Hand.Finger3.MouseLeave += m_Finger3Leave = delegate(object d, MouseEventArgs e) { this.Finger3MouseLeave(); };
+                this.Hand.Finger4.MouseLeave += m_Finger4Leave = delegate(object d, MouseEventArgs e) { this.Finger4MouseLeave(); };
+                this.Hand.Finger5.MouseLeave += m_Finger5Leave = delegate(object d, MouseEventArgs e) { this.Finger5MouseLeave(); };
+                this.Hand.Finger6.MouseLeave += m_Finger6Leave = delegate(object d, MouseEventArgs e) { this.Finger6MouseLeave(); };
+                this.Hand.Finger7.MouseLeave += m_Finger7Leave = delegate(object d, MouseEventArgs e) { this.Finger7MouseLeave(); };
+                this.Hand.Finger8.MouseLeave += m_Finger8Leave = delegate(object d, MouseEventArgs e) { this.Finger8MouseLeave(); };
+                this.Hand.Finger9.MouseLeave += m_Finger9Leave = delegate(object d, MouseEventArgs e) { this.Finger9MouseLeave(); };
+                this.Hand.Finger10.MouseLeave += m_Finger10Leave = delegate(object d, MouseEventArgs e) { this.Finger10MouseLeave(); };
 
                 // Sets the tooltip to match the toggle's state on load, before any Checked or
                 // Unchecked event has fired.
@@ -839,26 +841,26 @@ namespace TrueSuite.FPR
                 // cleanup.
                 TrueSuite.FPR.ApplicationController.Current.AbortEnrollment();
 
-                this.Hand.Finger1.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger1MouseOver(); };
-                this.Hand.Finger2.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger2MouseOver(); };
-                this.Hand.Finger3.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger3MouseOver(); };
-                this.Hand.Finger4.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger4MouseOver(); };
-                this.Hand.Finger5.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger5MouseOver(); };
-                this.Hand.Finger6.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger6MouseOver(); };
-                this.Hand.Finger7.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger7MouseOver(); };
-                this.Hand.Finger8.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger8MouseOver(); };
-                this.Hand.Finger9.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger9MouseOver(); };
-                this.Hand.Finger10.MouseEnter -= delegate(object d, MouseEventArgs e) { this.Finger10MouseOver(); };
-                this.Hand.Finger1.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger1MouseLeave(); };
-                this.Hand.Finger2.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger2MouseLeave(); };
-                this.Hand.Finger3.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger3MouseLeave(); };
-                this.Hand.Finger4.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger4MouseLeave(); };
-                this.Hand.Finger5.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger5MouseLeave(); };
-                this.Hand.Finger6.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger6MouseLeave(); };
-                this.Hand.Finger7.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger7MouseLeave(); };
-                this.Hand.Finger8.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger8MouseLeave(); };
-                this.Hand.Finger9.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger9MouseLeave(); };
-                this.Hand.Finger10.MouseLeave -= delegate(object d, MouseEventArgs e) { this.Finger10MouseLeave(); };
+                this.Hand.Finger1.MouseEnter -= m_Finger1Enter;
+                this.Hand.Finger2.MouseEnter -= m_Finger2Enter;
+                this.Hand.Finger3.MouseEnter -= m_Finger3Enter;
+                this.Hand.Finger4.MouseEnter -= m_Finger4Enter;
+                this.Hand.Finger5.MouseEnter -= m_Finger5Enter;
+                this.Hand.Finger6.MouseEnter -= m_Finger6Enter;
+                this.Hand.Finger7.MouseEnter -= m_Finger7Enter;
+                this.Hand.Finger8.MouseEnter -= m_Finger8Enter;
+                this.Hand.Finger9.MouseEnter -= m_Finger9Enter;
+                this.Hand.Finger10.MouseEnter -= m_Finger10Enter;
+                this.Hand.Finger1.MouseLeave -= m_Finger1Leave;
+                this.Hand.Finger2.MouseLeave -= m_Finger2Leave;
+                this.Hand.Finger3.MouseLeave -= m_Finger3Leave;
+                this.Hand.Finger4.MouseLeave -= m_Finger4Leave;
+                this.Hand.Finger5.MouseLeave -= m_Finger5Leave;
+                this.Hand.Finger6.MouseLeave -= m_Finger6Leave;
+                this.Hand.Finger7.MouseLeave -= m_Finger7Leave;
+                this.Hand.Finger8.MouseLeave -= m_Finger8Leave;
+                this.Hand.Finger9.MouseLeave -= m_Finger9Leave;
+                this.Hand.Finger10.MouseLeave -= m_Finger10Leave;
 
                 GC.Collect();
             }
@@ -1273,9 +1275,12 @@ namespace TrueSuite.FPR
                 {
                     RegistryKey localKey = Registry.LocalMachine;
 
-                    RegistryKey softRegKey = localKey.OpenSubKey("Software");
-
-                    string PlayerVersion = (string)softRegKey.OpenSubKey("Microsoft\\MediaPlayer\\PlayerUpgrade").GetValue("PlayerVersion");
+                    string PlayerVersion;
+                    using (RegistryKey softRegKey = localKey.OpenSubKey("Software"))
+                    using (RegistryKey playerKey = softRegKey.OpenSubKey("Microsoft\\MediaPlayer\\PlayerUpgrade"))
+                    {
+                        PlayerVersion = (string)playerKey.GetValue("PlayerVersion");
+                    }
                     if (PlayerVersion != null)
                     {
                         int index = 0;
