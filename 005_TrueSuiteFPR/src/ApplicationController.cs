@@ -190,9 +190,10 @@ namespace TrueSuite.FPR
 
             if (LaunchPasswordDialog())
             {
-                // A new presenter is made for every fresh enrollment, replacing the one built in
-                // InitializeShell.
-                m_Presenter = new EnrollmentPresenter(((ApplicationShell)shell).m_objEnrollmentPanel);
+                // The presenter built in InitializeShell is reused, so its handlers on the panel
+                // and on the engine stay single across enrollments.
+                if (m_Presenter == null)
+                    m_Presenter = new EnrollmentPresenter(((ApplicationShell)shell).m_objEnrollmentPanel);
                 m_Presenter.BeginEnrollment(fingerType, m_strLoginPassword);
                 m_currentFinger = fingerType;
                 return true;

@@ -427,8 +427,7 @@ namespace TrueSuite.FPR
 
         /// <summary>
         /// Abort comes before Start so any session the engine still holds is cleared. The handler
-        /// is attached first; calling this again without an abort in between attaches it a second
-        /// time, so every event is handled twice.
+        /// is detached and then attached first, so calling this again keeps a single subscription.
         /// </summary>
         public void BeginEnrollment(int fingerType, string strPassword)
         {
@@ -442,8 +441,8 @@ namespace TrueSuite.FPR
                 // Uses the user captured in the constructor; the session user is read again below
                 // and updates the fields afterward.
                 CEnrollmentDatastore.GetInstance().SetTouchToLaunchStatus(m_strUserName, m_strDomain, 1);
-                // Subscribed on every call and never removed here, so repeated calls stack cancel
-                // handlers.
+                // Removed before subscribing, so repeated calls keep a single cancel handler.
+                view.m_guiStatus -= new GUIStatus(EnrollmentCancelHadler);
                 view.m_guiStatus += new GUIStatus(EnrollmentCancelHadler);
                 view.ShowFingerImage(fingerType);
                 view.ShowWaitingForFirstSwipe();
@@ -455,6 +454,7 @@ namespace TrueSuite.FPR
                 m_strDomain = userDomain;
                 m_intFingerType = fingerType;
                 m_strPassword = strPassword;
+                CEnrollmentModule.GetInstance().EnrollmentUpdateEvent -= new CEnrollmentModule.EnrollmentUpdateDelegate(EnrollmentUpdateHandler);
                 CEnrollmentModule.GetInstance().EnrollmentUpdateEvent += new CEnrollmentModule.EnrollmentUpdateDelegate(EnrollmentUpdateHandler);
                 CEnrollmentModule.GetInstance().AbortEnrollment();
                 CEnrollmentModule.GetInstance().StartEnrollment(userName, userDomain, fingerType, strPassword);
