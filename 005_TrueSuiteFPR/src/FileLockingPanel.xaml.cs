@@ -253,6 +253,7 @@ namespace TrueSuite.FPR
                 m_objFileProgramLock_eventFPLdataUpdate();
             }
             shell.m_ParentWindow = null;
+            owner.Dispose();
         }
 
 
@@ -298,6 +299,7 @@ namespace TrueSuite.FPR
                         if (m_objLogger != null) m_objLogger.Trace("after refreashed dtaobject provider");
                     }
                     shell.m_ParentWindow = null ;
+                    owner.Dispose();
                 }
                 catch (Exception ex)
                 {
