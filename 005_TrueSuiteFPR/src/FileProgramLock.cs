@@ -468,6 +468,8 @@ namespace TrueSuite.FPR
             System.IO.MemoryStream stream = new System.IO.MemoryStream();
 
             bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+            bitmap.Dispose();
+            submittedIcon.Dispose();
 
             System.Windows.Media.Imaging.BitmapImage bitmapImage = new System.Windows.Media.Imaging.BitmapImage();
             bitmapImage.BeginInit();
@@ -562,8 +564,8 @@ namespace TrueSuite.FPR
         /// </summary>
         public void ApplyWatcher()
         {
-            // Calling this twice leaves the earlier watcher running, and both raise the update
-            // event.
+            // An earlier watcher is destroyed first, so only one raises the update event.
+            DestroyWatcher();
             try
             {
                 string appPath = "";
@@ -618,8 +620,9 @@ namespace TrueSuite.FPR
             {
                 if (m_fwLockedFileWatcher != null)
                 {
-                    // Stops events and drops the reference; the watcher is not disposed.
+                    // Stops events, disposes the watcher and drops the reference.
                     m_fwLockedFileWatcher.EnableRaisingEvents = false;
+                    m_fwLockedFileWatcher.Dispose();
                     m_fwLockedFileWatcher = null;
                 }
             }
