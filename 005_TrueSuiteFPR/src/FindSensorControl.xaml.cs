@@ -17,14 +17,19 @@ namespace TrueSuite.FPR
         public static ApplicationShell shell;
         
         /// <summary>
-        /// Wired to Loaded in XAML, so the note and button text are reset here on every load,
-        /// replacing whatever the constructor wrote.
+        /// Wired to Loaded in XAML, so the note and button text are reset here on every load;
+        /// without a sensor the note shows the disconnected text and Yes is hidden.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             ProjectGlobal.LoadStrings(LayoutRoot);
             Mui.SetString(this.TextNote, "IDS_FindSensorControl_TEXT_NOTE");
             Mui.SetString(this.button_Yes, "IDS_FindSensorControl_BUTTON_YES1");
+            if (!InitialSetup.SensorConnected())
+            {
+                TextNote.Text = Mui.GetString("IDS_TS_SENSOR_UNCONNECT_LABEL");
+                this.button_Yes.Visibility = Visibility.Hidden;
+            }
         }
         /// <summary>
         /// Static page marker shared by all instances; set to 2 once Yes is clicked.
