@@ -111,12 +111,13 @@ namespace TrueSuite.FPR
                 m_objLogger.Trace("Inside IsUserVerified, before calling CAuthenticationModule.GetInstance().VerifyUserForFPR ");
             // The handler is attached before the call so a result raised during VerifyUserForFPR
             // is caught; it detaches itself on the first callback.
+            m_UserVerified = false;
             CAuthenticationModule.GetInstance().VerificationUpdateForFPR += new VerificationForFPRDelegate(VerificationForFPREventHandler);
             CAuthenticationModule.GetInstance().VerifyUserForFPR(strUserName,strDomainName);
 
             // Reads the flag straight after the call, so a true result needs the callback to have
-            // run before VerifyUserForFPR returned. The flag is never reset here, so an earlier
-            // success on this instance stays true.
+            // run before VerifyUserForFPR returned. The flag is cleared before each call, so an
+            // earlier success on this instance does not carry over.
             if (m_UserVerified)
             {
                 return true;                
@@ -137,6 +138,7 @@ namespace TrueSuite.FPR
                 m_objLogger.Trace("Inside IsUserVerified, before calling CAuthenticationModule.GetInstance().VerifyUserForLock ");
             // Same pattern as IsUserVerified, with its own flag and event so lock checks and
             // sign-in checks do not share state.
+            m_UserLockVerified = false;
             CAuthenticationModule.GetInstance().VerificationUpdateForLock += new VerificationForLockDelegate(VerificationForLockEventHandler);
             CAuthenticationModule.GetInstance().VerifyUserForLock(strUserName, strDomainName);
 

@@ -126,6 +126,22 @@ namespace Security.Tests
             Assert.True(setup.IsUserVerifiedForLock(m_me, m_dom));
             TestEnvironment.TouchWhenWaiting("nb-li");
             Assert.False(setup.IsUserVerifiedForLock(m_me, m_dom));
+
+            // Without a sensor no touch can be taken, and an earlier success does not count.
+            TestEnvironment.TouchWhenWaiting("me-ri");
+            Assert.True(setup.IsUserVerified(m_me, m_dom));
+            TestEnvironment.TouchWhenWaiting("me-ri");
+            Assert.True(setup.IsUserVerifiedForLock(m_me, m_dom));
+            TestEnvironment.SetSensorSetting("Connected", "0");
+            try
+            {
+                Assert.False(setup.IsUserVerified(m_me, m_dom));
+                Assert.False(setup.IsUserVerifiedForLock(m_me, m_dom));
+            }
+            finally
+            {
+                TestEnvironment.SetSensorSetting("Connected", "1");
+            }
         }
 
         [Fact]
