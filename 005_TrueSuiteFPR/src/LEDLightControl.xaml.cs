@@ -129,7 +129,7 @@ namespace TrueSuite.FPR
                     m_MyColorChk.IsChecked = true;
                     m_DefaultSettingChk.IsChecked = false;
                     m_ColorStackPanel.Visibility = Visibility.Visible;
-                    m_FeedText.Visibility = Visibility.Visible;
+                    m_FeedText.Visibility = ledEnable ? Visibility.Visible : Visibility.Collapsed;
                 }
                 else
                 {
@@ -183,7 +183,14 @@ namespace TrueSuite.FPR
             m_MyColorChk.IsEnabled = true;
             m_DefaultSettingChk.IsEnabled = true;
 
-            EnableLEDSetting(true);
+            if (EnableLEDSetting(true) == false)
+            {
+                m_MyColorChk.IsEnabled = false;
+                m_DefaultSettingChk.IsEnabled = false;
+                m_LedEnable.IsChecked = false;
+                m_LedDiable.IsChecked = true;
+                return;
+            }
             // Enabling resends the current color so the reader's light show matches what the panel
             // shows.
             SetLEDSetting(m_LEDColor);
@@ -219,7 +226,14 @@ namespace TrueSuite.FPR
             m_MyColorChk.IsEnabled = false;
             m_DefaultSettingChk.IsEnabled = false;
 
-            EnableLEDSetting(false);
+            if (EnableLEDSetting(false) == false)
+            {
+                m_MyColorChk.IsEnabled = true;
+                m_DefaultSettingChk.IsEnabled = true;
+                m_LedEnable.IsChecked = true;
+                m_LedDiable.IsChecked = false;
+                return;
+            }
 
             m_FeedText.Visibility = Visibility.Collapsed;
             CanvImage.Visibility = Visibility.Collapsed;
@@ -324,11 +338,13 @@ namespace TrueSuite.FPR
         private void CanvImage_MouseDown(object sender, MouseButtonEventArgs e)
         {
             IsMouseDown = true;
+            CanvImage.CaptureMouse();
         }////CanvImage_MouseDown
 
         private void CanvImage_MouseUp(object sender, MouseButtonEventArgs e)
         {
             IsMouseDown = false;
+            CanvImage.ReleaseMouseCapture();
         }////CanvImage_MouseUp
 
         private void CanvImage_MouseMove(object sender, MouseEventArgs e)
@@ -538,7 +554,10 @@ namespace TrueSuite.FPR
                 string strXmlFilePath = System.Windows.Forms.Application.StartupPath + "\\DefaultLightShowForTS.xml";
                 // The file is written before SetLightShow because the reader is given the path,
                 // not the color.
-                WriteColorToXml(strXmlFilePath, strLEDColor);
+                if (WriteColorToXml(strXmlFilePath, strLEDColor) == false)
+                {
+                    return false;
+                }
                 COAEStub.GetInstance().SetLightShow(strXmlFilePath);
                 
                 if (m_objLogger != null)
@@ -686,13 +705,14 @@ namespace TrueSuite.FPR
                 {
                     m_objLogger.Error(ex.Message);
                 }
+                return false;
             }
             if (m_objLogger != null)
             {
                 m_objLogger.Trace("Write Return");
             }
            
-            // Always returns true, so callers cannot tell a failed write from a successful one.
+            // Returns true once the file is saved; a failed load or save returns false above.
             return true;
         }
          
