@@ -124,8 +124,10 @@ namespace TrueSuite.FPR
                 ObjectDataProvider ObjAllEnrolledUserInfo = (ObjectDataProvider)this.FindResource("lstAllEnrolledUserInfo");
                 ObjAllEnrolledUserInfo.Refresh();
             }
-            catch (Exception)
+            catch (Exception obe)
             { 
+                if (m_objLogger != null)
+                    m_objLogger.Error(obe.Message);
             }
         }
 
@@ -558,7 +560,12 @@ namespace TrueSuite.FPR
                     enterpassword.PasswordEvent += new PasswordDelegate(PasswordEventHandler);
                     enterpassword.ShowDialog();
 
-                    if (m_PasswordStatus == false) return;
+                    if (m_PasswordStatus == false)
+                    {
+                        shell.m_ParentWindow = null;
+                        frm.Dispose();
+                        return;
+                    }
 
                     // Result codes handled below: 2 means invalid file format, 1 and 6 mean
                     // success with different messages, and any other value is a general error.
@@ -597,13 +604,15 @@ namespace TrueSuite.FPR
                 }
 
                 shell.m_ParentWindow = null;
+                frm.Dispose();
 
-                // Refreshes the grids even when the file dialog was cancelled or the password was
-                // refused.
+                // Refreshes the grids even when the file dialog was cancelled.
                 m_objManageUser_eventManageUserUpdate();
             }
-            catch (Exception)
+            catch (Exception obe)
             {
+                if (m_objLogger != null)
+                    m_objLogger.Error(obe.Message);
             }
         }
 
@@ -691,6 +700,7 @@ namespace TrueSuite.FPR
                         // Cleared after the dialog so the shell no longer treats the throwaway
                         // form as its parent.
                         shell.m_ParentWindow = null;
+                        frm.Dispose();
                     }
                     else
                     {
@@ -735,7 +745,11 @@ namespace TrueSuite.FPR
                             }
                         }
                         else
+                        {
+                            shell.m_ParentWindow = null;
+                            frm.Dispose();
                             return;
+                        }
 
                         //choose export file
                         {
@@ -758,6 +772,7 @@ namespace TrueSuite.FPR
                         }
 
                         shell.m_ParentWindow = null;
+                        frm.Dispose();
                     }
                 }
             }
