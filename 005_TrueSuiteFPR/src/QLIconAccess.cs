@@ -148,6 +148,8 @@ namespace TrueSuite.FPR
                     // loop
                     foreach (QLIcon objQLIcon in lstQLIcon)
                     {
+                        try
+                        {
                         // create a data grid usable structure
                         objQLImageForDG = new QLImageForDG();
 
@@ -215,14 +217,21 @@ namespace TrueSuite.FPR
                             objLstQLImageForDG.Add(objQLImageForDG);
 
                         }
+                        }
+                        catch (Exception ExIcon)
+                        {
+                            if (m_objLogger != null)
+                            {
+                                m_objLogger.Error("Exception Occured in GetQLIconData() for icon: " + ExIcon.Message);
+                            }
+                        }
                     }
                 }
 
             }
             catch (Exception Ex)
             {
-                // Any exception ends the loop, so the rows built so far are returned and the rest
-                // are dropped.
+                // An exception outside the per-icon handling returns the rows built so far.
                 if (m_objLogger != null)
                 {
                     m_objLogger.Error("Exception Occured in GetQLIconData(): " + Ex.Message);
@@ -269,6 +278,8 @@ namespace TrueSuite.FPR
                     System.Drawing.Bitmap bmp = iIcon.ToBitmap();
                     System.IO.MemoryStream ms = new MemoryStream();
                     bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                    bmp.Dispose();
+                    iIcon.Dispose();
 
                     bitmapImage = new BitmapImage();
                     bitmapImage.BeginInit();
