@@ -151,7 +151,7 @@ namespace TrueSuite.FPR
                 List<QLData> lstQLData = null;
                 // The data is reloaded here so the finger lists match the store after each add or
                 // remove.
-                QuickLaunchModule.GetInstance().GetQLDataForUser(Environment.UserName, Environment.UserDomainName, ref lstQLData);
+                QuickLaunchModule.GetInstance().GetQLDataForUser(m_strUserName, m_strDomainName, ref lstQLData);
                 if (lstQLData != null)
                 {
                     SetIconForEnrollFinger(lstQLData);
@@ -420,6 +420,13 @@ namespace TrueSuite.FPR
                     ApplicationController.Current.EnrolledUser = initSetup.IsEnrolledUser(m_strUserName, m_strDomainName, out intArrEnrolledFinger, out intEnrolledFingerCount);
                     if (m_objLogger != null) m_objLogger.Trace("intEnrolledFingerCount = " + intEnrolledFingerCount);
                     HighlightFingerForEnrolledFinger(intArrEnrolledFinger, intEnrolledFingerCount);
+
+                    List<QLData> lstQLData = null;
+                    QuickLaunchModule.GetInstance().GetQLDataForUser(m_strUserName, m_strDomainName, ref lstQLData);
+                    if (lstQLData != null)
+                    {
+                        SetIconForEnrollFinger(lstQLData);
+                    }
                 }
                 else
                 {
@@ -1657,7 +1664,9 @@ namespace TrueSuite.FPR
                 System.Windows.Forms.OpenFileDialog objOpenFileDialog = new System.Windows.Forms.OpenFileDialog();
                 objOpenFileDialog.Filter = "Executable Files(*.exe)|*.exe";
                 objOpenFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-                System.Windows.Forms.Form TempForm = new System.Windows.Forms.Form();
+                using (objOpenFileDialog)
+                using (System.Windows.Forms.Form TempForm = new System.Windows.Forms.Form())
+                {
                 // The temporary form is set as the shell's parent window only while the dialog is
                 // open, and reset afterwards.
                 shell.m_ParentWindow = TempForm;
@@ -1666,6 +1675,7 @@ namespace TrueSuite.FPR
                     m_app.Text = objOpenFileDialog.FileName;
                 }
                 shell.m_ParentWindow = null;
+                }
             }
             catch (Exception)
             {
@@ -1685,11 +1695,14 @@ namespace TrueSuite.FPR
                 System.Windows.Forms.OpenFileDialog objOpenFileDialog = new System.Windows.Forms.OpenFileDialog();
                 objOpenFileDialog.Filter = "URL Files(*.url)|*.url";
                 objOpenFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Favorites);
-                System.Windows.Forms.Form TempForm = new System.Windows.Forms.Form();
+                using (objOpenFileDialog)
+                using (System.Windows.Forms.Form TempForm = new System.Windows.Forms.Form())
+                {
                 shell.m_ParentWindow = TempForm;
                 if (objOpenFileDialog.ShowDialog(TempForm) == System.Windows.Forms.DialogResult.OK)
                 {
-                    StreamReader sr = new StreamReader(objOpenFileDialog.FileName);
+                    using (StreamReader sr = new StreamReader(objOpenFileDialog.FileName))
+                    {
                     string URL = "";
                     try
                     {
@@ -1726,25 +1739,26 @@ namespace TrueSuite.FPR
                         while (sr.Peek() >= 0)
                         {
                             str = sr.ReadLine(); ;
-                            string[] strArray = str.Split('=');
+                            string[] strArray = str.Split(new char[] { '=' }, 2);
                             if (strArray[0].ToLower() == "url")
                             {
                                 URL = strArray[1];
                                 break;
                             }
                         }
-                        // The first seven characters of the scanned value are dropped. A value
-                        // shorter than seven throws here, the outer catch logs it, and
-                        // m_strFavorites stays empty.
-                        m_strFavorites = URL.Remove(0, 7);
+                        // The scanned value is kept whole, as the section read keeps it; the import
+                        // adds "http://" only to a value without a scheme.
+                        m_strFavorites = URL;
                     }
                     else
                     {
                         m_strFavorites = URL;
                     }
+                    }
                 }
 
                 shell.m_ParentWindow = null;
+                }
             }
             catch (Exception ex)
             {
@@ -1783,11 +1797,13 @@ namespace TrueSuite.FPR
                         {
                             WebRequest wReq = WebRequest.Create("http://" + m_SiteUrl.Text);
                             WebResponse wResp = wReq.GetResponse();
+                            wResp.Close();
                         }
                         else
                         {
                             WebRequest wReq = WebRequest.Create(m_SiteUrl.Text);
                             WebResponse wResp = wReq.GetResponse();
+                            wResp.Close();
                         }
                         // A non-empty application path must exist as a file, or the import stops
                         // with message 637.
@@ -1974,6 +1990,7 @@ namespace TrueSuite.FPR
                                 // stored.
                                 MemoryStream imgSiteIcon_Stream = new MemoryStream();
                                 imgSiteIcon.Save(imgSiteIcon_Stream, System.Drawing.Imaging.ImageFormat.Png);
+                                imgSiteIcon.Dispose();
                                 
                                 myHttpWebResponse.Close();
                                 myHttpWebRequest.Abort();
@@ -2006,6 +2023,10 @@ namespace TrueSuite.FPR
                             {
                                 if (m_objLogger != null) m_objLogger.Error("Exception Occured in Downloading Web Icon: " + objSiteQLIcon.QLIconUri + ": " + ex.Message);
                                 if (m_objLogger != null) m_objLogger.Error("And now use IE's Icon instead");
+                                if (myHttpWebResponse != null)
+                                {
+                                    myHttpWebResponse.Close();
+                                }
 
                                 // On any download or decode failure, a record with IsQLImageExist
                                 // false is stored and the site is still added to the website list.
