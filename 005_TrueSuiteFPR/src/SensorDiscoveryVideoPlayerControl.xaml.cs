@@ -89,14 +89,17 @@ namespace TrueSuite.FPR
             {
                 // Any failure here, such as a missing registry key, falls to the catch and the
                 // method returns true.
-                String playerVersion = (String)Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software").OpenSubKey("Microsoft\\MediaPlayer\\PlayerUpgrade").GetValue("PlayerVersion");
+                String playerVersion;
+                using (Microsoft.Win32.RegistryKey softwareKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software"))
+                using (Microsoft.Win32.RegistryKey playerKey = softwareKey.OpenSubKey("Microsoft\\MediaPlayer\\PlayerUpgrade"))
+                    playerVersion = (String)playerKey.GetValue("PlayerVersion");
                 if (playerVersion != null)
                 {
                     surrogateIndex = 0;
                     surrogateIndex = playerVersion.IndexOf(',');
                     // The part before the first separator is the major version; for example
                     // "10,0,0,3646" gives 10, which is above 9, so the result is true.
-                    if (surrogateIndex  == 0 || surrogateIndex > playerVersion.Length-1)
+                    if (surrogateIndex  <= 0 || surrogateIndex > playerVersion.Length-1)
                     {
                         surrogateIndex = playerVersion.IndexOf('.');
 
@@ -178,8 +181,8 @@ namespace TrueSuite.FPR
                             }
                         }
 
-                        myImage.Visibility = System.Windows.Visibility.Hidden;
-                        myMediaElement.Visibility = System.Windows.Visibility.Visible;
+                        myImage.Visibility = System.Windows.Visibility.Visible;
+                        myMediaElement.Visibility = System.Windows.Visibility.Hidden;
                     }
                     catch(Exception)
                     {
