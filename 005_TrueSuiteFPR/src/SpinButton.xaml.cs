@@ -232,7 +232,7 @@ namespace TrueSuite.FPR
                 // ToString wrote into the box.
                 double tbVal = double.Parse(tb.Text);
 
-                if (tbVal > Maximum)
+                if (tbVal > Maximum && Maximum >= Minimum)
                 {
                     forceText(tb,Maximum);
                 }
