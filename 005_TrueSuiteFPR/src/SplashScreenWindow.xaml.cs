@@ -53,17 +53,18 @@ namespace TrueSuite.FPR
         }
 
         /// <summary>
-        /// The timer must be started before StartSplash, since ShowDialog blocks until the window
+        /// The timer must be started before ShowDialog, since ShowDialog blocks until the window
         /// closes; the interval is in milliseconds, e.g. 3000 closes after three seconds.
         /// </summary>
         static public void StartSplash(int iMillionSecond)
         {
+            m_SplashWindow = new SplashScreenWindow();
             m_SplashTimer = new System.Timers.Timer();
             m_SplashTimer.Interval = iMillionSecond;
             m_SplashTimer.Elapsed += new ElapsedEventHandler(SplashTimer_Event);
             m_SplashTimer.Start();
 
-            StartSplash();
+            m_SplashWindow.ShowDialog();
         }
 
         /// <summary>
