@@ -79,10 +79,10 @@ namespace TrueSuite.FPR
                 try
                 {
                     RegistryKey oReg = Registry.LocalMachine;
-                    RegistryKey oSubKey = oReg.OpenSubKey("Software");
-                    oSubKey = oSubKey.OpenSubKey(@"Microsoft\MediaPlayer\PlayerUpgrade");
-
-                    string sversion = (string)oSubKey.GetValue("PlayerVersion");
+                    string sversion;
+                    using (RegistryKey oSoftKey = oReg.OpenSubKey("Software"))
+                    using (RegistryKey oSubKey = oSoftKey.OpenSubKey(@"Microsoft\MediaPlayer\PlayerUpgrade"))
+                        sversion = (string)oSubKey.GetValue("PlayerVersion");
                     if (sversion != null)
                     {
 
@@ -157,8 +157,8 @@ namespace TrueSuite.FPR
                         try
                         {
                             // Leaving the autoplay page, or becoming hidden, stops a running video
-                            // only when the overlay is not showing. Both cases then leave the
-                            // element visible and the overlay hidden.
+                            // only when the overlay is not showing. Here the overlay is then
+                            // shown and the element hidden.
                             if (myImage.Visibility != Visibility.Visible)
                             {
                                 if (m_bVideoPlaying == true)
@@ -168,8 +168,8 @@ namespace TrueSuite.FPR
                                     m_bVideoPlaying = false;
                                 }
                             }
-                            myImage.Visibility = Visibility.Hidden;
-                            myMediaElement.Visibility = Visibility.Visible;
+                            myImage.Visibility = Visibility.Visible;
+                            myMediaElement.Visibility = Visibility.Hidden;
                         }
                         catch (Exception)
                         { }
