@@ -81,18 +81,20 @@ namespace TrueSuite.FPR
                 {
                     // A missing key makes OpenSubKey return null, and the chained call then
                     // throws; the catch below treats that as playable.
-                    string strTheVersionMedia = (string)Registry.LocalMachine.OpenSubKey("Software").OpenSubKey("Microsoft\\MediaPlayer\\PlayerUpgrade").GetValue("PlayerVersion");
+                    string strTheVersionMedia;
+                    using (RegistryKey softKey = Registry.LocalMachine.OpenSubKey("Software"))
+                    using (RegistryKey playerKey = softKey.OpenSubKey("Microsoft\\MediaPlayer\\PlayerUpgrade"))
+                        strTheVersionMedia = (string)playerKey.GetValue("PlayerVersion");
 
                     if (strTheVersionMedia != null)
                     {
                         int iNeedPos = 0;
 
-                        // IndexOf returns -1 when there is no comma, which passes this test and
-                        // lands in the else branch, where Substring(0, -1) throws and the method
-                        // returns true.
+                        // IndexOf returns -1 when there is no comma, which also falls back to
+                        // looking for a dot.
                         iNeedPos = strTheVersionMedia.IndexOf(',');
                         // A leading comma (position 0) falls back to looking for a dot.
-                        if ((iNeedPos == 0) || (iNeedPos > strTheVersionMedia.Length - 1))
+                        if ((iNeedPos <= 0) || (iNeedPos > strTheVersionMedia.Length - 1))
                         {
                             iNeedPos = strTheVersionMedia.IndexOf('.');
                             if ((iNeedPos == 0) || (iNeedPos > strTheVersionMedia.Length - 1))
@@ -148,7 +150,7 @@ namespace TrueSuite.FPR
                 // enrolled users see the play image instead.
                 if (!IsUserEnrolled())
                 {
-                    if (this.Visibility == Visibility.Visible)
+                    if (this.IsVisible)
                     {
                         try
                         {
