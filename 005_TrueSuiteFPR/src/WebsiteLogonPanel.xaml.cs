@@ -404,13 +404,19 @@ namespace TrueSuite.FPR
 
                         // The shell flag is raised only for the duration of the Print call.
                         shell.bIsInPrinting = true;
-                        GridPrint.ItemsSource = webfinal;
-                        GridPrint.UpdateLayout();
-                        GridPrint.HorizontalContentAlignment = HorizontalAlignment.Center;
-                        // The hidden GridPrint is used so that its FriendlyName column comes first
-                        // and the main grid's layout is left alone.
-                        GridPrint.Print(true);
-                        shell.bIsInPrinting = false;
+                        try
+                        {
+                            GridPrint.ItemsSource = webfinal;
+                            GridPrint.UpdateLayout();
+                            GridPrint.HorizontalContentAlignment = HorizontalAlignment.Center;
+                            // The hidden GridPrint is used so that its FriendlyName column comes first
+                            // and the main grid's layout is left alone.
+                            GridPrint.Print(true);
+                        }
+                        finally
+                        {
+                            shell.bIsInPrinting = false;
+                        }
 
                         break;
                     }
