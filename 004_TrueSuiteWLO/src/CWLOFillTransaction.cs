@@ -333,10 +333,11 @@ namespace TrueSuite.WLO
 
                 if (Thread.CurrentThread.ManagedThreadId != m_objSecondryDispatcher.Thread.ManagedThreadId)
                 {
-                    // These trace calls do not check the logger for null, unlike the other logging
-                    // here.
-                    m_objLogger.Trace("Invoke Required");
-                    m_objLogger.Trace("Thread ID in StopOperation :" + Thread.CurrentThread.ManagedThreadId);
+                    if (m_objLogger != null)
+                    {
+                        m_objLogger.Trace("Invoke Required");
+                        m_objLogger.Trace("Thread ID in StopOperation :" + Thread.CurrentThread.ManagedThreadId);
+                    }
                     m_objSecondryDispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadSwitchDelegate(this.StopOperation));
 
                 }//if( Thread.CurrentThread.ManagedThreadId != m_objSecondryDispatcher.Thread.ManagedThreadId)
