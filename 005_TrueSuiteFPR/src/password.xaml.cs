@@ -125,10 +125,8 @@ namespace TrueSuite.FPR
                  
                 if (!m_bOk)
                 {
-                    // Reports a cancel for any close other than OK; Close() here runs while the
-                    // window is already closing.
+                    // Reports a cancel for any close other than OK.
                     m_status(false, "");
-                    Close();
                 }                
                 
                 
@@ -336,9 +334,7 @@ namespace TrueSuite.FPR
         #region Event Handlers
         private void btnCancel_Click(object sender, System.EventArgs e)
         {
-            // Close then raises Closed, and since m_bOk is false, m_status(false, "") is reported
-            // a second time.
-            m_status(false, "");
+            // Close raises Closed, which reports m_status(false, "") since m_bOk is false.
             Close();
         }
         #endregion
