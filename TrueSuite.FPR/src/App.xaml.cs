@@ -347,7 +347,7 @@ namespace TrueSuite.FPR
                         {
                             if (bbMicroControllerFlashIsValid == true && bmClassifierFlashIsValid == true)
                             {
-                                //SF-51 Prompt: The ~ appears to not be flashed with firmware. You will not be able to ~ until it is. Flash now?
+                                //Prompt: The ~ appears to not be flashed with firmware. You will not be able to ~ until it is. Flash now?
                                 TrueSuiteMessageBox oFlashMessageDialog = new TrueSuiteMessageBox();
                                 // Yes starts RecoverySensorFlash and returns, with bShuttondownApp
                                 // still false, so OnStartup goes on to show the shell. No sets the
@@ -453,7 +453,7 @@ namespace TrueSuite.FPR
                         {
                             if (bbMicroControllerFlashIsValid == true && bmClassifierFlashIsValid == true)
                             {
-                                //SF-51 Prompt: The ~ appears to not be flashed with firmware. You will not be able to ~ until it is. Flash now?
+                                //Prompt: The ~ appears to not be flashed with firmware. You will not be able to ~ until it is. Flash now?
                                 TrueSuiteMessageBox oFlashMessageDialog = new TrueSuiteMessageBox();
                                 // Yes flashes and returns; No sets the flag and queues CloseApp, as in
                                 // the Windows 7 sequence.

@@ -216,7 +216,7 @@ namespace TrueSuite.FPR
 
         #endregion
 
-        #region Added - JIRA 2252
+        #region enrollment check
         /// <summary>
         /// This method checks whether any user has enrolled in TrueSuite or not
         /// </summary>
