@@ -327,15 +327,15 @@ namespace TrueSuite.FPR
                 bool bSensorBusy = false;
                 bool bSensorInBootMode = false;
                 int iDeviceInstanceID = 0;
-                bool bbMicroControllerFlashIsValid = false;
-                bool bmClassifierFlashIsValid = false;
+                bool bHaveFlash = false;
+                bool bFlashCorrupt = false;
                 // GetSensorAllProperty fills the five flags by reference. A false return, or a
                 // busy sensor, skips the flash prompt entirely.
                 bool bHasProperty = COAEStub.GetInstance().GetSensorAllProperty(ref bSensorBusy,
                                                                                 ref bSensorInBootMode,
                                                                                 ref iDeviceInstanceID,
-                                                                                ref bbMicroControllerFlashIsValid,
-                                                                                ref bmClassifierFlashIsValid);
+                                                                                ref bHaveFlash,
+                                                                                ref bFlashCorrupt);
                 if (bHasProperty == true)
                 {
                     if (bSensorBusy == false)
@@ -345,7 +345,7 @@ namespace TrueSuite.FPR
                         if (iDeviceInstanceID == (int)OAE.OaeConstants.UT_ST == true ||
                             iDeviceInstanceID == (int)OAE.OaeConstants.EC_MM == true)
                         {
-                            if (bbMicroControllerFlashIsValid == true && bmClassifierFlashIsValid == true)
+                            if (bHaveFlash == true && bFlashCorrupt == true)
                             {
                                 //Prompt: The ~ appears to not be flashed with firmware. You will not be able to ~ until it is. Flash now?
                                 TrueSuiteMessageBox oFlashMessageDialog = new TrueSuiteMessageBox();
@@ -433,14 +433,14 @@ namespace TrueSuite.FPR
                 bool bSensorBusy = false;
                 bool bSensorInBootMode = false;
                 int iDeviceInstanceID = 0;
-                bool bbMicroControllerFlashIsValid = false;
-                bool bmClassifierFlashIsValid = false;
+                bool bHaveFlash = false;
+                bool bFlashCorrupt = false;
 
                 bool bHasProperty = COAEStub.GetInstance().GetSensorAllProperty(ref bSensorBusy,
                                                                                 ref bSensorInBootMode,
                                                                                 ref iDeviceInstanceID,
-                                                                                ref bbMicroControllerFlashIsValid,
-                                                                                ref bmClassifierFlashIsValid);
+                                                                                ref bHaveFlash,
+                                                                                ref bFlashCorrupt);
                 if (bHasProperty == true)
                 {
                     if (bSensorBusy == false)
@@ -451,7 +451,7 @@ namespace TrueSuite.FPR
                             iDeviceInstanceID == (int)OAE.OaeConstants.SAP_3 ||
                             iDeviceInstanceID == (int)OAE.OaeConstants.UT_FIRST) == true)
                         {
-                            if (bbMicroControllerFlashIsValid == true && bmClassifierFlashIsValid == true)
+                            if (bHaveFlash == true && bFlashCorrupt == true)
                             {
                                 //Prompt: The ~ appears to not be flashed with firmware. You will not be able to ~ until it is. Flash now?
                                 TrueSuiteMessageBox oFlashMessageDialog = new TrueSuiteMessageBox();
