@@ -85,10 +85,10 @@ namespace TrueSuite.FPR
             {
                 // A missing key leaves the default. A value stored as anything other than a DWORD
                 // makes the int cast throw, which is swallowed, so languageid stays 1033.
-                using (RegistryKey rkGoogleDrive = Registry.LocalMachine.OpenSubKey(@"Software\TrueSuite"))
+                using (RegistryKey rkTrueSuite = Registry.LocalMachine.OpenSubKey(@"Software\TrueSuite"))
                 {
-                    if (rkGoogleDrive != null)
-                        languageid = (int)rkGoogleDrive.GetValue("LanguageID", 1033);
+                    if (rkTrueSuite != null)
+                        languageid = (int)rkTrueSuite.GetValue("LanguageID", 1033);
                 }
             }
             catch
