@@ -291,7 +291,7 @@ namespace TrueSuite.FPR
             }
             bool logStatus = false;
             // Only a status of 1 counts as active.
-            if (TrueSuite.ENRL.CEnrollmentModule.GetInstance().GetWinLogOnStatus(m_strUserName, m_strDomainName) == 1)
+            if (TrueSuite.ENRL.CEnrollmentModule.GetInstance().GetWinLogOnStatus(m_strUserName, m_strDomainName) == (int)WINDOWS_LOGON_STATUS.WINDOWS_LOGON_STATUS_ENABLED)
             {
                 logStatus = true;
             }
@@ -315,12 +315,12 @@ namespace TrueSuite.FPR
             if (bWinLogOnStatus)
             {
                 //update winlologonstatus
-                TrueSuite.ENRL.CEnrollmentModule.GetInstance().SetWinLogOnStatus(m_strUserName, m_strDomainName, 1);
+                TrueSuite.ENRL.CEnrollmentModule.GetInstance().SetWinLogOnStatus(m_strUserName, m_strDomainName, (int)WINDOWS_LOGON_STATUS.WINDOWS_LOGON_STATUS_ENABLED);
             }
             else
             {
                 //update winlologonstatus
-                TrueSuite.ENRL.CEnrollmentModule.GetInstance().SetWinLogOnStatus(m_strUserName, m_strDomainName, 0);
+                TrueSuite.ENRL.CEnrollmentModule.GetInstance().SetWinLogOnStatus(m_strUserName, m_strDomainName, (int)WINDOWS_LOGON_STATUS.WINDOWS_LOGON_STATUS_DISABLED);
             }
         }
 
@@ -337,7 +337,7 @@ namespace TrueSuite.FPR
            objWinLogonExpanderData.Feature = "Windows Logon";
 
            
-           if (TrueSuite.ENRL.CEnrollmentModule.GetInstance().GetWinLogOnStatus(m_strUserName, m_strDomainName) == 1)
+           if (TrueSuite.ENRL.CEnrollmentModule.GetInstance().GetWinLogOnStatus(m_strUserName, m_strDomainName) == (int)WINDOWS_LOGON_STATUS.WINDOWS_LOGON_STATUS_ENABLED)
            {
                objWinLogonExpanderData.Active = Visibility.Visible;
                objWinLogonExpanderData.NotActive = Visibility.Hidden;
@@ -354,7 +354,7 @@ namespace TrueSuite.FPR
            // English text.
            objWebSiteLogonExpanderData.Feature = Mui.GetString(493);
            
-           if (TrueSuite.WLO.CWebsiteLogOnModule.GetInstance().GetWebLogOnStatus() == 1)
+           if (TrueSuite.WLO.CWebsiteLogOnModule.GetInstance().GetWebLogOnStatus() == (int)WLO_STATUS.WLO_STATUS_ENABLED)
            {
                objWebSiteLogonExpanderData.Active = Visibility.Visible;
                objWebSiteLogonExpanderData.NotActive = Visibility.Hidden;
