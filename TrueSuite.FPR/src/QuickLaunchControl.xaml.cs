@@ -494,7 +494,7 @@ namespace TrueSuite.FPR
             {
                 if (m_objLogger != null) m_objLogger.Trace("Entering DataGridEventQLIconUpdated()");
 
-                switch ((int)m_ComboBox.SelectedIndex)
+                switch (m_ComboBox.SelectedIndex)
                 {
                     case 0: //Webisite selected
                         DataGridEventWebsiteQLIconUpdated();
@@ -1570,7 +1570,7 @@ namespace TrueSuite.FPR
                 m_FeedText1.Visibility = Visibility.Visible; 
                 ArrowClose.Visibility = Visibility.Hidden;
                 ArrowOpen.Visibility = Visibility.Visible;
-                switch ((int)m_ComboBox.SelectedIndex)
+                switch (m_ComboBox.SelectedIndex)
                 {
                     case 0: //Webisite selected
                         m_3dgridForWeb.Visibility = Visibility.Visible;
@@ -1606,7 +1606,7 @@ namespace TrueSuite.FPR
             {
                 if (m_objLogger != null) m_objLogger.Trace("Entering m_ComboBox_SelectionChanged()");
 
-                int SelectedIndex = (int)m_ComboBox.SelectedIndex;
+                int SelectedIndex = m_ComboBox.SelectedIndex;
                 switch (SelectedIndex)
                 {
                     case 0: //Webisite selected
