@@ -83,7 +83,7 @@ namespace TrueSuite.FPR
             if (Environment.OSVersion.Version.Major >= 6)
                 return true;
 
-            Int32 surrogateIndex;
+            Int32 iSeparator;
 
             try
             {
@@ -95,24 +95,24 @@ namespace TrueSuite.FPR
                     playerVersion = (String)playerKey.GetValue("PlayerVersion");
                 if (playerVersion != null)
                 {
-                    surrogateIndex = 0;
-                    surrogateIndex = playerVersion.IndexOf(',');
+                    iSeparator = 0;
+                    iSeparator = playerVersion.IndexOf(',');
                     // The part before the first separator is the major version; for example
                     // "10,0,0,3646" gives 10, which is above 9, so the result is true.
-                    if (surrogateIndex  <= 0 || surrogateIndex > playerVersion.Length-1)
+                    if (iSeparator  <= 0 || iSeparator > playerVersion.Length-1)
                     {
-                        surrogateIndex = playerVersion.IndexOf('.');
+                        iSeparator = playerVersion.IndexOf('.');
 
-                        if (surrogateIndex == 0 || surrogateIndex > playerVersion.Length-1)
+                        if (iSeparator == 0 || iSeparator > playerVersion.Length-1)
                             return false;
 
-                        string str = playerVersion.Substring(0, surrogateIndex);
+                        string str = playerVersion.Substring(0, iSeparator);
                         if (Convert.ToInt32(str) > 9)
                             return true;
                         else
                             return false;
                     }
-                    String strVersion = playerVersion.Substring(0, surrogateIndex);
+                    String strVersion = playerVersion.Substring(0, iSeparator);
                     if (Convert.ToInt32(strVersion) > 9)
                         return true;
                     else
