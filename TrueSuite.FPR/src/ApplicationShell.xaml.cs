@@ -720,13 +720,13 @@ namespace TrueSuite.FPR
                     // Message boxes and the Print dialog are found by title and class and sent
                     // WM_CLOSE with PostMessage. PostMessage returns at once, so the lock does not
                     // wait on another window's message loop.
-                    IntPtr ptr = FindWindow(null, "TrueSuite.SharedResources.TrueSuiteMessageBox");
-                    if (ptr != System.IntPtr.Zero)
+                    IntPtr hMessageBox = FindWindow(null, "TrueSuite.SharedResources.TrueSuiteMessageBox");
+                    if (hMessageBox != System.IntPtr.Zero)
                     {
                         if (m_objLogger != null)
                             m_objLogger.Trace("Close Truesuite defined windows");
 
-                        PostMessage(ptr, WM_CLOSE, 0, 0);
+                        PostMessage(hMessageBox, WM_CLOSE, 0, 0);
                     }
 
                     if (m_objAboutReaderPanel != null)
@@ -741,13 +741,13 @@ namespace TrueSuite.FPR
                     // is cleared whether or not a window was found.
                     if (this.bIsInPrinting == true)
                     {
-                        IntPtr ptr1 = FindWindowEx(System.IntPtr.Zero, System.IntPtr.Zero, "#32770", "Print");
-                        if (ptr1 != System.IntPtr.Zero)
+                        IntPtr hPrintDialog = FindWindowEx(System.IntPtr.Zero, System.IntPtr.Zero, "#32770", "Print");
+                        if (hPrintDialog != System.IntPtr.Zero)
                         {
                             if (m_objLogger != null)
                                 m_objLogger.Trace("Close Print windows");
 
-                            PostMessage(ptr1, WM_CLOSE, 0, 0);
+                            PostMessage(hPrintDialog, WM_CLOSE, 0, 0);
                         }
                         this.bIsInPrinting = false;
                     }
