@@ -2917,37 +2917,37 @@ internal static partial class Module1
     /// the managed constructor in this order.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool PolicySettingsFlag1(AFSSPolicySettings* A_0)
+    internal static unsafe bool PolicySettingsGetPBAEnabled(AFSSPolicySettings* sourceSettings)
     {
-        bool result = *((byte*)((nint)A_0 + 4)) != 0;
+        bool result = *((byte*)((nint)sourceSettings + 4)) != 0;
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool PolicySettingsFlag2(AFSSPolicySettings* A_0)
+    internal static unsafe bool PolicySettingsGetFullDiskEncryptionEnabled(AFSSPolicySettings* sourceSettings)
     {
-        bool result = *((byte*)((nint)A_0 + 5)) != 0;
+        bool result = *((byte*)((nint)sourceSettings + 5)) != 0;
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool PolicySettingsFlag3(AFSSPolicySettings* A_0)
+    internal static unsafe bool PolicySettingsGetSSDEnabled(AFSSPolicySettings* sourceSettings)
     {
-        bool result = *((byte*)((nint)A_0 + 6)) != 0;
+        bool result = *((byte*)((nint)sourceSettings + 6)) != 0;
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool PolicySettingsFlag4(AFSSPolicySettings* A_0)
+    internal static unsafe bool PolicySettingsGetRoamingTemplatesAllowed(AFSSPolicySettings* sourceSettings)
     {
-        bool result = *((byte*)((nint)A_0 + 7)) != 0;
+        bool result = *((byte*)((nint)sourceSettings + 7)) != 0;
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool PolicySettingsFlag5(AFSSPolicySettings* A_0)
+    internal static unsafe bool PolicySettingsGetEnhancedSecurityMode(AFSSPolicySettings* sourceSettings)
     {
-        bool result = *((byte*)((nint)A_0 + 8)) != 0;
+        bool result = *((byte*)((nint)sourceSettings + 8)) != 0;
         return result;
     }
 
@@ -3577,7 +3577,7 @@ internal static partial class Module1
         result = null;
         if (sourceSettings != null)
         {
-            result = new Managed.AFSSPolicySettings(PolicySettingsFlag1(sourceSettings), PolicySettingsFlag2(sourceSettings), PolicySettingsFlag3(sourceSettings), PolicySettingsFlag4(sourceSettings), PolicySettingsFlag5(sourceSettings));
+            result = new Managed.AFSSPolicySettings(PolicySettingsGetPBAEnabled(sourceSettings), PolicySettingsGetFullDiskEncryptionEnabled(sourceSettings), PolicySettingsGetSSDEnabled(sourceSettings), PolicySettingsGetRoamingTemplatesAllowed(sourceSettings), PolicySettingsGetEnhancedSecurityMode(sourceSettings));
         }
         Managed.AFSSPolicySettings result2 = result;
         return result2;
