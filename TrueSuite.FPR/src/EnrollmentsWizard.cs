@@ -85,7 +85,7 @@ namespace TrueSuite.FPR
         /// Static and shared by every instance; an entry matching both Address and UserName of a
         /// site makes GetRegisteredWebSites show that site's real password instead of the mask.
         /// </summary>
-        public static List<RegisteredWebsite> strList = new List<RegisteredWebsite>();
+        public static List<RegisteredWebsite> m_lstRevealedWebsites = new List<RegisteredWebsite>();
         /// <summary>
         /// Static and replaced on every GetRegisteredWebSites call; it holds unmasked copies of
         /// each entry, in module order and unsorted.
@@ -162,7 +162,7 @@ namespace TrueSuite.FPR
                 if( m_objLogger != null)	m_objLogger.Trace("Website is " + iKey);
                 RegisteredWebsite objRegisteredWebsite = new RegisteredWebsite();
                 // The backup copy always keeps the real password, while the displayed copy gets it
-                // only when strList has a matching Address and UserName entry.
+                // only when m_lstRevealedWebsites has a matching Address and UserName entry.
                 RegisteredWebsite objRegisteredWebsitebkup = new RegisteredWebsite();
 
 
@@ -179,21 +179,21 @@ namespace TrueSuite.FPR
                     objRegisteredWebsitebkup.UserName = webstatus.m_strUserID;
                     objRegisteredWebsitebkup.Password = webstatus.m_strPassword;
 
-                    if( m_objLogger != null) m_objLogger.Trace("strList.Count = " + strList.Count);
+                    if( m_objLogger != null) m_objLogger.Trace("m_lstRevealedWebsites.Count = " + m_lstRevealedWebsites.Count);
 
-                    if (strList.Count > 0)
+                    if (m_lstRevealedWebsites.Count > 0)
                     {
-                        bool flag = false;
-                        foreach (RegisteredWebsite reg in strList)
+                        bool bPasswordRevealed = false;
+                        foreach (RegisteredWebsite reg in m_lstRevealedWebsites)
                         {
                             if (objRegisteredWebsite.Address == reg.Address && objRegisteredWebsite.UserName == reg.UserName)
                             {
                                 objRegisteredWebsite.Password = webstatus.m_strPassword;
-                                flag = true;
+                                bPasswordRevealed = true;
                                 break;
                             }
                         }
-                        if (!flag)
+                        if (!bPasswordRevealed)
                         {
                             objRegisteredWebsite.Password = "*********";
                         }
@@ -446,7 +446,7 @@ namespace TrueSuite.FPR
                 }
                 else
                 {
-                    bool flag = false;
+                    bool bSiteFound = false;
                     if( m_objLogger != null) m_objLogger.Trace("lstWDSWebsite.Count is  " + lstWDSWebsite.Count);
                     WDSProfile = new WDS.WDSProfile();
                     WDSProfile.Name = lstReg.FriendlyName;
@@ -461,7 +461,7 @@ namespace TrueSuite.FPR
                         if (lstReg.Address == objWDSWebsite.Name)
                         {
                             if( m_objLogger != null) m_objLogger.Trace("find same website  ");
-                            flag = true;
+                            bSiteFound = true;
                             WDSUser.GetWebsite(lstReg.Address, ref Website);
                             WDSUser.DeleteWebsite(lstReg.Address);
                             Website.AddProfile(WDSProfile);
@@ -471,7 +471,7 @@ namespace TrueSuite.FPR
                     }
                     // A new address makes a new site, and it is tracked in lstWDSWebsite so later
                     // rows with the same address merge into it.
-                    if (!flag)
+                    if (!bSiteFound)
                     {
                         if( m_objLogger != null) m_objLogger.Trace("not find same website  ");
                         Website = new WDS.WDSWebsite();

@@ -121,7 +121,7 @@ namespace TrueSuite.FPR
 
                     m_objWebsitelogon.eventWLOUpdated += m_objWebsitelogon_eventWLOUpdated;
 
-                    WebsiteLogon.strList.Clear();
+                    WebsiteLogon.m_lstRevealedWebsites.Clear();
 
                     strField = string.Empty;
                     nSortType = 0;
@@ -301,7 +301,7 @@ namespace TrueSuite.FPR
             btnRevealPWD.Visibility = Visibility.Visible;
             btnHidePassword.Visibility = Visibility.Hidden;
             SaveChangePassword();
-            WebsiteLogon.strList.Clear();
+            WebsiteLogon.m_lstRevealedWebsites.Clear();
         }
 
         /// <summary>
@@ -443,14 +443,14 @@ namespace TrueSuite.FPR
                 foreach (RegisteredWebsite objRegisteredWedsite in lst)
                 {
                     // Verification runs once for the first selected site. On success every
-                    // selected entry is added to strList before the refresh, and strList is what
+                    // selected entry is added to m_lstRevealedWebsites before the refresh, and m_lstRevealedWebsites is what
                     // gets revealed.
                     if (m_objWebsitelogon.ShowPasswordDetails(objRegisteredWedsite.Address, 1))
                     {
 
                         foreach (var item in lst)
                         {
-                            WebsiteLogon.strList.Add((RegisteredWebsite)item);
+                            WebsiteLogon.m_lstRevealedWebsites.Add((RegisteredWebsite)item);
                         }
 
                         m_objWebsitelogon_eventWLOUpdated();
@@ -558,11 +558,11 @@ namespace TrueSuite.FPR
 
         private void btnHidePassword_Click(object sender, RoutedEventArgs e)
         {
-            // Edits are saved before strList is cleared. After the refresh the entries come back
+            // Edits are saved before m_lstRevealedWebsites is cleared. After the refresh the entries come back
             // masked and the edited text is not lost.
             SaveChangePassword();
 
-            WebsiteLogon.strList.Clear();
+            WebsiteLogon.m_lstRevealedWebsites.Clear();
 
             m_objWebsitelogon_eventWLOUpdated();
 
