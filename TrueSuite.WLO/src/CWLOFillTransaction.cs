@@ -245,21 +245,21 @@ namespace TrueSuite.WLO
                                 {
                                     MultipleProfilesDialog dlgGetProfile = new MultipleProfilesDialog();
 
-                                    string str = dlgGetProfile.Show(strProfileNames);
+                                    string strSelectedProfile = dlgGetProfile.Show(strProfileNames);
 
 
 
-                                    if (null != str)
+                                    if (null != strSelectedProfile)
                                     {
 
                                         //Find the user profile selected in the dialog box
                                         foreach (WDSProfile objProfile in arlProfiles)
                                         {
-                                            if (objProfile.Name == str)
+                                            if (objProfile.Name == strSelectedProfile)
                                             {
                                                 if (m_objLogger != null)
                                                 {
-                                                    m_objLogger.Trace("Profile Selected: " + str);
+                                                    m_objLogger.Trace("Profile Selected: " + strSelectedProfile);
                                                 }
 
                                                 m_data.m_strUserID = objProfile.UserID;
