@@ -95,8 +95,7 @@ namespace TrueSuite.FPR
             { }
 
             string culture = "";
-            int publish_lang_id = languageid;
-            switch (publish_lang_id)
+            switch (languageid)
             {
                 case 1031:
                     culture = "de-DE";
