@@ -1746,14 +1746,10 @@ namespace TrueSuite.FPR
                                 break;
                             }
                         }
-                        // The scanned value is kept whole, as the section read keeps it; the import
-                        // adds "http://" only to a value without a scheme.
-                        m_strFavorites = URL;
                     }
-                    else
-                    {
-                        m_strFavorites = URL;
-                    }
+                    // The scanned value is kept whole, as the section read keeps it; the import
+                    // adds "http://" only to a value without a scheme.
+                    m_strFavorites = URL;
                     }
                 }
 
