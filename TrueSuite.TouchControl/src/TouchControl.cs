@@ -217,7 +217,7 @@ namespace TrueSuite.TouchControl
                         m_Logger.Trace("Wait for Thread exiting");
 
                     // This waits in short intervals, aborting any identify the worker started in the
-                    // meantime. Main continues only after the worker signals that it has left its loop.
+                    // meantime. Main continues only after the worker signals that it has ended.
                     while (!m_AutoExitEvent.WaitOne(500, false))
                     {
                         if (m_isensor.IsTransactionInProgress() && m_isensor.IsAuthenticationInProgress())
