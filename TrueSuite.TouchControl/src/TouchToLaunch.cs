@@ -91,6 +91,8 @@ namespace TrueSuite.TouchControl
                             m_thdTouchToLaunch = new Thread(new ThreadStart(ThreadProc));
                             m_thdTouchToLaunch.SetApartmentState(ApartmentState.STA);
                             m_thdTouchToLaunch.Priority = ThreadPriority.Normal;
+                            // Set before Start, under the launch lock, so a second touch cannot
+                            // start a second thread.
                             m_IsAPPRunning = true;
                             m_thdTouchToLaunch.Start();
                         }
@@ -132,9 +134,6 @@ namespace TrueSuite.TouchControl
 
                 string strInstallDirPath = "";
                 CDBUtilities.GetInstance().GetInstallDirPath(ref strInstallDirPath);
-                // The flag is also set by the handler before Start, under the launch lock, so a
-                // second touch cannot start a second thread.
-                m_IsAPPRunning = true;
                 SetRunFromTTLStatus(1);
                 using (Process p = Process.Start(strInstallDirPath + "TrueSuite.SplashScreen.exe"))
                 {
