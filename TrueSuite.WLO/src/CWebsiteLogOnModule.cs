@@ -639,6 +639,7 @@ namespace TrueSuite.WLO
 						objWDSProfile.Password = ((WebNamesAndStatus)htWebLogInPolicy[s_webURL]).m_strPassword;
 						objWDSProfile.Name = ((WebNamesAndStatus)htWebLogInPolicy[s_webURL]).m_strUserName;
 						objWDSWebsite.AddProfile(objWDSProfile);
+						objWDSUser.AddWebsite(objWDSWebsite);
 						objWDSProfile = new WDSProfile();
 						objWDSWebsite = new WDSWebsite();
 					}
@@ -655,7 +656,7 @@ namespace TrueSuite.WLO
 						}
 					}
 				}
-				CWebsiteLogOnDatastore.GetInstance().Commit();
+				CWebsiteLogOnDatastore.GetInstance().UpdateUser(objWDSUser);
 			}
 			catch (Exception)
 			{

@@ -88,6 +88,22 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void PolicyTableBecomesTheUsersSites()
+        {
+            Register("old.example.com", "gone");
+            Hashtable policy = new Hashtable();
+            policy["new.example.com"] = new WebNamesAndStatus { m_strUserName = "main", m_strUserID = "u", m_strPassword = "p" };
+
+            m_module.SetLogInPolicyForSites(policy);
+
+            string[] names;
+            m_wds.GetWebsiteNames(m_user, m_domain, out names);
+            Assert.Equal(new[] { "new.example.com" }, names);
+            WDSProfile profile = (WDSProfile)Profiles("new.example.com")[0];
+            Assert.Equal(new[] { "main", "u", "p" }, new[] { profile.Name, profile.UserID, profile.Password });
+        }
+
+        [Fact]
         public void AutomaticLogOnOnlyForASiteWithOneProfile()
         {
             Register("one.example.com", "only");
