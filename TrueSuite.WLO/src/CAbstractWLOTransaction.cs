@@ -138,14 +138,16 @@ namespace TrueSuite.WLO
 
         protected void StartOperationInBackGround()
         {
-            // A .NET thread cannot be restarted, so any state other than Unstarted or Running,
-            // such as Stopped, gets a fresh STA thread for StartOperation.
+            // A .NET thread cannot be restarted, so any state other than Unstarted, Running or
+            // WaitSleepJoin (alive but blocked), such as Stopped, gets a fresh STA thread for
+            // StartOperation.
             switch (this.m_workerThread.ThreadState)
             {
                 case ThreadState.Unstarted:
                     this.m_workerThread.Start();
                     break;
 
+                case ThreadState.WaitSleepJoin:
                 case ThreadState.Running:
                     throw new InvalidOperationException("Background worker thread is already running");
 
@@ -168,6 +170,7 @@ namespace TrueSuite.WLO
                 case ThreadState.Unstarted:
                     goto default;
 
+                case ThreadState.WaitSleepJoin:
                 case ThreadState.Running:
                     throw new InvalidOperationException("Background worker thread is already running");
 

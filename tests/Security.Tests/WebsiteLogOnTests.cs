@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Threading;
 using TrueSuite.TBAUtilities;
 using TrueSuite.WDS;
 using TrueSuite.WLO;
@@ -101,6 +102,32 @@ namespace Security.Tests
             Assert.Equal(new[] { "new.example.com" }, names);
             WDSProfile profile = (WDSProfile)Profiles("new.example.com")[0];
             Assert.Equal(new[] { "main", "u", "p" }, new[] { profile.Name, profile.UserID, profile.Password });
+        }
+
+        private class BlockingTransaction : CAbstractWLOTransaction
+        {
+            public readonly ManualResetEvent m_release = new ManualResetEvent(false);
+            public void Start() { StartOperationInBackGround(); }
+            public void StartWLO() { StartWLOOperationInBackGround(1); }
+            public ThreadState State { get { return m_workerThread.ThreadState; } }
+            protected override void StartOperation() { m_release.WaitOne(); }
+        }
+
+        [Fact]
+        public void NoSecondWorkerWhileTheFirstIsBlocked()
+        {
+            BlockingTransaction transaction = new BlockingTransaction();
+            transaction.Start();
+            SpinWait.SpinUntil(() => transaction.State == ThreadState.WaitSleepJoin);
+            try
+            {
+                Assert.Throws<InvalidOperationException>(() => transaction.Start());
+                Assert.Throws<InvalidOperationException>(() => transaction.StartWLO());
+            }
+            finally
+            {
+                transaction.m_release.Set();
+            }
         }
 
         [Fact]
